@@ -1,0 +1,10 @@
+using ControlRH.Shared.Dto;
+using ControlRH.Shared.Models;
+using Microsoft.AspNetCore.Components;
+using Radzen;
+
+namespace ControlRH.Client.Components;
+
+public partial class DashCuenta
+{
+}

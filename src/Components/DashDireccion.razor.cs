@@ -1,0 +1,11 @@
+using ControlRH.Shared.Dto;
+using ControlRH.Shared.Models;
+using Microsoft.AspNetCore.Components;
+using Radzen;
+using System.Net.Http;
+
+namespace ControlRH.Client.Components;
+public partial class DashDireccion
+{
+
+}

@@ -1,0 +1,6 @@
+namespace ControlRH.Client.Components;
+
+public partial class DashRegion
+{
+
+}

@@ -1,0 +1,5 @@
+namespace ControlRH.Client.Components;
+
+public partial class DashTemporales
+{
+}

@@ -1,0 +1,9 @@
+using Microsoft.AspNetCore.Components;
+using Radzen;
+using Blazored.LocalStorage;
+
+namespace ControlRH.Client.Components;
+
+public partial class Loader
+{
+}

@@ -1,0 +1,526 @@
+using ControlRH.Client.Components;
+using ControlRH.Client.Services;
+using ControlRH.Shared.Dto;
+using ControlRH.Shared.LoginDtos;
+using ControlRH.Shared.Tools;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
+using Newtonsoft.Json;
+using Radzen;
+using Radzen.Blazor;
+using System.Globalization;
+
+namespace ControlRH.Client.Pages.DashboardPO
+{
+    [Route("/Dashboard")]
+    [Layout(typeof(ControlRH.Client.Shared.NewMainLayout))]
+    public class DashboardPO : ComponentBase
+    {
+        /// <summary>
+        /// The page starts in the loading state. Only a successfully read session clears it.
+        /// </summary>
+        private bool isLoading = true;
+        private ControlRH.Shared.LoginDtos.UsuarioPODto Usr;
+        private Radzen.Blazor.RadzenDataGrid<ControlRH.Shared.Dto.ActivacionDto>? MainDataGrid;
+        /// <summary>
+        /// The list starts empty so the grid has something to bind to before any activations are
+        /// loaded.
+        /// </summary>
+        private List<ControlRH.Shared.Dto.ActivacionDto> Data4Grid = new List<ActivacionDto>();
+        private bool IsLoadingMainDataGrid = false;
+        private Radzen.Blazor.RadzenDataGrid<ControlRH.Shared.Dto.ActivacionDetalleDto>? MasterDetail1;
+        private Radzen.Blazor.RadzenDataGrid<ControlRH.Shared.Dto.PuestoActivacionDto>? MasterDetail2;
+        private List<ControlRH.Shared.Dto.PuestoActivacionDto> Data4MasterDetail2 = new List<PuestoActivacionDto>();
+        private string SelectedCardTitle = "TITULO SELECCIONADO";
+        private bool opcSelected = false;
+        private bool isLine1Visible = true;
+        private bool isLine2Visible = true;
+        private bool isLine3Visible = true;
+        private Radzen.Blazor.RadzenCard? SelectedCard;
+        private Radzen.Blazor.RadzenCard? DataSelectedCard;
+        private Radzen.Blazor.RadzenCard? DIRECCIONCard;
+        private Radzen.Blazor.RadzenCard? OPERACIONESCard;
+        private Radzen.Blazor.RadzenCard? SIGACard;
+        private Radzen.Blazor.RadzenCard? TEMPORALESCard;
+        private Radzen.Blazor.RadzenCard? REGIONCard;
+        private Radzen.Blazor.RadzenCard? ESTADISTICASCard;
+        private Radzen.Blazor.RadzenCard? CUENTACard;
+        private Radzen.Blazor.RadzenCard? RECLUTADORCard;
+        private Radzen.Blazor.RadzenCard? ADMONCard;
+
+        /// <summary>
+        /// DynamicComponent in the content card renders whatever type this holds. It starts as the
+        /// Loader.
+        /// </summary>
+        private Type component2load = typeof(ControlRH.Client.Components.Loader);
+        
+        [CascadingParameter]
+        public ControlRH.Client.Shared.NewMainLayout Layout { get; set; }
+
+        [Inject]
+        private Radzen.NotificationService NotificationService { get; set; }
+        [Inject]
+        private DialogService DialogService { get; set; }
+        [Inject]
+        private NavigationManager NavManager { get; set; }
+        [Inject]
+        private Blazored.LocalStorage.ILocalStorageService localStorage { get; set; } = null!;
+
+        [Inject] private Services.IServiceDashboard _ServiceDashboard { get; set; }
+
+        protected override async Task OnInitializedAsync(){
+            // The layout title is set and a render is requested before the local storage read, so
+            // the header updates without waiting for storage.
+            Layout.HeadBarTitle = "Dasboard";
+            await InvokeAsync(() => StateHasChanged());
+            try
+            {
+                // The session is stored as a JSON string under the key "Usr". A missing key sends
+                // the user to sign in.
+                string usr = await localStorage.GetItemAsync<string>("Usr");
+                if (usr != null)
+                {
+                    Usr = JsonConvert.DeserializeObject<UsuarioPODto>(usr);
+                    isLoading = false;
+                }
+                else
+                {
+                   
+                    NavManager.NavigateTo("/Login", false);
+                }
+            }
+            catch (Exception es)
+            {
+                NavManager.NavigateTo("/Login", false);
+            }
+        }
+
+        public async Task getActivaciones()
+        {
+            try
+            {
+                // The busy dialog starts without being awaited so the service call runs while it
+                // is shown. The finally block closes it on every path, including exceptions.
+                _ = ShowBusyDialog();
+                Response response = null;
+                // The token from the stored session is passed to the service. This method assumes
+                // Usr was already loaded by OnInitializedAsync.
+                HttpResponseMessage respuestaHttp = await _ServiceDashboard.getDashboardActivacionesService(Usr.Token);
+                if (respuestaHttp.IsSuccessStatusCode)
+                {
+                    response = JsonConvert.DeserializeObject<Response>(await respuestaHttp.Content.ReadAsStringAsync());
+
+                    if (response.Success)
+                    {
+                        // Data arrives as an untyped object inside the Response envelope. It is
+                        // serialized back to text and then deserialized into the typed list.
+                        Data4Grid = JsonConvert.DeserializeObject<List<ActivacionDto>>(response.Data.ToString());
+                        await InvokeAsync(() => StateHasChanged());
+                    }
+                    else
+                    {
+                        NotificationService.Notify(new NotificationMessage
+                        {
+                            Severity = NotificationSeverity.Error,
+                            Summary = "Error: ",
+                            Detail = response.Message
+                        });
+                    }
+                }
+                else if (respuestaHttp.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                {
+                    NotificationService.Notify(new NotificationMessage
+                    {
+                        Severity = NotificationSeverity.Error,
+                        Summary = "Sesión Caducada",
+                        Detail = "Ingrese Nuevamente"
+                    });
+                    NavManager.NavigateTo("/Login",false);
+                }
+                else
+                {
+                    NotificationService.Notify(new NotificationMessage
+                    {
+                        Severity = NotificationSeverity.Error,
+                        Summary = respuestaHttp.StatusCode.ToString(),
+                        Detail = respuestaHttp.ReasonPhrase
+                    });
+                }
+            }
+            catch (Exception ex)
+            {
+                NotificationService.Notify(new NotificationMessage
+                {
+                    Severity = NotificationSeverity.Error,
+                    Summary = "Error: " + ex.Source,
+                    Detail = ex.Message
+                });
+            }
+            finally
+            {
+                DialogService.Close(null);
+            }
+        }
+
+        public void openDetails(object args)
+        {
+        }
+
+        /// <summary>
+        /// Builds the daily total from the base pay plus the fixed incentive. Aids, prizes and
+        /// extra support are added only when their flag is true, and a null flag counts as off. For
+        /// example, a base of 300, an incentive of 50, aids of 20 (food) and 10 (phone), and
+        /// attendance and punctuality prizes of 15 and 15 give "410.00".
+        /// </summary>
+        public string calcularTotales(ActivacionDetalleDto _dataDetalle)
+        {
+            // calc is a nullable decimal, so adding a null operand makes the whole sum null under
+            // lifted arithmetic. The optional aid and prize amounts are null-checked so that a
+            // missing one is skipped instead of wiping the total.
+            decimal? calc = 0;
+            calc = calc + _dataDetalle.SueldoDiarioBase;
+            calc = calc + _dataDetalle.incentivoFijoDiario;            
+            if(_dataDetalle.Ayudas == true){
+                if(_dataDetalle.AyudaDespensa != null)
+                    calc = calc + _dataDetalle.AyudaDespensa;
+                if(_dataDetalle.AyudaTransporteGasolina != null)
+                    calc = calc + _dataDetalle.AyudaTransporteGasolina;
+                if(_dataDetalle.AyudaTelefonia != null)
+                    calc = calc + _dataDetalle.AyudaTelefonia;
+            }
+            if(_dataDetalle.Premios == true){
+                if(_dataDetalle.PremioAsistencia != null)
+                    calc = calc + _dataDetalle.PremioAsistencia;
+                if(_dataDetalle.PremioPuntualidad != null)
+                    calc = calc + _dataDetalle.PremioPuntualidad;
+            }
+            if(_dataDetalle.ApoyoAdicional == true){
+                calc = calc + _dataDetalle.ApoyoAdicionalCant;
+            }
+            return formatDinero(calc.Value);
+        }
+        public string formatDinero(decimal? value)
+        {
+            if(value != null){
+                string t=value.ToString();
+                CultureInfo ci = System.Globalization.CultureInfo.CurrentUICulture;
+                string detectedDecimalSeparator = ci.NumberFormat.NumberDecimalSeparator;
+                // The value is turned into text with the current culture, then any '.' is swapped
+                // for that culture's decimal separator before parsing back. The parse therefore
+                // reads the text the same way it was written in that culture.
+                decimal numericValue = decimal.Parse(t.Replace(".",detectedDecimalSeparator));
+                // Whatever the culture, the result always has exactly two decimals and uses '.' as
+                // the separator. For example, 1234.5 becomes "1234.50", and in a comma-decimal
+                // culture "1234,50" also ends up as "1234.50".
+                var da = (numericValue.ToString("F2")).Replace(",",".");
+                return da;
+            }else{
+                return "0.00";
+            }
+        }
+
+        /// <summary>
+        /// OpenAsync does not complete until the dialog is closed, so callers discard the task
+        /// instead of awaiting it. Awaiting it would stall the request until something closed the
+        /// dialog.
+        /// </summary>
+        private async Task ShowBusyDialog() => await DialogService.OpenAsync<Loader>(
+          "", null, new DialogOptions
+          {
+              ShowTitle = false,
+              Style = "min-height:auto;min-width:auto;width:auto",
+              CloseDialogOnEsc = false,
+          });
+
+        /// <summary>
+        /// Each menu handler sets the section title and hides all three card rows, so only the
+        /// title bar and the selected content remain visible.
+        /// </summary>
+        private async Task setDireccion(){
+            SelectedCardTitle = $"Dirección";
+            opcSelected = true;
+            isLine1Visible = false;
+            isLine2Visible = false;
+            isLine3Visible = false;
+            await InvokeAsync(() => StateHasChanged());
+        }
+
+        private async Task setOperaciones(){
+            SelectedCardTitle = $"Operaciones";
+            opcSelected = true;
+            isLine1Visible = false;
+            isLine2Visible = false;
+            isLine3Visible = false;
+            await InvokeAsync(() => StateHasChanged());
+        }
+
+        private async Task setSiga(){
+            SelectedCardTitle = $"SIGA";
+            opcSelected = true;
+            isLine1Visible = false;
+            isLine2Visible = false;
+            isLine3Visible = false;
+            await InvokeAsync(() => StateHasChanged());
+        }
+
+        private async Task setTemporales(){
+            SelectedCardTitle = $"Temporales";
+            opcSelected = true;
+            isLine1Visible = false;
+            isLine2Visible = false;
+            isLine3Visible = false;
+            await InvokeAsync(() => StateHasChanged());
+        }
+
+        private async Task setRegion(){
+            SelectedCardTitle = $"Región";
+            opcSelected = true;
+            isLine1Visible = false;
+            isLine2Visible = false;
+            isLine3Visible = false;
+            await InvokeAsync(() => StateHasChanged());
+        }
+
+        private async Task setEstadisticas(){
+            SelectedCardTitle = $"Estadísticas";
+            opcSelected = true;
+            isLine1Visible = false;
+            isLine2Visible = false;
+            isLine3Visible = false;
+            await InvokeAsync(() => StateHasChanged());
+        }
+
+        private async Task setCuenta(){
+            SelectedCardTitle = $"Cuenta";
+            opcSelected = true;
+            isLine1Visible = false;
+            isLine2Visible = false;
+            isLine3Visible = false;
+            await InvokeAsync(() => StateHasChanged());
+        }
+
+        private async Task setReclutador(){
+            SelectedCardTitle = $"Reclutador";
+            opcSelected = true;
+            isLine1Visible = false;
+            isLine2Visible = false;
+            isLine3Visible = false;
+            await InvokeAsync(() => StateHasChanged());
+        }
+
+        private async Task setAdmon(){
+            SelectedCardTitle = $"Administración";
+            opcSelected = true;
+            isLine1Visible = false;
+            isLine2Visible = false;
+            isLine3Visible = false;
+            await InvokeAsync(() => StateHasChanged());
+        }
+
+        /// <summary>
+        /// Returning to the menu shows the three card rows again and hides the title and content
+        /// rows. SelectedCardTitle keeps its last value until the next selection.
+        /// </summary>
+        private async Task back2Dash(){
+            opcSelected = false;
+            isLine1Visible = true;
+            isLine2Visible = true;
+            isLine3Visible = true;
+            await InvokeAsync(() => StateHasChanged());
+        }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<PageTitle>(0);
+            builder.AddAttribute(1, "ChildContent", (RenderFragment)(title => title.AddContent(0, "ControlRH - Dashboard")));
+            builder.CloseComponent();
+
+            // The loader is shown until a session has been read. When no session exists, isLoading
+            // stays true, so the loader stays up while navigation to the login page happens.
+            if (Usr == null || isLoading)
+            {
+                builder.OpenElement(2, "div");
+                builder.AddAttribute(3, "class", "rz-p-4");
+                builder.OpenComponent<Loader>(4);
+                builder.CloseComponent();
+                builder.CloseElement();
+                return;
+            }
+
+            builder.OpenComponent<RadzenStack>(5);
+            builder.AddAttribute(6, "Orientation", Orientation.Vertical);
+            builder.AddAttribute(7, "AlignItems", AlignItems.Center);
+            builder.AddAttribute(8, "JustifyContent", JustifyContent.Normal);
+            builder.AddAttribute(9, "Gap", "1rem");
+            builder.AddAttribute(10, "Wrap", FlexWrap.NoWrap);
+            builder.AddAttribute(11, "Style", "width: 100%");
+            // All dashboard rows are nested inside one vertical stack, which centres them and
+            // fills the page width.
+            builder.AddAttribute(12, "ChildContent", (RenderFragment)BuildDashboardContent);
+            builder.CloseComponent();
+        }
+
+        private void BuildDashboardContent(RenderTreeBuilder builder)
+        {
+            BuildRow(builder, 0, null, FlexWrap.Wrap, BuildHeader);
+            // The title row and the content row share opcSelected, so they appear and disappear
+            // together.
+            BuildRow(builder, 1, opcSelected, FlexWrap.NoWrap, BuildSelectedTitle);
+            BuildRow(builder, 2, isLine1Visible, FlexWrap.NoWrap, line =>
+            {
+                BuildMenuCard(line, 0, "DIRECCIÓN", setDireccion, card => DIRECCIONCard = card);
+                BuildMenuCard(line, 1, "OPERACIONES", setOperaciones, card => OPERACIONESCard = card);
+                BuildMenuCard(line, 2, "SIGA", setSiga, card => SIGACard = card);
+            });
+            BuildRow(builder, 3, isLine2Visible, FlexWrap.NoWrap, line =>
+            {
+                BuildMenuCard(line, 0, "TEMPORALES", setTemporales, card => TEMPORALESCard = card);
+                BuildMenuCard(line, 1, "REGION", setRegion, card => REGIONCard = card);
+                BuildMenuCard(line, 2, "ESTADISTICAS", setEstadisticas, card => ESTADISTICASCard = card);
+            });
+            BuildRow(builder, 4, isLine3Visible, FlexWrap.NoWrap, line =>
+            {
+                BuildMenuCard(line, 0, "CUENTA", setCuenta, card => CUENTACard = card);
+                BuildMenuCard(line, 1, "RECLUTADOR", setReclutador, card => RECLUTADORCard = card);
+                BuildMenuCard(line, 2, "ADMON", setAdmon, card => ADMONCard = card);
+            });
+            // The content row is always built but only visible after a card is chosen.
+            BuildRow(builder, 5, opcSelected, FlexWrap.NoWrap, BuildSelectedContent);
+        }
+
+        /// <summary>
+        /// Each row is wrapped in its own region, so the sequence numbers inside it restart at 0
+        /// and can repeat across rows without confusing the diff. The region number must be unique
+        /// among siblings.
+        /// </summary>
+        private void BuildRow(RenderTreeBuilder builder, int region, bool? visible, FlexWrap wrap, RenderFragment content)
+        {
+            builder.OpenRegion(region);
+            builder.OpenComponent<RadzenStack>(0);
+            builder.AddAttribute(1, "Orientation", Orientation.Horizontal);
+            builder.AddAttribute(2, "AlignItems", AlignItems.Center);
+            builder.AddAttribute(3, "JustifyContent", JustifyContent.SpaceBetween);
+            builder.AddAttribute(4, "Gap", "1rem");
+            builder.AddAttribute(5, "Wrap", wrap);
+            // A null visible omits the Visible attribute, so the stack keeps its default and
+            // always shows. The header row relies on this.
+            if (visible.HasValue)
+                builder.AddAttribute(6, "Visible", visible.Value);
+            builder.AddAttribute(7, "Style", "width: 100%");
+            builder.AddAttribute(8, "ChildContent", content);
+            builder.CloseComponent();
+            builder.CloseRegion();
+        }
+
+        private void BuildHeader(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<RadzenCard>(0);
+            builder.AddAttribute(1, "class", "rz-shadow-0 rz-border-radius-3 rz-p-0");
+            builder.AddAttribute(2, "Style", "background-color: blueviolet; width: 600px;");
+            builder.AddAttribute(3, "ChildContent", (RenderFragment)(card =>
+            {
+                card.OpenComponent<RadzenText>(0);
+                card.AddAttribute(1, "TextStyle", TextStyle.H4);
+                card.AddAttribute(2, "class", "rz-color-on-primary-light");
+                card.AddAttribute(3, "Style", "text-align:center;");
+                card.AddAttribute(4, "ChildContent", (RenderFragment)(text => text.AddMarkupContent(0, "<strong>Dashboard</strong>")));
+                card.CloseComponent();
+            }));
+            builder.CloseComponent();
+
+            builder.OpenComponent<RadzenImage>(4);
+            builder.AddAttribute(5, "Path", "Images/cosmicLogo.png");
+            builder.AddAttribute(6, "Style", "width: 5rem;");
+            builder.CloseComponent();
+        }
+
+        private void BuildSelectedTitle(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<RadzenCard>(0);
+            builder.AddAttribute(1, "Style", "width:100%");
+            builder.AddAttribute(2, "Variant", Variant.Filled);
+            builder.AddAttribute(3, "Class", "rz-shadow-7 rz-border-radius-3 rz-p-12");
+            builder.AddAttribute(4, "ChildContent", (RenderFragment)(card =>
+            {
+                card.OpenComponent<RadzenStack>(0);
+                card.AddAttribute(1, "Orientation", Orientation.Horizontal);
+                card.AddAttribute(2, "AlignItems", AlignItems.Center);
+                card.AddAttribute(3, "JustifyContent", JustifyContent.Stretch);
+                card.AddAttribute(4, "Gap", "3rem");
+                card.AddAttribute(5, "ChildContent", (RenderFragment)(stack =>
+                {
+                    stack.OpenComponent<RadzenButton>(0);
+                    stack.AddAttribute(1, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => back2Dash()));
+                    stack.AddAttribute(2, "Icon", "arrow_back_ios_new");
+                    stack.AddAttribute(3, "ButtonStyle", ButtonStyle.Primary);
+                    stack.AddAttribute(4, "Size", ButtonSize.Large);
+                    stack.AddAttribute(5, "class", "rz-border-radius-10 rz-shadow-10");
+                    stack.CloseComponent();
+
+                    stack.OpenComponent<RadzenText>(6);
+                    stack.AddAttribute(7, "TextStyle", TextStyle.H5);
+                    stack.AddAttribute(8, "class", "rz-text-wrap rz-text-capitalize");
+                    stack.AddAttribute(9, "Style", "");
+                    stack.AddAttribute(10, "ChildContent", (RenderFragment)(text =>
+                    {
+                        text.OpenElement(0, "strong");
+                        text.AddAttribute(1, "class", "rz-text-capitalize");
+                        text.AddContent(2, SelectedCardTitle);
+                        text.CloseElement();
+                    }));
+                    stack.CloseComponent();
+                }));
+                card.CloseComponent();
+            }));
+            // SelectedCard is set only once the title row has been rendered, which happens after
+            // an option is picked.
+            builder.AddComponentReferenceCapture(5, value => SelectedCard = (RadzenCard)value);
+            builder.CloseComponent();
+        }
+
+        private void BuildMenuCard(RenderTreeBuilder builder, int region, string title, Func<Task> onClick, Action<RadzenCard> capture)
+        {
+            // A region per card lets all nine menu cards share sequence numbers 0–6. The index
+            // passed in must differ for each card in the same row.
+            builder.OpenRegion(region);
+            builder.OpenComponent<RadzenCard>(0);
+            builder.AddAttribute(1, "onclick", onClick);
+            builder.AddAttribute(2, "Style", "width:100%");
+            builder.AddAttribute(3, "Variant", Variant.Filled);
+            builder.AddAttribute(4, "Class", "rz-shadow-7 rz-border-radius-3 rz-p-12");
+            builder.AddAttribute(5, "ChildContent", (RenderFragment)(card =>
+            {
+                card.OpenComponent<RadzenText>(0);
+                card.AddAttribute(1, "TextStyle", TextStyle.Subtitle1);
+                card.AddAttribute(2, "class", "rz-text-wrap rz-text-capitalize");
+                card.AddAttribute(3, "Style", "");
+                card.AddAttribute(4, "ChildContent", (RenderFragment)(text =>
+                    text.AddMarkupContent(0, "<strong class=\"rz-text-capitalize\">" + title + "</strong>")));
+                card.CloseComponent();
+            }));
+            // The captured reference is only assigned after the card is rendered. It stays null
+            // during the first render pass.
+            builder.AddComponentReferenceCapture(6, value => capture((RadzenCard)value));
+            builder.CloseComponent();
+            builder.CloseRegion();
+        }
+
+        private void BuildSelectedContent(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<RadzenCard>(0);
+            builder.AddAttribute(1, "Style", "width:100%");
+            builder.AddAttribute(2, "Variant", Variant.Filled);
+            builder.AddAttribute(3, "Class", "rz-shadow-7 rz-border-radius-3 rz-p-12");
+            builder.AddAttribute(4, "ChildContent", (RenderFragment)(card =>
+            {
+                card.OpenComponent<DynamicComponent>(0);
+                // Changing component2load and re-rendering swaps the component shown in the
+                // selected section.
+                card.AddAttribute(1, "Type", component2load);
+                card.CloseComponent();
+            }));
+            builder.CloseComponent();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Net.Http;
+
+namespace ControlRH.Client.Services;
+
+/// <summary>
+/// Returns the raw response, and the caller needs a token.
+/// </summary>
+public interface IServiceCatTipoFacturacion
+{
+    Task<HttpResponseMessage> getTipoFacturacionService(string Token);
+}

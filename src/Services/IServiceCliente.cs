@@ -1,0 +1,12 @@
+using ControlRH.Shared.Dto;
+using System.Net.Http;
+
+namespace ControlRH.Client.Services;
+
+/// <summary>
+/// Returns the raw response, and the caller needs a token.
+/// </summary>
+public interface IServiceCliente
+{
+    Task<HttpResponseMessage> getClientesService(string Token);
+}

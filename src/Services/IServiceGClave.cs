@@ -1,0 +1,14 @@
+using ControlRH.Shared.Dto;
+using ControlRH.Shared.Models;
+
+namespace ControlRH.Client.Services;
+
+/// <summary>
+/// Lookups by employee number that take a token.
+/// </summary>
+public interface IServiceGClave
+{
+    Task<PuestoActivacionDto> BuscaGClaveAsync(int noEmpleado, string token);
+
+    Task<List<FormatoBajaDto>> ObtieneListaBajaAsync(string token);
+}

@@ -1,0 +1,11 @@
+using System.Net.Http;
+
+namespace ControlRH.Client.Services;
+
+/// <summary>
+/// Returns the raw response, and the caller needs a token.
+/// </summary>
+public interface IServicePeriodoFacturacion
+{
+    Task<HttpResponseMessage> getPeriodoFacturacionService(string Token);
+}

@@ -1,0 +1,10 @@
+global using System.Text.Json;
+global using Microsoft.JSInterop;
+global using System.Security.Claims;
+global using System.Net.Http.Headers;
+global using Microsoft.AspNetCore.Components;
+global using Microsoft.AspNetCore.Components.Web;
+global using Microsoft.AspNetCore.Components.Authorization;
+global using Blazored.LocalStorage;
+global using Radzen.Blazor;
+global using Radzen;
