@@ -1,5 +1,4 @@
 using ControlRH.Shared.Dto;
-using ControlRH.Shared.Models;
 
 namespace ControlRH.Client.Services;
 

@@ -1,4 +1,3 @@
-using ControlRH.Client.Services.Interfaces;
 using ControlRH.Shared.Dto;
 using Microsoft.AspNetCore.Components.Forms;
 using System.Net.Http.Headers;

@@ -1,6 +1,5 @@
 using System.Net.Http;
 using System.Net.Http.Json;
-using ControlRH.Client.Services.Interfaces;
 using ControlRH.Shared.Dto;
 using ControlRH.Shared.Dto.Autorizaciones;
 using ControlRH.Shared.Tools;

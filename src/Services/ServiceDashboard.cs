@@ -1,4 +1,3 @@
-using ControlRH.Client.Services.Interfaces;
 using ControlRH.Shared.Dto;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;

@@ -1,5 +1,4 @@
 using Blazored.LocalStorage;
-using ControlRH.Client.Pages.Solicitante;
 using ControlRH.Client.Services;
 using ControlRH.Client.Shared;
 using ControlRH.Shared.Dto;

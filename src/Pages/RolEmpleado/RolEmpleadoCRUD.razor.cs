@@ -1,6 +1,4 @@
 using ControlRH.Client.Components;
-using ControlRH.Client.Pages.Bitacora;
-using ControlRH.Client.Pages.SecCtUsuario;
 using ControlRH.Client.Services;
 using ControlRH.Shared.Dto;
 using ControlRH.Shared.LoginDtos;

@@ -1,0 +1,5 @@
+namespace ControlRH.Shared.Dto;
+
+public class CatTipoBajaDto
+{
+}

@@ -1,0 +1,6 @@
+namespace ControlRH.Shared.Dto;
+
+public class CuentaProductoDto
+{
+    public int IdCatCuentaProducto { get; set; }
+}

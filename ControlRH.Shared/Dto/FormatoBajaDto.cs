@@ -1,0 +1,6 @@
+namespace ControlRH.Shared.Dto;
+
+public class FormatoBajaDto
+{
+    public int NumeroEmpleado { get; set; }
+}

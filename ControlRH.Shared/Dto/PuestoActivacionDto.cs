@@ -1,0 +1,6 @@
+namespace ControlRH.Shared.Dto;
+
+public class PuestoActivacionDto
+{
+    public int IdPuestoActivacion { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace ControlRH.Shared.Dto;
+
+public class VacanteDto
+{
+    public int IdActivacion { get; set; }
+}

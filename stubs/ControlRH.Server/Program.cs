@@ -1,0 +1,17 @@
+// Stand-in for the missing ControlRH API server: the endpoints the client calls, on an in-memory
+// store seeded from seed.json, and the host of the client's files.
+using ControlRH.Server;
+
+var builder = WebApplication.CreateBuilder(args);
+builder.Services.AddSingleton(Store.Load(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+
+var app = builder.Build();
+
+app.UseBlazorFrameworkFiles();
+app.UseStaticFiles();
+
+app.MapLogin();
+
+app.MapFallbackToFile("index.html");
+
+app.Run();

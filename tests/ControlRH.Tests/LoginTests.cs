@@ -1,0 +1,94 @@
+using Bunit;
+using Index = ControlRH.Client.Pages.Home.Index;
+using ControlRH.Client.Pages.LogIn;
+using ControlRH.Client.Shared;
+using Microsoft.AspNetCore.Components;
+using Radzen.Blazor;
+using Xunit;
+
+namespace ControlRH.Tests;
+
+public class LoginTests : PageTest
+{
+    IRenderedComponent<Login> RenderLogin(string usuario, string password)
+    {
+        var cut = Render<Login>();
+        cut.Find("input[name=Usuario]").Change(usuario);
+        cut.Find("input[name=Password]").Change(password);
+        return cut;
+    }
+
+    [Fact]
+    public void SignIn_StoresTheUserAndGoesHome()
+    {
+        var notes = Render<RadzenNotification>();
+        var cut = RenderLogin("nomina", "Clave123");
+        cut.Find("form").Submit();
+
+        cut.WaitForAssertion(() => Assert.EndsWith("/", Nav.Uri));
+        Assert.Contains("Acceso Concedido", cut.Markup);
+        Assert.Contains("Nomina", notes.Markup);
+        var stored = JSInterop.Invocations["localStorage.setItem"].Select(i => i.Arguments[0]).ToList();
+        Assert.Contains("Usr", stored);
+        Assert.Contains("SessionExpDateTime", stored);
+    }
+
+    [Fact]
+    public void SignIn_WrongPassword_SaysUserNotFound()
+    {
+        var cut = RenderLogin("nomina", "otra");
+        cut.Find("form").Submit();
+
+        cut.WaitForAssertion(() => Assert.Contains("Usuario no encontrado", cut.Markup));
+        Assert.DoesNotContain("localStorage.setItem", JSInterop.Invocations.Select(i => i.Identifier));
+    }
+
+    [Fact]
+    public void SignIn_EmptyFields_SaysIncomplete()
+    {
+        var notes = Render<RadzenNotification>();
+        var cut = Render<Login>();
+        cut.Find("form").Submit();
+
+        Assert.Contains("Campos incompletos", notes.Markup);
+    }
+
+    [Fact]
+    public void Login_SignsTheStoredUserOut()
+    {
+        Render<Login>();
+
+        var removed = JSInterop.Invocations["localStorage.removeItem"].Select(i => i.Arguments[0]).ToList();
+        Assert.Equal(new object[] { "Usr", "SessionExpDateTime" }, removed);
+    }
+
+    [Fact]
+    public async Task Home_WelcomesTheSignedInUser()
+    {
+        await SignIn("gestion");
+        var cut = RenderPage<Index>();
+
+        cut.WaitForAssertion(() => Assert.Contains("gestion", cut.Markup));
+        Assert.Contains("Bienvenido a ControlRH Web", cut.Markup);
+        Assert.Equal("Inicio", Layout.HeadBarTitle);
+    }
+
+    [Fact]
+    public void Home_WithoutUser_GoesToLogin()
+    {
+        RenderPage<Index>();
+
+        Assert.EndsWith("/Login", Nav.Uri);
+    }
+
+    [Fact]
+    public async Task Layout_ShowsTheMenuOfTheRole()
+    {
+        await SignIn("nomina");
+        var cut = Render<NewMainLayout>(p => p.Add(l => l.Body, (RenderFragment)(b => b.AddContent(0, "cuerpo"))));
+
+        cut.WaitForAssertion(() => Assert.Contains("Autorización", cut.Markup));
+        var items = cut.FindComponents<RadzenPanelMenuItem>().Select(i => i.Instance.Text).ToList();
+        Assert.Equal(new[] { "Inicio", "Dashboard", "Autorización", "Solicitud Categoria", "Bajas Realizadas", "LogOut" }, items);
+    }
+}

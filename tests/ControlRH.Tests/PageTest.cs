@@ -1,0 +1,61 @@
+using Bunit;
+using ControlRH.Client;
+using ControlRH.Client.Shared;
+using ControlRH.Server;
+using ControlRH.Shared.LoginDtos;
+using ControlRH.Shared.Tools;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
+
+namespace ControlRH.Tests;
+
+/// <summary>
+/// Renders the client's real pages with Program.cs's registrations, talking to the stand-in
+/// server in-process (a fresh store for every test).
+/// </summary>
+public abstract class PageTest : BunitContext
+{
+    protected readonly WebApplicationFactory<Store> Server = new();
+    protected readonly HttpClient Http;
+
+    protected PageTest()
+    {
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        Http = Server.CreateClient();
+        Services.AddControlRHClient(Http.BaseAddress);
+        Services.AddScoped(_ => Http);
+    }
+
+    protected Store Store => Server.Services.GetRequiredService<Store>();
+
+    protected NavigationManager Nav => Services.GetRequiredService<NavigationManager>();
+
+    /// <summary>Signs in through the server and puts the answer where Login stores it.</summary>
+    protected async Task<UsuarioPODto> SignIn(string alias, string password = "Clave123")
+    {
+        var answer = await Http.GetStringAsync($"Login/autorizacion?alias={alias}&password={password}&dev=False&idPrograma=YOUR-APP-ID");
+        var usr = JsonConvert.DeserializeObject<UsuarioPODto>(JsonConvert.DeserializeObject<Response>(answer).Data.ToString());
+        JSInterop.Setup<string>("localStorage.getItem", "Usr").SetResult(System.Text.Json.JsonSerializer.Serialize(usr));
+        JSInterop.Setup<string>("localStorage.getItem", "SessionExpDateTime")
+            .SetResult(System.Text.Json.JsonSerializer.Serialize(DateTime.Now.AddHours(8)));
+        return usr;
+    }
+
+    /// <summary>Renders a page as the router does: inside the cascaded NewMainLayout.</summary>
+    protected IRenderedComponent<T> RenderPage<T>(Action<ComponentParameterCollectionBuilder<T>> parameters = null) where T : IComponent =>
+        Render<T>(p =>
+        {
+            p.AddCascadingValue(Layout);
+            parameters?.Invoke(p);
+        });
+
+    protected readonly NewMainLayout Layout = new();
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing) Server.Dispose();
+        base.Dispose(disposing);
+    }
+}
