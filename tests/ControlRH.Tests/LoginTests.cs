@@ -1,5 +1,6 @@
 using Bunit;
 using Index = ControlRH.Client.Pages.Home.Index;
+using ControlRH.Client.Pages;
 using ControlRH.Client.Pages.LogIn;
 using ControlRH.Client.Shared;
 using Microsoft.AspNetCore.Components;
@@ -90,5 +91,29 @@ public class LoginTests : PageTest
         cut.WaitForAssertion(() => Assert.Contains("Autorización", cut.Markup));
         var items = cut.FindComponents<RadzenPanelMenuItem>().Select(i => i.Instance.Text).ToList();
         Assert.Equal(new[] { "Inicio", "Dashboard", "Autorización", "Solicitud Categoria", "Bajas Realizadas", "LogOut" }, items);
+    }
+
+    [Fact]
+    public async Task Template_ShowsItsTitleCardAndLogo()
+    {
+        await SignIn("empleado");
+        var cut = RenderPage<TemplatePage>();
+
+        cut.WaitForAssertion(() => Assert.Contains("TITULO", cut.Markup));
+        Assert.Contains("Images/cosmicLogo.png", cut.Markup);
+    }
+
+    [Fact]
+    public async Task Layout_ExpiredSession_GoesToLogin()
+    {
+        await SignIn("empleado");
+        JSInterop.Setup<string>("localStorage.getItem", "SessionExpDateTime")
+            .SetResult(System.Text.Json.JsonSerializer.Serialize(DateTime.Now.AddMinutes(-1)));
+        var notes = Render<RadzenNotification>();
+        Render<NewMainLayout>(p => p.Add(l => l.Body, (RenderFragment)(b => b.AddContent(0, "cuerpo"))));
+
+        // The layout checks the expiry every 37 seconds.
+        notes.WaitForAssertion(() => Assert.Contains("Sesión Caducada", notes.Markup), TimeSpan.FromSeconds(45));
+        Assert.EndsWith("/Login", Nav.Uri);
     }
 }
