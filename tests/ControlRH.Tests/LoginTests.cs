@@ -26,9 +26,9 @@ public class LoginTests : PageTest
         var cut = RenderLogin("nomina", "Clave123");
         cut.Find("form").Submit();
 
-        cut.WaitForAssertion(() => Assert.EndsWith("/", Nav.Uri));
+        notes.WaitForAssertion(() => Assert.Contains("Nomina", notes.Markup));
+        Assert.EndsWith("/", Nav.Uri);
         Assert.Contains("Acceso Concedido", cut.Markup);
-        Assert.Contains("Nomina", notes.Markup);
         var stored = JSInterop.Invocations["localStorage.setItem"].Select(i => i.Arguments[0]).ToList();
         Assert.Contains("Usr", stored);
         Assert.Contains("SessionExpDateTime", stored);
