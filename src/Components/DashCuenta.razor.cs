@@ -1,5 +1,4 @@
 using ControlRH.Shared.Dto;
-using ControlRH.Shared.Models;
 using Microsoft.AspNetCore.Components;
 using Radzen;
 

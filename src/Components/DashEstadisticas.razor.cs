@@ -1,5 +1,4 @@
 using ControlRH.Shared.Dto;
-using ControlRH.Shared.Models;
 using System.Net.Http.Headers;
 using System.Text.Json;
 using Radzen.Blazor;

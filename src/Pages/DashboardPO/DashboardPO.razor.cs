@@ -72,7 +72,7 @@ namespace ControlRH.Client.Pages.DashboardPO
         protected override async Task OnInitializedAsync(){
             // The layout title is set and a render is requested before the local storage read, so
             // the header updates without waiting for storage.
-            Layout.HeadBarTitle = "Dasboard";
+            Layout.HeadBarTitle = "Dashboard";
             await InvokeAsync(() => StateHasChanged());
             try
             {
@@ -239,6 +239,7 @@ namespace ControlRH.Client.Pages.DashboardPO
         /// </summary>
         private async Task setDireccion(){
             SelectedCardTitle = $"Dirección";
+            component2load = typeof(DashDireccion);
             opcSelected = true;
             isLine1Visible = false;
             isLine2Visible = false;
@@ -248,6 +249,7 @@ namespace ControlRH.Client.Pages.DashboardPO
 
         private async Task setOperaciones(){
             SelectedCardTitle = $"Operaciones";
+            component2load = typeof(DashOperaciones);
             opcSelected = true;
             isLine1Visible = false;
             isLine2Visible = false;
@@ -257,6 +259,7 @@ namespace ControlRH.Client.Pages.DashboardPO
 
         private async Task setSiga(){
             SelectedCardTitle = $"SIGA";
+            component2load = typeof(DashSiga);
             opcSelected = true;
             isLine1Visible = false;
             isLine2Visible = false;
@@ -266,6 +269,7 @@ namespace ControlRH.Client.Pages.DashboardPO
 
         private async Task setTemporales(){
             SelectedCardTitle = $"Temporales";
+            component2load = typeof(DashTemporales);
             opcSelected = true;
             isLine1Visible = false;
             isLine2Visible = false;
@@ -275,6 +279,7 @@ namespace ControlRH.Client.Pages.DashboardPO
 
         private async Task setRegion(){
             SelectedCardTitle = $"Región";
+            component2load = typeof(DashRegion);
             opcSelected = true;
             isLine1Visible = false;
             isLine2Visible = false;
@@ -284,6 +289,7 @@ namespace ControlRH.Client.Pages.DashboardPO
 
         private async Task setEstadisticas(){
             SelectedCardTitle = $"Estadísticas";
+            component2load = typeof(DashEstadisticas);
             opcSelected = true;
             isLine1Visible = false;
             isLine2Visible = false;
@@ -293,6 +299,7 @@ namespace ControlRH.Client.Pages.DashboardPO
 
         private async Task setCuenta(){
             SelectedCardTitle = $"Cuenta";
+            component2load = typeof(DashCuenta);
             opcSelected = true;
             isLine1Visible = false;
             isLine2Visible = false;
@@ -302,6 +309,7 @@ namespace ControlRH.Client.Pages.DashboardPO
 
         private async Task setReclutador(){
             SelectedCardTitle = $"Reclutador";
+            component2load = typeof(DashReclutador);
             opcSelected = true;
             isLine1Visible = false;
             isLine2Visible = false;
@@ -311,6 +319,7 @@ namespace ControlRH.Client.Pages.DashboardPO
 
         private async Task setAdmon(){
             SelectedCardTitle = $"Administración";
+            component2load = typeof(DashAdmon);
             opcSelected = true;
             isLine1Visible = false;
             isLine2Visible = false;

@@ -1,0 +1,31 @@
+using Bunit;
+using ControlRH.Client.Pages.DashboardPO;
+using Xunit;
+
+namespace ControlRH.Tests;
+
+public class DashboardTests : PageTest
+{
+    [Fact]
+    public async Task Dashboard_CardOpensItsPanel_BackShowsTheCards()
+    {
+        await SignIn("direccion");
+        var cut = RenderPage<DashboardPO>();
+        cut.WaitForAssertion(() => Assert.Contains("DIRECCIÓN", cut.Markup));
+        Assert.Equal("Dashboard", Layout.HeadBarTitle);
+
+        var panels = new[] { ("DIRECCIÓN", "DashDireccion"), ("OPERACIONES", "DashOperaciones"), ("SIGA", "DashSiga"),
+            ("TEMPORALES", "DashTemporales"), ("REGION", "DashRegion"), ("ESTADISTICAS", "DashEstadisticas"),
+            ("CUENTA", "DashCuenta"), ("RECLUTADOR", "DashReclutador"), ("ADMON", "DashAdmon") };
+        foreach (var (card, panel) in panels)
+        {
+            cut.FindAll(".rz-card").Single(c => c.TextContent.Trim() == card).Click();
+            Assert.Equal(panel, cut.Find("h3").TextContent);
+            Assert.DoesNotContain("OPERACIONES", cut.Markup);
+
+            cut.Find("button").Click();
+            Assert.Empty(cut.FindAll("h3"));
+            Assert.Equal(9, cut.FindAll(".rz-card").Count(c => panels.Any(p => p.Item1 == c.TextContent.Trim())));
+        }
+    }
+}
