@@ -51,10 +51,10 @@ namespace ControlRH.Client.Components
         }
         async void OnCancelar()
         {
-            // Both remarks are cleared before closing with true, so nothing typed in the dialog
-            // stays on the object.
+            // Both remarks are cleared before closing with false, so nothing typed in the dialog
+            // stays on the object and the caller keeps the row.
             autorizaAdminRechazo.ObservacionDG = autorizaAdminRechazo.ObservacionNomina = "";
-            dialogService.Close(true);
+            dialogService.Close(false);
         }
         async void Submit(AutorizaAdminDto arg)
         {
@@ -78,7 +78,7 @@ namespace ControlRH.Client.Components
                 autorizaAdminRechazo.ObservacionDG = arg.ObservacionDG;
             }
             // The caller receives the service result as the dialog result. Cancel always closes
-            // with true instead.
+            // with false instead.
             var response = await serviceAutorizacion.Rechaza(autorizaAdminRechazo);
             dialogService.Close(response);
 
@@ -104,9 +104,9 @@ namespace ControlRH.Client.Components
                 stack.AddAttribute(10, "Submit", EventCallback.Factory.Create<AutorizaAdminDto>(this, args => Submit(args)));
                 stack.AddAttribute(11, "ChildContent", (RenderFragment<EditContext>)(context => form =>
                 {
-                    // This test matches IsNomina. AutorizaNomina gets a value only when payroll
-                    // had already decided, and the general management field is shown then.
-                    if (!autorizaAdminRechazo.AutorizaNomina.HasValue)
+                    // The stage fixed at initialization picks the field, so Submit setting
+                    // AutorizaNomina does not swap it while the request is in flight.
+                    if (IsNomina)
                     {
                         // Sequence numbers are fixed per source position. Each branch uses its own
                         // range, 12–28 here and 29–45 below, so the renderer can tell the two

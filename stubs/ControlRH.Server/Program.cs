@@ -11,6 +11,7 @@ app.UseBlazorFrameworkFiles();
 app.UseStaticFiles();
 
 app.MapLogin();
+app.MapAutorizacion();
 
 app.MapFallbackToFile("index.html");
 

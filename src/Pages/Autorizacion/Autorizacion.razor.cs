@@ -449,7 +449,7 @@ namespace ControlRH.Client.Pages.Autorizacion
         private RenderFragment PlantillaPuesto(DatosActivacionAdminDto data) => builder => AgregaPila(builder, contenido =>
         {
             AgregaDato(contenido, 0, "GClave: \u00A0", data.PuestoGclave, "black");
-            AgregaDato(contenido, 1, "Pesto: \u00A0", data.Puesto, "blueviolet");
+            AgregaDato(contenido, 1, "Puesto: \u00A0", data.Puesto, "blueviolet");
             AgregaDato(contenido, 2, "Categoría: \u00A0", data.Categoria, "blueviolet");
             AgregaDato(contenido, 3, "Sueldo Diario: \u00A0", Tools.formatDinero(data.SueldoDiarioBase), "blueviolet");
 
