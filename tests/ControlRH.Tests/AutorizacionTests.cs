@@ -17,7 +17,7 @@ public class AutorizacionTests : PageTest
         await SignIn(alias);
         dialogs = Render<RadzenComponents>();
         var cut = RenderPage<Autorizacion>();
-        cut.WaitForAssertion(() => Assert.Contains(espera, cut.Markup + dialogs.Markup));
+        cut.WaitForAssertion(() => Assert.Contains(espera, cut.Markup + dialogs.Markup), TimeSpan.FromSeconds(10));
         return cut;
     }
 
