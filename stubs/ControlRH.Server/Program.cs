@@ -12,6 +12,7 @@ app.UseStaticFiles();
 
 app.MapLogin();
 app.MapAutorizacion();
+app.MapVacantes();
 
 app.MapFallbackToFile("index.html");
 
