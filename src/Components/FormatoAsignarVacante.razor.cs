@@ -42,6 +42,7 @@ namespace ControlRH.Client.Components
 
         private bool isLoading = true;
         private List<AltumDto> personal4Vacante = new List<AltumDto>();
+        private List<AltumDto> personalAltas = new List<AltumDto>();
         private AltumDto personalSelected = new AltumDto();
 
         private string searchString = string.Empty;
@@ -73,10 +74,9 @@ namespace ControlRH.Client.Components
             // A null event value would throw on ToString before the empty check is reached.
             if (!_value.ToString().IsNullOrEmpty())
             {
-                // This narrows the list already in memory, not the server list. Typing "AB" then
-                // "ABC" narrows twice, but deleting back to "AB" keeps only the "ABC" matches.
-                // Only a fully empty box reloads the full list below.
-                personal4Vacante = personal4Vacante.Select(p => p).Where(p => p.Rfc.Contains(_value.ToString())).ToList();
+                // This narrows the last list fetched from the server, so deleting back from "ABC"
+                // to "AB" shows the "AB" matches again. A fully empty box reloads the list below.
+                personal4Vacante = personalAltas.Select(p => p).Where(p => p.Rfc.Contains(_value.ToString())).ToList();
                 return;
             }
             await getPersonal4Vacante(vacante4Cubrir);
@@ -104,6 +104,7 @@ namespace ControlRH.Client.Components
                         // Data arrives as a loosely typed JSON value. It is turned back into text
                         // and parsed again as the candidate list.
                         personal4Vacante = JsonConvert.DeserializeObject<List<AltumDto>>(_Response.Data.ToString());
+                        personalAltas = personal4Vacante;
                         // InvokeAsync keeps the re-render on the renderer's context after the
                         // awaited HTTP call.
                         await InvokeAsync(StateHasChanged);

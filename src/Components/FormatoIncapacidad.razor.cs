@@ -144,6 +144,9 @@ namespace ControlRH.Client.Components
                             // Only a successful vacancy load marks the folio valid; error paths
                             // close the whole dialog instead of letting the user retry.
                             validaciones[1] = true;
+                            // A GClave picked from the previous folio's vacancies no longer applies.
+                            selectedGclave = new VacanteDto();
+                            validaciones[2] = false;
                             await InvokeAsync(StateHasChanged);
                         }
                         else

@@ -42,8 +42,11 @@ public class VacantesTests : PageTest
         var cierre = await Abre<FormatoAsignarVacante>("Asignar", "María Fernanda", ("vacante4Cubrir", Puesto(4)));
         Assert.DoesNotContain("Ricardo", dialogs.Markup);
 
+        dialogs.Find("#search").Input("HERJX");
+        dialogs.WaitForAssertion(() => Assert.DoesNotContain("José", dialogs.Markup));
         dialogs.Find("#search").Input("HERJ");
-        dialogs.WaitForAssertion(() => Assert.DoesNotContain("María Fernanda", dialogs.Markup));
+        dialogs.WaitForAssertion(() => Assert.Contains("José", dialogs.Markup));
+        Assert.DoesNotContain("María Fernanda", dialogs.Markup);
         Boton("Asignar").Click();
         dialogs.WaitForAssertion(() => Assert.Contains("HERJ880704LK9", dialogs.Markup));
         Boton("Confirmar").Click();
@@ -52,5 +55,103 @@ public class VacantesTests : PageTest
         Assert.Equal((3002, "José"), (asignado.NoEmpleado, asignado.NombresPersonal));
         var puesto = Store.PuestosActivacion.Single(p => p.IdPuestoActivacion == 4);
         Assert.Equal((3002, 5, 64010), (puesto.NoEmpleado, puesto.IdCatEstatusPuestoActivacion, puesto.CodigoPostal));
+    }
+
+    /// <summary>Opens the incapacity dialog on Luis (position 3 of activation 2) and writes the reasons.</summary>
+    async Task<Task<dynamic>> AbreIncapacidad()
+    {
+        var cierre = await Abre<FormatoIncapacidad>("Incapacidad", "RAVL900101AB1", ("puesto4incapacidad", Puesto(3)),
+            ("_activacionOrigen", Store.Activaciones.Single(a => a.IdActivacion == 2)));
+        dialogs.Find("textarea").Change("Incapacidad permanente");
+        return cierre;
+    }
+
+    void Folio(int folio, string espera)
+    {
+        dialogs.Find("input.rz-inputtext, .rz-numeric input").Change(folio.ToString());
+        dialogs.WaitForAssertion(() => Assert.Contains(espera, dialogs.Markup));
+    }
+
+    void GClave(string gclave) => dialogs.FindAll("li").First(li => li.TextContent.Trim() == gclave).Click();
+
+    bool ConfirmarActivo => !Boton("Confirmar").HasAttribute("disabled");
+
+    [Fact]
+    public async Task Incapacidad_SolicitaLaBajaYNombraLaVacante()
+    {
+        var cierre = await AbreIncapacidad();
+        Folio(1, "MTYPRO-1");
+        GClave("MTYPRO-2");
+        dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
+        Boton("Confirmar").Click();
+
+        PuestoActivacionDto puesto = await cierre.WaitAsync(TimeSpan.FromSeconds(10));
+        Assert.Equal(10, puesto.IdCatEstatusPuestoActivacion);
+        var guardado = Store.PuestosActivacion.Single(p => p.IdPuestoActivacion == 3);
+        Assert.Equal((10, "Motivos: Incapacidad permanente,Folio: 1,GClave: MTYPRO-2", 1),
+            (guardado.IdCatEstatusPuestoActivacion, guardado.Observaciones, guardado.IdUsuarioEstatusBy));
+    }
+
+    [Fact]
+    public async Task Incapacidad_FolioPropioUOtraCategoria_SeRechazan()
+    {
+        await AbreIncapacidad();
+        Folio(1, "MTYPRO-1");
+        GClave("MTYPRO-1");
+        dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
+        Folio(2, "Folio de activación incorrecto");
+        Assert.False(ConfirmarActivo);
+
+        Folio(3, "MTYSUP-2");
+        Assert.False(ConfirmarActivo);
+        GClave("MTYSUP-2");
+        dialogs.WaitForAssertion(() => Assert.Contains("Gclave Incorrecta", dialogs.Markup));
+        Assert.False(ConfirmarActivo);
+        Assert.Equal(5, Store.PuestosActivacion.Single(p => p.IdPuestoActivacion == 3).IdCatEstatusPuestoActivacion);
+    }
+
+    [Fact]
+    public async Task ConservarColaboradores_ColocaLosConservadosDaDeBajaAlRestoYCancela()
+    {
+        var cierre = await Abre<FormatoConservarColab>("Conservar colaboradores", "Ana", ("_activacionInForm", Store.Activaciones.Single(a => a.IdActivacion == 3)));
+        var excel = JSInterop.SetupModule("./scripts/DescargaExcel.js");
+        dialogs.Find("li[aria-label='2002']").Click();
+        dialogs.Find("button[title='Move all selected source items to target collection']").Click();
+        Boton("Siguiente").Click();
+        dialogs.Find("input[placeholder^='Ingrese el Folio']").Change("1");
+        Boton("search").Click();
+        dialogs.WaitForAssertion(() => Assert.Contains("MTYPRO-2", dialogs.Markup));
+        Assert.False(ConfirmarActivo);
+        Boton("how_to_reg").Click();
+        dialogs.WaitForAssertion(() => dialogs.FindAll("li.rz-dropdown-item").Single(li => li.TextContent.Contains("2002 Ana")).Click());
+        Boton("how_to_reg").Click();
+        dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
+        Boton("Confirmar").Click();
+
+        await cierre.WaitAsync(TimeSpan.FromSeconds(10));
+        var estatus = Store.PuestosActivacion.Where(p => p.IdActivacion == 3 || p.IdPuestoActivacion == 1)
+            .ToDictionary(p => p.GclaveCompleta, p => (p.NoEmpleado, p.IdCatEstatusPuestoActivacion));
+        Assert.Equal((2002, 5), estatus["MTYPRO-1"]);
+        Assert.Equal((null, 1), estatus["MTYPRO-6"]);
+        Assert.Equal((2003, 10), estatus["MTYPRO-7"]);
+        Assert.Equal((2004, 10), estatus["MTYSUP-1"]);
+        Assert.Equal(ControlRH.Server.Store.ActivacionCancelada, Store.Activaciones.Single(a => a.IdActivacion == 3).IdCatEstatusActivacion);
+        Assert.StartsWith("ReporteBajasMasivas_", (string)excel.Invocations["saveExcelFile"].Single().Arguments[0]);
+    }
+
+    [Fact]
+    public async Task ConservarColaboradores_SinConservadosOSinVacantesSuficientes_NoAvanza()
+    {
+        await Abre<FormatoConservarColab>("Conservar colaboradores", "Ana", ("_activacionInForm", Store.Activaciones.Single(a => a.IdActivacion == 3)));
+        Boton("Siguiente").Click();
+        dialogs.WaitForAssertion(() => Assert.Contains("Debe seleccionar al menos un colaborador", dialogs.Markup));
+        Assert.Empty(dialogs.FindAll("input[placeholder^='Ingrese el Folio']"));
+
+        dialogs.Find("button[title='Move all items from source to target collection']").Click();
+        Boton("Siguiente").Click();
+        dialogs.Find("input[placeholder^='Ingrese el Folio']").Change("1");
+        Boton("search").Click();
+        dialogs.WaitForAssertion(() => Assert.Contains("no tiene suficientes vacantes", dialogs.Markup));
+        Assert.DoesNotContain("how_to_reg", dialogs.Markup);
     }
 }
