@@ -11,6 +11,7 @@ app.UseBlazorFrameworkFiles();
 app.UseStaticFiles();
 
 app.MapLogin();
+app.MapRolEmpleado();
 
 app.MapFallbackToFile("index.html");
 

@@ -76,6 +76,7 @@ namespace ControlRH.Client.Pages.RolEmpleado
             }
 
             numeroEditar = false;
+            catRolesPODto = new CatRolesPODto();
 
             UsuarioRolDto usuarioRolDto = new UsuarioRolDto();
             // The row is registered before InsertRow so the pending list already holds it when the
@@ -99,8 +100,8 @@ namespace ControlRH.Client.Pages.RolEmpleado
                 this.rolEmpleadoDto.IdRolEmpleado = usuarioRolDto.IdRolEmpleado;
                 this.rolEmpleadoDto.NoEmpleado = usuarioRolDto.NoEmpleado;
                 // The role comes from the page-wide catRolesPODto, not from the row. Every row's
-                // dropdown binds to that same field, so the last selection made applies to
-                // whichever row is saved.
+                // dropdown binds to that same field; InsertaFila clears it and EditaFila sets it
+                // to the edited row's role.
                 this.rolEmpleadoDto.IdCatRolesPO = this.catRolesPODto.IdCatRoles;
                 this.rolEmpleadoDto.IsActive = true;
             }
@@ -135,6 +136,7 @@ namespace ControlRH.Client.Pages.RolEmpleado
             }
 
             numeroEditar = true;
+            catRolesPODto = listaCatRolesPODto.FirstOrDefault(r => r.NombreRol == usuarioRolDto.NombreRol) ?? new CatRolesPODto();
 
             catalogoUpdate.Add(usuarioRolDto);
             await RolEmpleadoGrid.EditRow(usuarioRolDto);
@@ -368,8 +370,8 @@ namespace ControlRH.Client.Pages.RolEmpleado
                             editor.AddAttribute(82, "Data", (System.Collections.IEnumerable)listaCatRolesPODto);
                             editor.AddAttribute(83, "TextProperty", "NombreRol");
                             editor.AddAttribute(84, "Style", "width: 170px;");
-                            // The dropdown value is shared page state, not the row's role. It does
-                            // not show the row's current role when editing starts.
+                            // The dropdown value is shared page state, set to the row's role when
+                            // editing starts and cleared for a new row.
                             editor.AddAttribute(85, "Value", (object)catRolesPODto);
                             editor.AddAttribute(86, "ValueChanged", EventCallback.Factory.Create<CatRolesPODto>(this, valor => catRolesPODto = valor));
                             editor.AddAttribute(87, "ValueExpression", (Expression<Func<CatRolesPODto>>)(() => catRolesPODto));
