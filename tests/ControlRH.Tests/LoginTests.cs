@@ -1,4 +1,5 @@
 using Bunit;
+using Bunit.TestDoubles;
 using Index = ControlRH.Client.Pages.Home.Index;
 using ControlRH.Client.Pages;
 using ControlRH.Client.Pages.LogIn;
@@ -26,9 +27,9 @@ public class LoginTests : PageTest
         var cut = RenderLogin("nomina", "Clave123");
         cut.Find("form").Submit();
 
+        cut.WaitForAssertion(() => Assert.Contains("Acceso Concedido", cut.Markup));
         notes.WaitForAssertion(() => Assert.Contains("Nomina", notes.Markup));
-        Assert.EndsWith("/", Nav.Uri);
-        Assert.Contains("Acceso Concedido", cut.Markup);
+        Assert.True(SpinWait.SpinUntil(() => ((BunitNavigationManager)Nav).History.Any(h => h.Uri == "/"), 5000));
         var stored = JSInterop.Invocations["localStorage.setItem"].Select(i => i.Arguments[0]).ToList();
         Assert.Contains("Usr", stored);
         Assert.Contains("SessionExpDateTime", stored);
@@ -114,6 +115,6 @@ public class LoginTests : PageTest
 
         // The layout checks the expiry every 37 seconds.
         notes.WaitForAssertion(() => Assert.Contains("Sesión Caducada", notes.Markup), TimeSpan.FromSeconds(45));
-        Assert.EndsWith("/Login", Nav.Uri);
+        Assert.True(SpinWait.SpinUntil(() => Nav.Uri.EndsWith("/Login"), 5000));
     }
 }

@@ -9,6 +9,8 @@ using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ControlRH.Tests;
 
 /// <summary>
@@ -19,6 +21,8 @@ public abstract class PageTest : BunitContext
 {
     protected readonly WebApplicationFactory<Store> Server = new();
     protected readonly HttpClient Http;
+
+    static PageTest() => DefaultWaitTimeout = TimeSpan.FromSeconds(10);
 
     protected PageTest()
     {

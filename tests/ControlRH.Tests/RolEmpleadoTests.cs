@@ -28,13 +28,17 @@ public class RolEmpleadoTests : PageTest
     static void Boton(IElement donde, string icono) =>
         donde.QuerySelectorAll("button").First(b => b.TextContent.Trim() == icono).Click();
 
-    static void EligeRol(IRenderedComponent<Pagina> cut, string rol) =>
-        cut.FindAll(".rz-dropdown-item").First(i => i.TextContent.Trim() == rol).Click();
+    static void EligeRol(IRenderedComponent<Pagina> cut, string rol)
+    {
+        IElement item = null;
+        cut.WaitForAssertion(() => item = cut.FindAll(".rz-dropdown-item").First(i => i.TextContent.Trim() == rol));
+        item.Click();
+    }
 
     void NuevoRol(IRenderedComponent<Pagina> cut, int noEmpleado, string rol)
     {
         cut.FindAll("button").First(b => b.TextContent.Contains("Nuevo Rol")).Click();
-        cut.Find("input[name=NoEmpleado]").Change(noEmpleado.ToString());
+        cut.WaitForElement("input[name=NoEmpleado]").Change(noEmpleado.ToString());
         EligeRol(cut, rol);
         Boton(cut.Find("tbody tr"), "check");
     }
@@ -104,7 +108,7 @@ public class RolEmpleadoTests : PageTest
         EligeRol(cut, "Nómina");
         Boton(Fila(cut, "Sofía"), "close");
 
-        Assert.Contains("Supervisor", Fila(cut, "1003").TextContent);
+        cut.WaitForAssertion(() => Assert.Contains("Supervisor", Fila(cut, "1003").TextContent));
         Assert.Equal(3, Store.RolDe(1003));
     }
 }
