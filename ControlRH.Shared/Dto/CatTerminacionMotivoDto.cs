@@ -2,4 +2,6 @@ namespace ControlRH.Shared.Dto;
 
 public class CatTerminacionMotivoDto
 {
+    public int IdCatTerminacionMotivo { get; set; }
+    public string Descripcion { get; set; }
 }

@@ -2,4 +2,6 @@ namespace ControlRH.Shared.Dto;
 
 public class CatTipoTerminacionDto
 {
+    public int IdCatTipoTerminacion { get; set; }
+    public string Descripcion { get; set; }
 }

@@ -11,6 +11,7 @@ app.UseBlazorFrameworkFiles();
 app.UseStaticFiles();
 
 app.MapLogin();
+app.MapBajas();
 
 app.MapFallbackToFile("index.html");
 

@@ -173,7 +173,7 @@ namespace ControlRH.Client.Pages.SolitudBaja {
                 await NotificacionValidacion("Nombre Personal Baja", "Personal para Baja");
             } else if (FormatoBajaDto.FechaBajaReal == DateTime.MinValue) {
                 step2 = false;
-                await NotificacionValidacion("Número Empleado", "Personal para Baja");
+                await NotificacionValidacion("Fecha de Baja Real", "Personal para Baja");
             } else if (FormatoBajaDto.PuestoBaja == null || FormatoBajaDto.PuestoBaja == "") {
                 step2 = false;
                 await NotificacionValidacion("Puesto Baja", "Personal para Baja");
