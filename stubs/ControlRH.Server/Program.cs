@@ -13,6 +13,7 @@ app.UseStaticFiles();
 app.MapLogin();
 app.MapAutorizacion();
 app.MapRolEmpleado();
+app.MapBajas();
 
 app.MapFallbackToFile("index.html");
 
