@@ -11,6 +11,7 @@ app.UseBlazorFrameworkFiles();
 app.UseStaticFiles();
 
 app.MapLogin();
+app.MapEncuesta();
 
 app.MapFallbackToFile("index.html");
 

@@ -217,7 +217,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
             // the rest is complete.
             if (!validarSeccion7())
             {
-                if (envio) { telefonoCorreoUnaVez = 1; }
+                if (envio) { telefonoCorreoUnaVez = 1; envio = false; }
                 else { envio = false; } 
             }
             

@@ -226,7 +226,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
 
             // The URL is built from the same hex string stored in Token, so the link and the token
             // always match for one generated record.
-            LinkDto.Link = "https://encuesta.example/EncuestaSalida/" + sb;
+            LinkDto.Link = NavManager.BaseUri + "EncuestaSalida/" + sb;
 
             LinkDto.Token = sb.ToString(); ;
             LinkDto.FechaCreacion = DateTime.Now;

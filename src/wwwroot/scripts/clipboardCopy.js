@@ -1,0 +1,4 @@
+// Copies the given text to the clipboard (LinkDialog's "Copiar al portapeles" button).
+export function copyToClipboard(text) {
+    return navigator.clipboard.writeText(text);
+}

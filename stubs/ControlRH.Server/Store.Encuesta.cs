@@ -1,0 +1,50 @@
+// Stand-in for the missing API server: the exit-survey store (terminations the survey pages show,
+// survey links and the answers).
+using ControlRH.Shared.Dto;
+
+namespace ControlRH.Server;
+
+public partial class Store
+{
+    public List<BajaEncuesta> BajasEncuesta { get; set; } = new();
+    public List<LinkEncuestaSalidumDto> LinksEncuesta { get; set; } = new();
+    public List<EncuestaSalidaDto> EncuestasSalida { get; set; } = new();
+
+    /// <summary>A link's grid row: the link joined with its termination.</summary>
+    public GridLinkEncuestaSalidaDto FilaLink(LinkEncuestaSalidumDto link)
+    {
+        var baja = BajasEncuesta.FirstOrDefault(b => b.IdFormatoBaja == link.IdSolicitudBaja) ?? new BajaEncuesta();
+        return new GridLinkEncuestaSalidaDto
+        {
+            IdLink = link.IdLink,
+            NumeroEmpleado = baja.NumeroEmpleado,
+            NombrePersonalBaja = baja.NombreCompleto,
+            PuestoBaja = baja.Puesto,
+            FechaVigencia = link.FechaVigencia,
+            FechaUso = link.FechaUso
+        };
+    }
+}
+
+/// <summary>A termination (baja) as the exit-survey pages show it.</summary>
+public class BajaEncuesta
+{
+    public int IdFormatoBaja { get; set; }
+    public int NumeroEmpleado { get; set; }
+    public string Paterno { get; set; }
+    public string Materno { get; set; }
+    public string Nombre { get; set; }
+    public string Puesto { get; set; }
+    public string Unidad { get; set; }
+    public string Area { get; set; }
+    public string Localidad { get; set; }
+    public string JefeInmediato { get; set; }
+    public DateTime FechaAlta { get; set; }
+    public DateTime FechaSolicitudBaja { get; set; }
+    public string TipoBaja { get; set; }
+    public string MotivoBaja { get; set; }
+    public string SubMotivoBaja { get; set; }
+    public string JustificacionBaja { get; set; }
+
+    public string NombreCompleto => $"{Nombre} {Paterno} {Materno}";
+}
