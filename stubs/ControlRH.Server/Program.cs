@@ -14,6 +14,7 @@ app.MapLogin();
 app.MapAutorizacion();
 app.MapRolEmpleado();
 app.MapBajas();
+app.MapEncuesta();
 
 app.MapFallbackToFile("index.html");
 
