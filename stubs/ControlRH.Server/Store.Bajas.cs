@@ -24,6 +24,9 @@ public class PuestoEmpleado
     public string Puesto { get; set; }
     /// <summary>The unit (cost centre) the employee belongs to.</summary>
     public string CostosD { get; set; }
+    public string Area { get; set; }
+    public string Localidad { get; set; }
+    public DateTime FechaAlta { get; set; }
     public string GClave { get; set; }
     public int ConsecutivoGClave { get; set; }
     public bool Baja { get; set; }

@@ -1,12 +1,35 @@
-// Stand-in for the missing API server: the exit-survey store (terminations the survey pages show,
-// survey links and the answers).
+// Stand-in for the missing API server: the exit-survey store (survey links and the answers), and the
+// terminations the survey pages show, read from the Formato de Baja store.
 using ControlRH.Shared.Dto;
 
 namespace ControlRH.Server;
 
 public partial class Store
 {
-    public List<BajaEncuesta> BajasEncuesta { get; set; } = new();
+    /// <summary>The saved termination requests (Formato de Baja) joined with the employee who leaves.</summary>
+    public IEnumerable<BajaEncuesta> BajasEncuesta => SolicitudesBaja.Select(s =>
+    {
+        var empleado = PuestosEmpleado.FirstOrDefault(e => e.NoEmpleado == s.NumeroEmpleado) ?? new PuestoEmpleado { Nombre = s.NombrePersonalBaja };
+        return new BajaEncuesta
+        {
+            IdFormatoBaja = s.IdFormatoBaja,
+            NumeroEmpleado = s.NumeroEmpleado,
+            Paterno = empleado.Paterno,
+            Materno = empleado.Materno,
+            Nombre = empleado.Nombre,
+            Puesto = s.PuestoBaja,
+            Unidad = empleado.CostosD,
+            Area = empleado.Area,
+            Localidad = empleado.Localidad,
+            JefeInmediato = s.NombreSolicitante,
+            FechaAlta = empleado.FechaAlta,
+            FechaSolicitudBaja = s.FechaSolicitudBaja,
+            TipoBaja = s.DescripcionTipoTerminacion,
+            MotivoBaja = s.DescripcionMotivoTerminacion,
+            SubMotivoBaja = s.DescripcionSubMotivoTerminacion,
+            JustificacionBaja = s.JustificacionBaja
+        };
+    });
     public List<LinkEncuestaSalidumDto> LinksEncuesta { get; set; } = new();
     public List<EncuestaSalidaDto> EncuestasSalida { get; set; } = new();
 

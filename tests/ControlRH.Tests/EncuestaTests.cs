@@ -51,7 +51,7 @@ public class EncuestaTests : PageTest
     {
         await SignIn("rhtotal");
         var cut = RenderGrid();
-        cut.Find("input.w-1000").Change("2005");
+        cut.Find("input.w-1000").Change("3005");
         Boton(cut, "Buscar").Click();
 
         cut.WaitForAssertion(() => Assert.Equal(4, cut.FindAll("table").Count));
@@ -78,7 +78,7 @@ public class EncuestaTests : PageTest
         var dialogs = Render<RadzenDialog>();
         var modulo = JSInterop.SetupModule("./scripts/clipboardCopy.js");
         var cut = RenderGrid();
-        BotonFila(cut, "2001", "visibility").Click();
+        BotonFila(cut, "3001", "visibility").Click();
 
         dialogs.WaitForAssertion(() => Assert.Contains("Carlos Ramírez López", dialogs.Markup));
         var link = Store.LinksEncuesta[0].Link;
@@ -94,7 +94,7 @@ public class EncuestaTests : PageTest
         var dialogs = Render<RadzenDialog>();
         var notes = Render<RadzenNotification>();
         var cut = RenderGrid();
-        BotonFila(cut, "2003", "event_repeat").Click();
+        BotonFila(cut, "3003", "event_repeat").Click();
         dialogs.WaitForAssertion(() => Assert.Contains("Jorge Gutiérrez Salas", dialogs.Markup));
         Boton(dialogs, "Sí").Click();
 
@@ -109,9 +109,9 @@ public class EncuestaTests : PageTest
     {
         await SignIn("rhtotal");
         var cut = RenderGrid();
-        BotonFila(cut, "2004", "edit").Click();
+        BotonFila(cut, "3004", "edit").Click();
 
-        cut.WaitForAssertion(() => Assert.EndsWith("/LinkEncuestaSalida/2004", Nav.Uri));
+        cut.WaitForAssertion(() => Assert.EndsWith("/LinkEncuestaSalida/3004", Nav.Uri));
     }
 
     [Fact]
@@ -120,14 +120,14 @@ public class EncuestaTests : PageTest
         await SignIn("gestion");
         var cut = RenderPage<LinkEncuestaSalida>();
         cut.WaitForAssertion(() => cut.Find("input.w-1000"));
-        cut.Find("input.w-1000").Change("2006");
+        cut.Find("input.w-1000").Change("3006");
         Boton(cut, "Buscar").Click();
         cut.WaitForAssertion(() => Assert.Contains("Fernanda Delgado Ríos", cut.Markup));
         Assert.Contains("Renuncia / Estudios", cut.Markup);
         Boton(cut, "Generar Link").Click();
 
-        cut.WaitForAssertion(() => Assert.Single(Store.LinksEncuesta, l => l.IdSolicitudBaja == 6));
-        var link = Store.LinksEncuesta.Single(l => l.IdSolicitudBaja == 6);
+        cut.WaitForAssertion(() => Assert.Single(Store.LinksEncuesta, l => l.IdSolicitudBaja == 7));
+        var link = Store.LinksEncuesta.Single(l => l.IdSolicitudBaja == 7);
         Assert.Equal(Nav.BaseUri + "EncuestaSalida/" + link.Token, link.Link);
         Assert.Contains(link.Link, cut.Markup);
         Assert.Contains(link.FechaVigencia.ToString(), cut.Markup);
@@ -138,7 +138,7 @@ public class EncuestaTests : PageTest
     {
         await SignIn("rhtotal");
         var anterior = Store.LinksEncuesta[3].Token;
-        var cut = RenderPage<LinkEncuestaSalida>(p => p.Add(x => x.numEmpleado, "2004"));
+        var cut = RenderPage<LinkEncuestaSalida>(p => p.Add(x => x.numEmpleado, "3004"));
         cut.WaitForAssertion(() => Boton(cut, "Actualizar Link").Click());
 
         cut.WaitForAssertion(() => Assert.NotEqual(anterior, Store.LinksEncuesta[3].Token));
@@ -151,7 +151,7 @@ public class EncuestaTests : PageTest
     {
         await SignIn("rhtotal");
         var notes = Render<RadzenNotification>();
-        var cut = RenderPage<LinkEncuestaSalida>(p => p.Add(x => x.numEmpleado, "2005"));
+        var cut = RenderPage<LinkEncuestaSalida>(p => p.Add(x => x.numEmpleado, "3005"));
 
         notes.WaitForAssertion(() => Assert.Contains("ya fue procesado el día " + Store.LinksEncuesta[4].FechaUso, notes.Markup));
         Assert.DoesNotContain("Generar Link", cut.Markup);
@@ -195,7 +195,7 @@ public class EncuestaTests : PageTest
         Assert.True(link.Usado);
         Assert.Contains("GRACIAS POR AYUDARNOS A SER MEJORES", cut.Markup);
         var guardada = Assert.Single(Store.EncuestasSalida);
-        Assert.Equal(("Terminación de contrato", "Cumplí mis metas", 1), (guardada.P1_1, guardada.P3_10, guardada.IdFormatoBaja));
+        Assert.Equal(("Terminación de contrato", "Cumplí mis metas", 2), (guardada.P1_1, guardada.P3_10, guardada.IdFormatoBaja));
     }
 
     [Fact]
