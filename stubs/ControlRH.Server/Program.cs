@@ -15,6 +15,7 @@ app.MapAutorizacion();
 app.MapRolEmpleado();
 app.MapBajas();
 app.MapEncuesta();
+app.MapEstructura();
 
 app.MapFallbackToFile("index.html");
 
