@@ -12,6 +12,10 @@ app.UseStaticFiles();
 
 app.MapLogin();
 app.MapAutorizacion();
+app.MapRolEmpleado();
+app.MapBajas();
+app.MapEncuesta();
+app.MapEstructura();
 app.MapVacantes();
 
 app.MapFallbackToFile("index.html");

@@ -86,21 +86,46 @@ public static class VacantesEndpoints
                 return Destino(store, id) ?? new Response { Success = true, Data = store.PuestosActivacion.Where(p => p.IdActivacion == id).ToList() };
         }).RequireToken();
 
-        // A termination request for each listed position; Data is the xlsx of them in base64.
+        // A termination request for each listed position, kept with the Formato de Baja ones (so Bajas
+        // Realizadas lists it) under "Término de contrato / Fin de proyecto"; Data is the xlsx of them in base64.
         app.MapPost("api/SolicitudBaja/RealizaBajaMasivas", (List<PuestoActivacionDto> body, HttpContext ctx, Store store) =>
         {
             lock (store)
             {
                 var noEmpleado = Auth.Empleado(ctx);
-                var idUsuario = store.Usuarios.FirstOrDefault(u => u.NoEmpleado == noEmpleado)?.IdUsuario;
+                var usuario = store.Usuarios.FirstOrDefault(u => u.NoEmpleado == noEmpleado);
+                var solicitante = store.PuestosEmpleado.FirstOrDefault(e => e.NoEmpleado == noEmpleado);
+                var sub = store.CatTerminacionSubMotivos.FirstOrDefault(s => s.Descripcion == "Fin de proyecto");
+                var motivo = store.CatTerminacionMotivos.FirstOrDefault(m => m.IdCatTerminacionMotivo == sub?.IdCatTerminacionMotivo);
                 var bajas = store.PuestosActivacion.Where(p => body.Any(b => b.IdPuestoActivacion == p.IdPuestoActivacion) && p.NoEmpleado != null).ToList();
                 if (bajas.Count == 0) return new Response { Success = false, Message = "No hay colaboradores para dar de baja" };
                 foreach (var p in bajas)
                 {
                     p.IdCatEstatusPuestoActivacion = Store.PuestoSolicitudBaja;
                     p.Observaciones = "Baja masiva por cierre de la activación " + p.IdActivacion;
-                    p.IdUsuarioEstatusBy = idUsuario;
+                    p.IdUsuarioEstatusBy = usuario?.IdUsuario;
                     p.FechaEstatus = DateTime.Now;
+                    var empleado = store.PuestosEmpleado.FirstOrDefault(e => e.NoEmpleado == p.NoEmpleado);
+                    if (empleado is not null) empleado.Baja = true;
+                    if (store.SolicitudesBaja.Any(s => s.NumeroEmpleado == p.NoEmpleado)) continue;
+                    store.SolicitudesBaja.Add(new FormatoBajaDto
+                    {
+                        IdFormatoBaja = store.SolicitudesBaja.Select(s => s.IdFormatoBaja).DefaultIfEmpty().Max() + 1,
+                        NumeroEmpleado = p.NoEmpleado.Value,
+                        Unidad = solicitante?.CostosD,
+                        NombreSolicitante = usuario?.Nombre,
+                        PuestoSolicitante = solicitante?.Puesto,
+                        FechaSolicitudBaja = DateTime.Today,
+                        FechaBajaReal = DateTime.Today,
+                        NombrePersonalBaja = $"{p.NombresPersonal} {p.ApaternoPersonal} {p.AmaternoPersonal}",
+                        PuestoBaja = store.Activaciones.SelectMany(a => a.detallePosiciones).FirstOrDefault(d => d.IdActivacionDetalle == p.IdActivacionDetalle)?.PosicionDescripcion,
+                        GClave = p.GclaveCompleta,
+                        IdCatTerminacionSubMotivo = sub?.IdCatTerminacionSubMotivo ?? 0,
+                        DescripcionTipoTerminacion = store.CatTiposTerminacion.FirstOrDefault(t => t.IdCatTipoTerminacion == motivo?.IdCatTipoTerminacion)?.Descripcion,
+                        DescripcionMotivoTerminacion = motivo?.Descripcion,
+                        DescripcionSubMotivoTerminacion = sub?.Descripcion,
+                        JustificacionBaja = p.Observaciones
+                    });
                 }
                 return new Response { Success = true, Message = $"{bajas.Count} bajas realizadas", Data = ReporteBajas(bajas) };
             }

@@ -52,9 +52,9 @@ public class VacantesTests : PageTest
         Boton("Confirmar").Click();
 
         PuestoActivacionDto asignado = await cierre.WaitAsync(TimeSpan.FromSeconds(10));
-        Assert.Equal((3002, "José"), (asignado.NoEmpleado, asignado.NombresPersonal));
+        Assert.Equal((4002, "José"), (asignado.NoEmpleado, asignado.NombresPersonal));
         var puesto = Store.PuestosActivacion.Single(p => p.IdPuestoActivacion == 4);
-        Assert.Equal((3002, 5, 64010), (puesto.NoEmpleado, puesto.IdCatEstatusPuestoActivacion, puesto.CodigoPostal));
+        Assert.Equal((4002, 5, 64010), (puesto.NoEmpleado, puesto.IdCatEstatusPuestoActivacion, puesto.CodigoPostal));
     }
 
     /// <summary>Opens the incapacity dialog on Luis (position 3 of activation 2) and writes the reasons.</summary>
@@ -115,7 +115,7 @@ public class VacantesTests : PageTest
     {
         var cierre = await Abre<FormatoConservarColab>("Conservar colaboradores", "Ana", ("_activacionInForm", Store.Activaciones.Single(a => a.IdActivacion == 3)));
         var excel = JSInterop.SetupModule("./scripts/DescargaExcel.js");
-        dialogs.Find("li[aria-label='2002']").Click();
+        dialogs.Find("li[aria-label='2101']").Click();
         dialogs.Find("button[title='Move all selected source items to target collection']").Click();
         Boton("Siguiente").Click();
         dialogs.Find("input[placeholder^='Ingrese el Folio']").Change("1");
@@ -123,7 +123,7 @@ public class VacantesTests : PageTest
         dialogs.WaitForAssertion(() => Assert.Contains("MTYPRO-2", dialogs.Markup));
         Assert.False(ConfirmarActivo);
         Boton("how_to_reg").Click();
-        dialogs.WaitForAssertion(() => dialogs.FindAll("li.rz-dropdown-item").Single(li => li.TextContent.Contains("2002 Ana")).Click());
+        dialogs.WaitForAssertion(() => dialogs.FindAll("li.rz-dropdown-item").Single(li => li.TextContent.Contains("2101 Ana")).Click());
         Boton("how_to_reg").Click();
         dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
         Boton("Confirmar").Click();
@@ -131,10 +131,12 @@ public class VacantesTests : PageTest
         await cierre.WaitAsync(TimeSpan.FromSeconds(10));
         var estatus = Store.PuestosActivacion.Where(p => p.IdActivacion == 3 || p.IdPuestoActivacion == 1)
             .ToDictionary(p => p.GclaveCompleta, p => (p.NoEmpleado, p.IdCatEstatusPuestoActivacion));
-        Assert.Equal((2002, 5), estatus["MTYPRO-1"]);
+        Assert.Equal((2101, 5), estatus["MTYPRO-1"]);
         Assert.Equal((null, 1), estatus["MTYPRO-6"]);
-        Assert.Equal((2003, 10), estatus["MTYPRO-7"]);
-        Assert.Equal((2004, 10), estatus["MTYSUP-1"]);
+        Assert.Equal((2102, 10), estatus["MTYPRO-7"]);
+        Assert.Equal((2103, 10), estatus["MTYSUP-1"]);
+        Assert.Equal(new[] { ("MTYPRO-7", "Fin de proyecto"), ("MTYSUP-1", "Fin de proyecto") },
+            Store.SolicitudesBaja.Where(b => b.NumeroEmpleado is > 2100 and < 2200).Select(b => (b.GClave, b.DescripcionSubMotivoTerminacion)));
         Assert.Equal(ControlRH.Server.Store.ActivacionCancelada, Store.Activaciones.Single(a => a.IdActivacion == 3).IdCatEstatusActivacion);
         Assert.StartsWith("ReporteBajasMasivas_", (string)excel.Invocations["saveExcelFile"].Single().Arguments[0]);
     }
