@@ -16,6 +16,7 @@ app.MapRolEmpleado();
 app.MapBajas();
 app.MapEncuesta();
 app.MapEstructura();
+app.MapSolicitudCat();
 
 app.MapFallbackToFile("index.html");
 

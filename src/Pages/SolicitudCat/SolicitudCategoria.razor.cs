@@ -2,9 +2,7 @@ using ControlRH.Client.Services;
 using ControlRH.Client.Shared;
 using ControlRH.Shared.Dto;
 using ControlRH.Shared.Dto.EvdaniaDtos;
-using ControlRH.Shared.Dto.CommonDtos;
 using ControlRH.Shared.LoginDtos;
-using ControlRH.Shared.Models;
 using ControlRH.Shared.Tools;
 using ControlRH.Shared;
 using Microsoft.AspNetCore.Components;
@@ -325,7 +323,7 @@ namespace ControlRH.Client.Pages.SolicitudCat
             isFormValid = false;
             formNuevoPuesto = new CatPuestoDto();
             // The account and the level list are loaded only when the form is about to open, that
-            // is while nuevoPuesto is still false. OnInvalidSubmit flips the flag first, so
+            // is while nuevoPuesto is still false. OnInvalidSubmit flips the flag afterwards, so
             // opening loads the data and closing only clears it. selectedCuenta must be set when
             // opening or this throws.
             if (!nuevoPuesto)
@@ -569,16 +567,17 @@ namespace ControlRH.Client.Pages.SolicitudCat
 
         /// <summary>
         /// Despite the name this acts as the open/close toggle for the new position form. The flag
-        /// is flipped before setNuevoPuestoForm, which reads it to decide whether to fill in the
+        /// is flipped after setNuevoPuestoForm, which reads it to decide whether to fill in the
         /// account and levels.
         /// </summary>
         public async void OnInvalidSubmit()
         {
             selectedNivel = null;
             formNuevoPuesto = new CatPuestoDto();
-            nuevoPuesto = !nuevoPuesto;
             isFormValid = false;
             await setNuevoPuestoForm();
+            nuevoPuesto = !nuevoPuesto;
+            await InvokeAsync(StateHasChanged);
         }
 
         public string formatDinero(decimal? value)
