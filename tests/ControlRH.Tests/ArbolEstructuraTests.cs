@@ -10,13 +10,11 @@ namespace ControlRH.Tests;
 
 public class ArbolEstructuraTests : PageTest
 {
-    static readonly TimeSpan Espera = TimeSpan.FromSeconds(10);
-
     async Task<IRenderedComponent<ArbolEstructura>> Abrir(string alias = "rhtotal")
     {
         await SignIn(alias);
         var cut = RenderPage<ArbolEstructura>();
-        cut.WaitForState(() => !cut.Markup.Contains("Cargando"), Espera);
+        cut.WaitForState(() => !cut.Markup.Contains("Cargando"));
         return cut;
     }
 
@@ -37,11 +35,11 @@ public class ArbolEstructuraTests : PageTest
     {
         cut.FindAll("a[role=tab]")[tab].Click();
         // The tab shows one selector field per parent level once the page has its index.
-        cut.WaitForAssertion(() => Assert.Equal(tab, cut.FindAll(".rz-form-field").Count), Espera);
+        cut.WaitForAssertion(() => Assert.Equal(tab, cut.FindAll(".rz-form-field").Count));
         foreach (var padre in padres)
         {
-            cut.WaitForElement($"li[aria-label='{padre}']", Espera).Click();
-            cut.WaitForAssertion(() => Assert.DoesNotContain("rz-datatable-loading", cut.Markup), Espera);
+            cut.WaitForElement($"li[aria-label='{padre}']").Click();
+            cut.WaitForAssertion(() => Assert.DoesNotContain("rz-datatable-loading", cut.Markup));
         }
     }
 
@@ -78,26 +76,26 @@ public class ArbolEstructuraTests : PageTest
 
         Elegir(cut, 1);
         Boton(cut, "search").Click();
-        cut.WaitForAssertion(() => Assert.Single(avisos), Espera);
+        cut.WaitForAssertion(() => Assert.Single(avisos));
         Services.GetRequiredService<NotificationService>().Messages.Clear(); // closed: an equal one would not show again
         Elegir(cut, 2, "GRUPO COMERCIAL DEL NORTE");
         Boton(cut, "add_circle_outline").Click();
 
-        cut.WaitForAssertion(() => Assert.Equal(new[] { "Campos necesarios faltantes", "Campos necesarios faltantes" }, avisos), Espera);
+        cut.WaitForAssertion(() => Assert.Equal(new[] { "Campos necesarios faltantes", "Campos necesarios faltantes" }, avisos));
     }
 
     /// <summary>Adds a row on the current tab, types its fields (by placeholder) and saves it.</summary>
     static void Anadir(IRenderedComponent<ArbolEstructura> cut, params (string campo, string valor)[] campos)
     {
         Boton(cut, "add_circle_outline").Click();
-        foreach (var (campo, valor) in campos) cut.WaitForElement($"input[placeholder='{campo}']", Espera).Change(valor);
+        foreach (var (campo, valor) in campos) cut.WaitForElement($"input[placeholder='{campo}']").Change(valor);
         cut.Find("button[aria-label=Save]").Click();
         Listo(cut);
     }
 
     /// <summary>Waits until no row is being edited and nothing is loading.</summary>
     static void Listo(IRenderedComponent<ArbolEstructura> cut) =>
-        cut.WaitForState(() => !cut.Markup.Contains("Cargando") && !cut.Markup.Contains("rz-datatable-loading") && !cut.Markup.Contains("aria-label=\"Save\""), Espera);
+        cut.WaitForState(() => !cut.Markup.Contains("Cargando") && !cut.Markup.Contains("rz-datatable-loading") && !cut.Markup.Contains("aria-label=\"Save\""));
 
     [Fact]
     public async Task Anadir_EnCadaNivel_GuardaBajoSuPadre()
@@ -124,15 +122,15 @@ public class ArbolEstructuraTests : PageTest
         Elegir(cut, 1, "GRUPO COMERCIAL DEL NORTE");
 
         Boton(cut, "edit", 1).Click();
-        cut.WaitForElement("input[placeholder='Nombre Cuenta General...']", Espera).Change("VENTAS PISO");
+        cut.WaitForElement("input[placeholder='Nombre Cuenta General...']").Change("VENTAS PISO");
         cut.Find("button[aria-label=Save]").Click();
         Listo(cut);
         Boton(cut, "edit", 1).Click();
-        cut.WaitForElement("input[placeholder='Nombre Cuenta General...']", Espera).Change("OTRO NOMBRE");
+        cut.WaitForElement("input[placeholder='Nombre Cuenta General...']").Change("OTRO NOMBRE");
         cut.Find("button[aria-label=Cancel]").Click();
         Listo(cut);
 
-        cut.WaitForAssertion(() => Assert.Contains(Filas(cut, 1), f => f.Contains("VENTAS PISO")), Espera);
+        cut.WaitForAssertion(() => Assert.Contains(Filas(cut, 1), f => f.Contains("VENTAS PISO")));
         Assert.Equal(("VENTAS PISO", 1), (Store.CuentasGenerales[0].NombreCuenta, Store.CuentasGenerales[0].IdCatClienteGeneral));
     }
 
@@ -142,10 +140,10 @@ public class ArbolEstructuraTests : PageTest
         var cut = await Abrir();
 
         cut.Find(".rz-switch").Click();
-        cut.WaitForAssertion(() => Assert.False(Store.ClientesGenerales[0].isActive), Espera);
-        cut.WaitForAssertion(() => Assert.Contains("Inactivo", Filas(cut, 0).First()), Espera);
+        cut.WaitForAssertion(() => Assert.False(Store.ClientesGenerales[0].isActive));
+        cut.WaitForAssertion(() => Assert.Contains("Inactivo", Filas(cut, 0).First()));
         cut.Find(".rz-switch").Click();
 
-        cut.WaitForAssertion(() => Assert.True(Store.ClientesGenerales[0].isActive), Espera);
+        cut.WaitForAssertion(() => Assert.True(Store.ClientesGenerales[0].isActive));
     }
 }
