@@ -2,4 +2,6 @@ namespace ControlRH.Shared.Dto;
 
 public class DivisionDto
 {
+    public int IdDivision { get; set; }
+    public string Nombre { get; set; }
 }

@@ -94,11 +94,11 @@ namespace ControlRH.Client.Components
                     break;
                 case 2:
                     checkStep1();
-                    checkStep2();
+                    nextStepFormActivacion();
                     break;
                 case 3:
                     checkStep1();
-                    checkStep2();
+                    nextStepFormActivacion();
                     break;
                 case 4:
                     break;

@@ -11,7 +11,6 @@ using Radzen;
 using Blazored.LocalStorage;
 using Microsoft.JSInterop;
 using System.Security.Claims;
-using ControlRH.Shared.Componentes;
 using System.ComponentModel.DataAnnotations;
 
 namespace ControlRH.Client.Components

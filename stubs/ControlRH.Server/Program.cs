@@ -12,6 +12,7 @@ app.UseStaticFiles();
 
 app.MapLogin();
 app.MapAutorizacion();
+app.MapActivacion();
 
 app.MapFallbackToFile("index.html");
 

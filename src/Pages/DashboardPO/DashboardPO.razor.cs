@@ -68,6 +68,7 @@ namespace ControlRH.Client.Pages.DashboardPO
         private Blazored.LocalStorage.ILocalStorageService localStorage { get; set; } = null!;
 
         [Inject] private Services.IServiceDashboard _ServiceDashboard { get; set; }
+        [Inject] private Services.IServicePuestoActivacion _ServicePuestoActivacion { get; set; }
 
         protected override async Task OnInitializedAsync(){
             // The layout title is set and a render is requested before the local storage read, so
@@ -83,6 +84,7 @@ namespace ControlRH.Client.Pages.DashboardPO
                 {
                     Usr = JsonConvert.DeserializeObject<UsuarioPODto>(usr);
                     isLoading = false;
+                    await getActivaciones();
                 }
                 else
                 {
@@ -163,8 +165,53 @@ namespace ControlRH.Client.Pages.DashboardPO
             }
         }
 
-        public void openDetails(object args)
+        /// <summary>
+        /// Runs when a request's row is expanded: loads the people and vacancies of that activation
+        /// into the second detail grid.
+        /// </summary>
+        public async Task openDetails(object args)
         {
+            var _activacion = (ActivacionDto)args;
+            Data4MasterDetail2 = new List<PuestoActivacionDto>();
+            try
+            {
+                HttpResponseMessage respuestaHttp = await _ServicePuestoActivacion.getPersonalActivacion(Usr.Token, _activacion.IdActivacion.Value);
+                if (respuestaHttp.IsSuccessStatusCode)
+                {
+                    Response response = JsonConvert.DeserializeObject<Response>(await respuestaHttp.Content.ReadAsStringAsync());
+                    if (response.Success)
+                        Data4MasterDetail2 = JsonConvert.DeserializeObject<List<PuestoActivacionDto>>(response.Data.ToString());
+                    else
+                        NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: ", Detail = response.Message });
+                }
+                else if (respuestaHttp.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                {
+                    NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Sesión Caducada", Detail = "Ingrese Nuevamente" });
+                    NavManager.NavigateTo("/Login", false);
+                }
+                else
+                {
+                    NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = respuestaHttp.StatusCode.ToString(), Detail = respuestaHttp.ReasonPhrase });
+                }
+            }
+            catch (Exception ex)
+            {
+                NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: " + ex.Source, Detail = ex.Message });
+            }
+            await InvokeAsync(() => StateHasChanged());
+        }
+
+        /// <summary>
+        /// Opens the request form: 1 new (no row), 2 modify, 3 add positions, 4 re-activate (on the
+        /// given row). The form closes itself without a result, so the grid is reloaded either way.
+        /// </summary>
+        private async Task openFormatoActivacion(int tipoActivacion, ActivacionDto _activacion)
+        {
+            string[] titulos = { "", "Nueva Activación", "Modificar Activación", "Agregar Posiciones a la Activación", "Reactivar Activación" };
+            await DialogService.OpenAsync<FormatoActivacion>($"{titulos[tipoActivacion]} {_activacion?.IdActivacion}",
+                new Dictionary<string, object>() { { "Usr", Usr }, { "_ActivacionInForm", _activacion }, { "SelectedTipoActivacion", tipoActivacion } },
+                new DialogOptions() { Width = "90%", Height = "90%", CloseDialogOnOverlayClick = false, ShowClose = true });
+            await getActivaciones();
         }
 
         /// <summary>
@@ -396,6 +443,8 @@ namespace ControlRH.Client.Pages.DashboardPO
             });
             // The content row is always built but only visible after a card is chosen.
             BuildRow(builder, 5, opcSelected, FlexWrap.NoWrap, BuildSelectedContent);
+            // The activations grid shows with the menu cards.
+            BuildRow(builder, 6, !opcSelected, FlexWrap.NoWrap, BuildActivaciones);
         }
 
         /// <summary>
@@ -530,6 +579,172 @@ namespace ControlRH.Client.Pages.DashboardPO
                 card.CloseComponent();
             }));
             builder.CloseComponent();
+        }
+
+        private void BuildActivaciones(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<RadzenCard>(0);
+            builder.AddAttribute(1, "Style", "width:100%");
+            builder.AddAttribute(2, "Variant", Variant.Filled);
+            builder.AddAttribute(3, "Class", "rz-shadow-7 rz-border-radius-3 rz-p-4");
+            builder.AddAttribute(4, "ChildContent", (RenderFragment)(card =>
+            {
+                card.OpenComponent<RadzenStack>(0);
+                card.AddAttribute(1, "Orientation", Orientation.Horizontal);
+                card.AddAttribute(2, "AlignItems", AlignItems.Center);
+                card.AddAttribute(3, "JustifyContent", JustifyContent.SpaceBetween);
+                card.AddAttribute(4, "class", "rz-mb-4");
+                card.AddAttribute(5, "ChildContent", (RenderFragment)(stack =>
+                {
+                    stack.OpenComponent<RadzenText>(0);
+                    stack.AddAttribute(1, "TextStyle", TextStyle.H5);
+                    stack.AddAttribute(2, "ChildContent", (RenderFragment)(text => text.AddMarkupContent(0, "<strong>Activaciones</strong>")));
+                    stack.CloseComponent();
+                    stack.OpenComponent<RadzenButton>(3);
+                    stack.AddAttribute(4, "Text", "Nueva activación");
+                    stack.AddAttribute(5, "Icon", "add_circle_outline");
+                    stack.AddAttribute(6, "Style", "background: blueviolet");
+                    stack.AddAttribute(7, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => openFormatoActivacion(1, null)));
+                    stack.CloseComponent();
+                }));
+                card.CloseComponent();
+
+                card.OpenComponent<RadzenDataGrid<ActivacionDto>>(6);
+                card.AddAttribute(7, "Data", Data4Grid);
+                card.AddAttribute(8, "IsLoading", IsLoadingMainDataGrid);
+                card.AddAttribute(9, "EmptyText", "Sin Información");
+                card.AddAttribute(10, "AllowPaging", true);
+                card.AddAttribute(11, "PageSize", 10);
+                card.AddAttribute(12, "AllowSorting", true);
+                card.AddAttribute(13, "GridLines", DataGridGridLines.Both);
+                card.AddAttribute(14, "Density", Density.Compact);
+                card.AddAttribute(15, "ExpandMode", DataGridExpandMode.Single);
+                card.AddAttribute(16, "RowExpand", EventCallback.Factory.Create<ActivacionDto>(this, args => openDetails(args)));
+                card.AddAttribute(17, "Template", (RenderFragment<ActivacionDto>)(act => detail => BuildDetalles(detail, act)));
+                card.AddAttribute(18, "Columns", (RenderFragment)(columns =>
+                {
+                    string[] tipos = { "", "Nueva", "Modificación", "Posiciones adicionales", "Reactivación" };
+                    BuildColumn<ActivacionDto>(columns, 0, "Folio", a => a.IdActivacion, "IdActivacion", "80px");
+                    BuildColumn<ActivacionDto>(columns, 1, "Tipo", a => tipos.ElementAtOrDefault(a.IdCatTipoActivacion)
+                        + (a.IdActivacionOldRef.HasValue && a.IdActivacionOldRef != a.IdActivacion ? $" de {a.IdActivacionOldRef}" : ""));
+                    BuildColumn<ActivacionDto>(columns, 2, "Referencia", a => a.IdTipoReferencia == 3 ? $"IP ({a.NombreCatAutorizaAdminNom} / {a.NombreCatAutorizaAdminDG})" : $"{a.numRef}");
+                    BuildColumn<ActivacionDto>(columns, 3, "Cliente", a => $"{a.ClienteGenNombre} / {a.ClienteNombre}");
+                    BuildColumn<ActivacionDto>(columns, 4, "División / Unidad (UEN)", a => $"{a.DivisionNombre} / {a.UnidadNegocioNombre} ({a.Uen})");
+                    BuildColumn<ActivacionDto>(columns, 5, "Cuenta", a => $"{a.CuentaGeneralNombre} / {a.CuentaProductoNombre}");
+                    BuildColumn<ActivacionDto>(columns, 6, "Empresa", a => a.EmpresaNombre);
+                    BuildColumn<ActivacionDto>(columns, 7, "PO", a => a.PoautorizadoMin, "PoautorizadoMin", "70px");
+                    BuildColumn<ActivacionDto>(columns, 8, "Vigencia", a => $"{a.FechaInicio:dd/MM/yyyy} - {a.FechaFin:dd/MM/yyyy}", "FechaInicio");
+                    BuildColumn<ActivacionDto>(columns, 9, "Observaciones", a => a.Observaciones);
+                    columns.OpenComponent<RadzenDataGridColumn<ActivacionDto>>(10);
+                    columns.AddAttribute(11, "Title", "Acciones");
+                    columns.AddAttribute(12, "Width", "200px");
+                    columns.AddAttribute(13, "Template", (RenderFragment<ActivacionDto>)(act => cell =>
+                    {
+                        cell.OpenComponent<RadzenStack>(0);
+                        cell.AddAttribute(1, "Orientation", Orientation.Vertical);
+                        cell.AddAttribute(2, "Gap", "0.25rem");
+                        cell.AddAttribute(3, "ChildContent", (RenderFragment)(buttons =>
+                        {
+                            BuildActionButton(buttons, 0, "Modificar", "edit", ButtonStyle.Warning, () => openFormatoActivacion(2, act));
+                            BuildActionButton(buttons, 1, "Agregar posiciones", "add_circle_outline", ButtonStyle.Info, () => openFormatoActivacion(3, act));
+                            BuildActionButton(buttons, 2, "Reactivar", "autorenew", ButtonStyle.Success, () => openFormatoActivacion(4, act));
+                        }));
+                        cell.CloseComponent();
+                    }));
+                    columns.CloseComponent();
+                }));
+                card.AddComponentReferenceCapture(19, value => MainDataGrid = (RadzenDataGrid<ActivacionDto>)value);
+                card.CloseComponent();
+            }));
+            builder.CloseComponent();
+        }
+
+        /// <summary>
+        /// The expanded request: its position lines with their daily total, then the people and
+        /// vacancies openDetails loaded for it.
+        /// </summary>
+        private void BuildDetalles(RenderTreeBuilder builder, ActivacionDto act)
+        {
+            builder.OpenComponent<RadzenText>(0);
+            builder.AddAttribute(1, "TextStyle", TextStyle.Subtitle1);
+            builder.AddAttribute(2, "ChildContent", (RenderFragment)(text => text.AddContent(0, "Posiciones")));
+            builder.CloseComponent();
+            builder.OpenComponent<RadzenDataGrid<ActivacionDetalleDto>>(3);
+            builder.AddAttribute(4, "Data", act.detallePosiciones);
+            builder.AddAttribute(5, "EmptyText", "Sin Información");
+            builder.AddAttribute(6, "GridLines", DataGridGridLines.Both);
+            builder.AddAttribute(7, "Density", Density.Compact);
+            builder.AddAttribute(8, "Columns", (RenderFragment)(columns =>
+            {
+                BuildColumn<ActivacionDetalleDto>(columns, 0, "GCLAVE", d => $"{d.raiz_GCLAVE} {d.ConsecutivoInicial} - {d.ConsecutivoFinal}");
+                BuildColumn<ActivacionDetalleDto>(columns, 1, "Vacantes", d => d.CantidadVacantes);
+                BuildColumn<ActivacionDetalleDto>(columns, 2, "Categoría", d => $"{d.Categoria} {d.PosicionDescripcion}");
+                BuildColumn<ActivacionDetalleDto>(columns, 3, "Días", d => d.isDiasFijo ? d.WeekDays : "Variables");
+                BuildColumn<ActivacionDetalleDto>(columns, 4, "Horario", d => d.IsHorarioFijo ? $"{d.HorarioEntrada} - {d.HorarioSalida}" : "Variable");
+                BuildColumn<ActivacionDetalleDto>(columns, 5, "Ubicación", d => $"{d.nombreRegion} / {d.nombreEstado} / {d.nombreLocalidad}");
+                BuildColumn<ActivacionDetalleDto>(columns, 6, "Total diario", d => "$ " + calcularTotales(d));
+            }));
+            builder.AddComponentReferenceCapture(9, value => MasterDetail1 = (RadzenDataGrid<ActivacionDetalleDto>)value);
+            builder.CloseComponent();
+
+            builder.OpenComponent<RadzenText>(10);
+            builder.AddAttribute(11, "TextStyle", TextStyle.Subtitle1);
+            builder.AddAttribute(12, "class", "rz-mt-4");
+            builder.AddAttribute(13, "ChildContent", (RenderFragment)(text => text.AddContent(0, "Personal y vacantes")));
+            builder.CloseComponent();
+            builder.OpenComponent<RadzenDataGrid<PuestoActivacionDto>>(14);
+            builder.AddAttribute(15, "Data", Data4MasterDetail2);
+            builder.AddAttribute(16, "EmptyText", "Sin Información");
+            builder.AddAttribute(17, "GridLines", DataGridGridLines.Both);
+            builder.AddAttribute(18, "Density", Density.Compact);
+            builder.AddAttribute(19, "AllowPaging", true);
+            builder.AddAttribute(20, "PageSize", 10);
+            builder.AddAttribute(21, "Columns", (RenderFragment)(columns =>
+            {
+                BuildColumn<PuestoActivacionDto>(columns, 0, "GCLAVE", p => p.GclaveCompleta);
+                BuildColumn<PuestoActivacionDto>(columns, 1, "Categoría", p => p.Categoria);
+                BuildColumn<PuestoActivacionDto>(columns, 2, "Estatus", p => (ControlRH.Shared.Roles.PuestoActivacionEstatus?)p.IdCatEstatusPuestoActivacion);
+                BuildColumn<PuestoActivacionDto>(columns, 3, "No Empleado", p => p.NoEmpleado);
+                BuildColumn<PuestoActivacionDto>(columns, 4, "Nombre", p => $"{p.NombresPersonal} {p.ApaternoPersonal} {p.AmaternoPersonal}");
+                BuildColumn<PuestoActivacionDto>(columns, 5, "RFC", p => p.Rfcpersonal);
+                BuildColumn<PuestoActivacionDto>(columns, 6, "Fecha Estatus", p => $"{p.FechaEstatus:dd/MM/yyyy}");
+            }));
+            builder.AddComponentReferenceCapture(22, value => MasterDetail2 = (RadzenDataGrid<PuestoActivacionDto>)value);
+            builder.CloseComponent();
+        }
+
+        private static void BuildColumn<T>(RenderTreeBuilder builder, int region, string title, Func<T, object> value, string property = null, string width = "auto")
+        {
+            builder.OpenRegion(region);
+            builder.OpenComponent<RadzenDataGridColumn<T>>(0);
+            builder.AddAttribute(1, "Title", title);
+            builder.AddAttribute(2, "Width", width);
+            if (property != null)
+                builder.AddAttribute(3, "Property", property);
+            builder.AddAttribute(4, "Template", (RenderFragment<T>)(item => cell =>
+            {
+                cell.OpenComponent<RadzenText>(0);
+                cell.AddAttribute(1, "TextStyle", TextStyle.Body2);
+                cell.AddAttribute(2, "Style", "white-space: normal; text-wrap: balance; overflow-wrap: anywhere;");
+                cell.AddAttribute(3, "ChildContent", (RenderFragment)(text => text.AddContent(0, value(item))));
+                cell.CloseComponent();
+            }));
+            builder.CloseComponent();
+            builder.CloseRegion();
+        }
+
+        private void BuildActionButton(RenderTreeBuilder builder, int region, string text, string icon, ButtonStyle style, Func<Task> onClick)
+        {
+            builder.OpenRegion(region);
+            builder.OpenComponent<RadzenButton>(0);
+            builder.AddAttribute(1, "Text", text);
+            builder.AddAttribute(2, "Icon", icon);
+            builder.AddAttribute(3, "ButtonStyle", style);
+            builder.AddAttribute(4, "Size", ButtonSize.ExtraSmall);
+            builder.AddAttribute(5, "Shade", Shade.Lighter);
+            builder.AddAttribute(6, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => onClick()));
+            builder.CloseComponent();
+            builder.CloseRegion();
         }
     }
 }

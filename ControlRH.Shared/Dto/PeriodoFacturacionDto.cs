@@ -1,0 +1,7 @@
+namespace ControlRH.Shared.Dto;
+
+public class PeriodoFacturacionDto
+{
+    public int IdCatPeriodoFacturacion { get; set; }
+    public string Nombre { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace ControlRH.Shared.Dto;
+
+public class TipoNominaDto
+{
+    public int IdCatTipoNomina { get; set; }
+    public string Nombre { get; set; }
+}
