@@ -13,6 +13,7 @@ app.UseStaticFiles();
 app.MapLogin();
 app.MapAutorizacion();
 app.MapActivacion();
+app.MapRolEmpleado();
 
 app.MapFallbackToFile("index.html");
 
