@@ -14,6 +14,7 @@ app.MapLogin();
 app.MapAutorizacion();
 app.MapActivacion();
 app.MapRolEmpleado();
+app.MapBajas();
 
 app.MapFallbackToFile("index.html");
 
