@@ -15,6 +15,7 @@ app.MapAutorizacion();
 app.MapActivacion();
 app.MapRolEmpleado();
 app.MapBajas();
+app.MapEncuesta();
 
 app.MapFallbackToFile("index.html");
 
