@@ -25,7 +25,7 @@ namespace ControlRH.Client.Components
             numRef = _activacion.numRef;
             // Only the IP reference type carries payroll and general-direction approvers. The
             // other types leave these selections untouched.
-            if (numRef == 3) // IP
+            if (SelectedTipoRef == 3) // IP
             {
                 selectedNomina = CatAutorizadoresNom.FirstOrDefault(o => o.IdCatAutorizaAdmin == _activacion.IdCatAutorizaAdminNom);
                 selectedDG = CatAutorizadoresDG.FirstOrDefault(o => o.IdCatAutorizaAdmin == _activacion.IdCatAutorizaAdminDG);
@@ -389,9 +389,9 @@ namespace ControlRH.Client.Components
         #endregion
         #region Logica Peticiones API
         /// <summary>
-        /// isready is cleared and rendered before the request, while the call is in flight. The
-        /// dialog closes only on a successful response. Every error path shows a notification and
-        /// leaves the form open with its data.
+        /// isready is cleared and rendered before the request, while the call is in flight, and set
+        /// again when it ends. The dialog closes only on a successful response. Every error path
+        /// shows a notification and leaves the form open with its data.
         /// </summary>
         private async Task Save2DB(ActivacionDto _activacion)
         {
@@ -435,6 +435,11 @@ namespace ControlRH.Client.Components
             catch (Exception ex)
             {
                 NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: " + ex.Source, Detail = ex.Message });
+            }
+            finally
+            {
+                isready = true;
+                await InvokeAsync(() => { StateHasChanged(); });
             }
         }
 

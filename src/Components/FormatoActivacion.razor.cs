@@ -224,7 +224,7 @@ namespace ControlRH.Client.Components
             SelectedTipoRef = (int)_activacion.IdTipoReferencia;
             numRef = _activacion.numRef;
 
-            if (numRef == 3)
+            if (SelectedTipoRef == 3)
             {
                 selectedNomina = CatAutorizadoresNom.FirstOrDefault(o => o.IdCatAutorizaAdmin == _activacion.IdCatAutorizaAdminNom);
                 selectedDG = CatAutorizadoresDG.FirstOrDefault(o => o.IdCatAutorizaAdmin == _activacion.IdCatAutorizaAdminDG);
@@ -300,7 +300,7 @@ namespace ControlRH.Client.Components
             SelectedTipoRef = (int)_activacion.IdTipoReferencia;
             numRef = _activacion.numRef;
 
-            if (numRef == 3)
+            if (SelectedTipoRef == 3)
             {
                 selectedNomina = CatAutorizadoresNom.FirstOrDefault(o => o.IdCatAutorizaAdmin == _activacion.IdCatAutorizaAdminNom);
                 selectedDG = CatAutorizadoresDG.FirstOrDefault(o => o.IdCatAutorizaAdmin == _activacion.IdCatAutorizaAdminDG);
