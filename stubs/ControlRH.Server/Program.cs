@@ -16,6 +16,7 @@ app.MapActivacion();
 app.MapRolEmpleado();
 app.MapBajas();
 app.MapEncuesta();
+app.MapEstructura();
 
 app.MapFallbackToFile("index.html");
 
