@@ -12,6 +12,7 @@ app.UseStaticFiles();
 
 app.MapLogin();
 app.MapAutorizacion();
+app.MapActivacion();
 app.MapRolEmpleado();
 app.MapBajas();
 app.MapEncuesta();

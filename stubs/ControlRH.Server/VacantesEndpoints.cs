@@ -14,13 +14,6 @@ public static class VacantesEndpoints
 
     public static void MapVacantes(this IEndpointRouteBuilder app)
     {
-        // The people and vacancies of an activation.
-        app.MapGet("api/PuestoActivacion/getPersonalActivacion/{id:int}", (int id, Store store) =>
-        {
-            lock (store)
-                return new Response { Success = true, Data = store.PuestosActivacion.Where(p => p.IdActivacion == id).OrderBy(p => p.IdPuestoActivacion).ToList() };
-        }).RequireToken();
-
         // Hired people of the vacancy's category who hold no position yet.
         app.MapGet("api/PuestoActivacion/getPersonalFromAltas/{idPuestoActivacion:int}", (int idPuestoActivacion, Store store) =>
         {
