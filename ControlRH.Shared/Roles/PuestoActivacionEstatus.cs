@@ -6,5 +6,6 @@ namespace ControlRH.Shared.Roles;
 public enum PuestoActivacionEstatus
 {
     Vacante = 1,
-    Asignado = 5
+    Asignado = 5,
+    SolicitudBaja = 10
 }

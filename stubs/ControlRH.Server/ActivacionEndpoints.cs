@@ -25,7 +25,7 @@ public static class ActivacionEndpoints
         Lista(app, "api/Activacion/getCatRegiones", s => s.Regiones);
         Lista(app, "api/CatAutorizaAdmin/obtenerAutorizadoresNomina", s => Autorizadores(s, "Nomina"));
         Lista(app, "api/CatAutorizaAdmin/obtenerAutorizadoresDirecionGeneral", s => Autorizadores(s, "DG"));
-        Lista(app, "api/DashboardPO/getDashActivaciones", s => s.Activaciones.OrderByDescending(a => a.IdActivacion));
+        Lista(app, "api/DashboardPO/getDashActivaciones", s => s.Activaciones.Where(a => a.IdCatEstatusActivacion != Store.ActivacionCancelada).OrderByDescending(a => a.IdActivacion));
 
         // Each cascading list is filtered by the parent the form posts.
         app.MapPost("api/Division/getCatDivisiones", (ClienteDto body, Store store) =>

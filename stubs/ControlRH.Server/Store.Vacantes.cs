@@ -9,9 +9,6 @@ public partial class Store
     /// <summary>Hired people; one is placed once a position of an activation holds their number.</summary>
     public List<Alta> Altas { get; set; } = new();
 
-    /// <summary>A position whose holder has a termination requested (FormatoIncapacidad's 10).</summary>
-    public const int PuestoSolicitudBaja = 10;
-
     /// <summary>An activation closed through "Conservar colaboradores".</summary>
     public const int ActivacionCancelada = 3;
 }

@@ -94,7 +94,7 @@ public static class VacantesEndpoints
                 if (bajas.Count == 0) return new Response { Success = false, Message = "No hay colaboradores para dar de baja" };
                 foreach (var p in bajas)
                 {
-                    p.IdCatEstatusPuestoActivacion = Store.PuestoSolicitudBaja;
+                    p.IdCatEstatusPuestoActivacion = (int)PuestoActivacionEstatus.SolicitudBaja;
                     p.Observaciones = "Baja masiva por cierre de la activación " + p.IdActivacion;
                     p.IdUsuarioEstatusBy = usuario?.IdUsuario;
                     p.FechaEstatus = DateTime.Now;

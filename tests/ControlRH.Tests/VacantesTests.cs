@@ -1,45 +1,44 @@
 using AngleSharp.Dom;
 using Bunit;
-using ControlRH.Client.Components;
-using ControlRH.Shared.Dto;
-using ControlRH.Shared.LoginDtos;
-using Microsoft.AspNetCore.Components;
-using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json;
-using Radzen;
+using ControlRH.Client.Pages.DashboardPO;
 using Radzen.Blazor;
 using Xunit;
 
 namespace ControlRH.Tests;
 
+/// <summary>The vacancy dialogs, opened from the dashboard's activations grid (row 0 is folio 2, row 1 folio 1).</summary>
 public class VacantesTests : PageTest
 {
     IRenderedComponent<RadzenComponents> dialogs;
-    UsuarioPODto usr;
+    IRenderedComponent<DashboardPO> cut;
 
-    /// <summary>Opens the dialog as the dashboard does; the task ends with what the dialog closes with.</summary>
-    async Task<Task<dynamic>> Abre<T>(string titulo, string espera, params (string, object)[] parametros) where T : ComponentBase
+    /// <summary>Expands folio 2 and clicks the <paramref name="fila"/>-th button of the grid named so.</summary>
+    async Task Abre(string boton, int fila, string espera)
     {
-        usr ??= await SignIn("rhtotal");
-        dialogs ??= Render<RadzenComponents>();
-        var dialogo = Services.GetRequiredService<DialogService>();
-        var valores = parametros.Prepend(("Usr", usr)).ToDictionary(p => p.Item1, p => p.Item2);
-        Task<dynamic> cierre = null;
-        await dialogs.InvokeAsync(() => { cierre = dialogo.OpenAsync<T>(titulo, valores, new DialogOptions { Width = "800px" }); });
-        dialogs.WaitForAssertion(() => Assert.Contains(espera, dialogs.Markup), TimeSpan.FromSeconds(10));
-        return cierre;
+        await SignIn("rhtotal");
+        dialogs = Render<RadzenComponents>();
+        cut = RenderPage<DashboardPO>();
+        cut.WaitForAssertion(() => Assert.Contains("Temporada alta", cut.Markup));
+        cut.FindAll(".rz-row-toggler")[0].Click();
+        cut.WaitForAssertion(() => Assert.Contains("DIMJ890720EF3", cut.Markup));
+        cut.FindAll("button").Where(b => b.TextContent.Contains(boton)).ElementAt(fila).Click();
+        dialogs.WaitForAssertion(() => Assert.Contains(espera, dialogs.Markup));
     }
 
-    /// <summary>A copy of a stored position, as the grid holds it.</summary>
-    PuestoActivacionDto Puesto(int id) =>
-        JsonConvert.DeserializeObject<PuestoActivacionDto>(JsonConvert.SerializeObject(Store.PuestosActivacion.Single(p => p.IdPuestoActivacion == id)));
-
     IElement Boton(string texto) => dialogs.FindAll("button").First(b => b.TextContent.Contains(texto));
+
+    bool ConfirmarActivo => !Boton("Confirmar").HasAttribute("disabled");
+
+    (int?, int?) Puesto(string gclave)
+    {
+        var p = Store.PuestosActivacion.Single(p => p.GclaveCompleta == gclave);
+        return (p.NoEmpleado, p.IdCatEstatusPuestoActivacion);
+    }
 
     [Fact]
     public async Task AsignarVacante_ConUnaAlta()
     {
-        var cierre = await Abre<FormatoAsignarVacante>("Asignar", "María Fernanda", ("vacante4Cubrir", Puesto(4)));
+        await Abre("Asignar", 0, "María Fernanda");
         Assert.DoesNotContain("Ricardo", dialogs.Markup);
 
         dialogs.Find("#search").Input("HERJX");
@@ -51,71 +50,65 @@ public class VacantesTests : PageTest
         dialogs.WaitForAssertion(() => Assert.Contains("HERJ880704LK9", dialogs.Markup));
         Boton("Confirmar").Click();
 
-        PuestoActivacionDto asignado = await cierre.WaitAsync(TimeSpan.FromSeconds(10));
-        Assert.Equal((4002, "José"), (asignado.NoEmpleado, asignado.NombresPersonal));
-        var puesto = Store.PuestosActivacion.Single(p => p.IdPuestoActivacion == 4);
-        Assert.Equal((4002, 5, 64010), (puesto.NoEmpleado, puesto.IdCatEstatusPuestoActivacion, puesto.CodigoPostal));
+        cut.WaitForAssertion(() => Assert.Contains("José Hernández Ruiz", cut.Markup));
+        Assert.Equal((4002, 5), Puesto("MTYPRO-5"));
+        Assert.Equal(64010, Store.PuestosActivacion.Single(p => p.GclaveCompleta == "MTYPRO-5").CodigoPostal);
     }
 
-    /// <summary>Opens the incapacity dialog on Luis (position 3 of activation 2) and writes the reasons.</summary>
-    async Task<Task<dynamic>> AbreIncapacidad()
+    /// <summary>Opens "Incapacidad" on Luis (MTYPRO-3 of folio 2), writes the reasons and gives a folio.</summary>
+    async Task Incapacidad(int folio, string espera)
     {
-        var cierre = await Abre<FormatoIncapacidad>("Incapacidad", "RAVL900101AB1", ("puesto4incapacidad", Puesto(3)),
-            ("_activacionOrigen", Store.Activaciones.Single(a => a.IdActivacion == 2)));
+        await Abre("Incapacidad", 0, "RAVL900101AB1");
         dialogs.Find("textarea").Change("Incapacidad permanente");
-        return cierre;
+        Folio(folio, espera);
     }
 
     void Folio(int folio, string espera)
     {
-        dialogs.Find("input.rz-inputtext, .rz-numeric input").Change(folio.ToString());
+        dialogs.Find("input.rz-spinner-input").Change(folio.ToString());
         dialogs.WaitForAssertion(() => Assert.Contains(espera, dialogs.Markup));
     }
 
     void GClave(string gclave) => dialogs.FindAll("li").First(li => li.TextContent.Trim() == gclave).Click();
 
-    bool ConfirmarActivo => !Boton("Confirmar").HasAttribute("disabled");
-
     [Fact]
     public async Task Incapacidad_SolicitaLaBajaYNombraLaVacante()
     {
-        var cierre = await AbreIncapacidad();
-        Folio(1, "MTYPRO-1");
+        await Incapacidad(1, "MTYPRO-1");
         GClave("MTYPRO-2");
         dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
         Boton("Confirmar").Click();
 
-        PuestoActivacionDto puesto = await cierre.WaitAsync(TimeSpan.FromSeconds(10));
-        Assert.Equal(10, puesto.IdCatEstatusPuestoActivacion);
-        var guardado = Store.PuestosActivacion.Single(p => p.IdPuestoActivacion == 3);
-        Assert.Equal((10, "Motivos: Incapacidad permanente,Folio: 1,GClave: MTYPRO-2", 1),
-            (guardado.IdCatEstatusPuestoActivacion, guardado.Observaciones, guardado.IdUsuarioEstatusBy));
+        cut.WaitForAssertion(() => Assert.Contains("SolicitudBaja", cut.Markup));
+        Assert.Contains("Motivos: Incapacidad permanente,Folio: 1,GClave: MTYPRO-2", cut.Markup);
+        Assert.Equal((2001, 10), Puesto("MTYPRO-3"));
+        Assert.Equal(1, Store.PuestosActivacion.Single(p => p.GclaveCompleta == "MTYPRO-3").IdUsuarioEstatusBy);
     }
 
     [Fact]
     public async Task Incapacidad_FolioPropioUOtraCategoria_SeRechazan()
     {
-        await AbreIncapacidad();
-        Folio(1, "MTYPRO-1");
+        Store.PuestosActivacion.Single(p => p.GclaveCompleta == "MTYPRO-2").Categoria = "VEN-01";
+        await Incapacidad(1, "MTYPRO-1");
         GClave("MTYPRO-1");
         dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
         Folio(2, "Folio de activación incorrecto");
         Assert.False(ConfirmarActivo);
 
-        Folio(3, "MTYSUP-2");
+        Folio(1, "MTYPRO-2");
         Assert.False(ConfirmarActivo);
-        GClave("MTYSUP-2");
+        GClave("MTYPRO-2");
         dialogs.WaitForAssertion(() => Assert.Contains("Gclave Incorrecta", dialogs.Markup));
         Assert.False(ConfirmarActivo);
-        Assert.Equal(5, Store.PuestosActivacion.Single(p => p.IdPuestoActivacion == 3).IdCatEstatusPuestoActivacion);
+        Assert.Equal((2001, 5), Puesto("MTYPRO-3"));
     }
 
     [Fact]
     public async Task ConservarColaboradores_ColocaLosConservadosDaDeBajaAlRestoYCancela()
     {
-        var cierre = await Abre<FormatoConservarColab>("Conservar colaboradores", "Ana", ("_activacionInForm", Store.Activaciones.Single(a => a.IdActivacion == 3)));
         var excel = JSInterop.SetupModule("./scripts/DescargaExcel.js");
-        dialogs.Find("li[aria-label='2101']").Click();
+        await Abre("Conservar colaboradores", 0, "Jorge");
+        dialogs.Find("li[aria-label='2001']").Click();
         dialogs.Find("button[title='Move all selected source items to target collection']").Click();
         Boton("Siguiente").Click();
         dialogs.Find("input[placeholder^='Ingrese el Folio']").Change("1");
@@ -123,28 +116,23 @@ public class VacantesTests : PageTest
         dialogs.WaitForAssertion(() => Assert.Contains("MTYPRO-2", dialogs.Markup));
         Assert.False(ConfirmarActivo);
         Boton("how_to_reg").Click();
-        dialogs.WaitForAssertion(() => dialogs.FindAll("li.rz-dropdown-item").Single(li => li.TextContent.Contains("2101 Ana")).Click());
+        dialogs.WaitForAssertion(() => dialogs.FindAll("li.rz-dropdown-item").Single(li => li.TextContent.Contains("2001 Luis")).Click());
         Boton("how_to_reg").Click();
         dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
         Boton("Confirmar").Click();
 
-        await cierre.WaitAsync(TimeSpan.FromSeconds(10));
-        var estatus = Store.PuestosActivacion.Where(p => p.IdActivacion == 3 || p.IdPuestoActivacion == 1)
-            .ToDictionary(p => p.GclaveCompleta, p => (p.NoEmpleado, p.IdCatEstatusPuestoActivacion));
-        Assert.Equal((2101, 5), estatus["MTYPRO-1"]);
-        Assert.Equal((null, 1), estatus["MTYPRO-6"]);
-        Assert.Equal((2102, 10), estatus["MTYPRO-7"]);
-        Assert.Equal((2103, 10), estatus["MTYSUP-1"]);
-        Assert.Equal(new[] { ("MTYPRO-7", "Fin de proyecto"), ("MTYSUP-1", "Fin de proyecto") },
-            Store.SolicitudesBaja.Where(b => b.NumeroEmpleado is > 2100 and < 2200).Select(b => (b.GClave, b.DescripcionSubMotivoTerminacion)));
-        Assert.Equal(ControlRH.Server.Store.ActivacionCancelada, Store.Activaciones.Single(a => a.IdActivacion == 3).IdCatEstatusActivacion);
+        cut.WaitForAssertion(() => Assert.DoesNotContain("Temporada alta", cut.Markup));
+        Assert.Equal(((2001, 5), (null, 1), (2102, 10)), (Puesto("MTYPRO-1"), Puesto("MTYPRO-3"), Puesto("MTYPRO-4")));
+        Assert.Equal("Fin de proyecto", Store.SolicitudesBaja.Single(b => b.NumeroEmpleado == 2102).DescripcionSubMotivoTerminacion);
+        Assert.Equal(ControlRH.Server.Store.ActivacionCancelada, Store.Activaciones.Single(a => a.IdActivacion == 2).IdCatEstatusActivacion);
         Assert.StartsWith("ReporteBajasMasivas_", (string)excel.Invocations["saveExcelFile"].Single().Arguments[0]);
     }
 
     [Fact]
     public async Task ConservarColaboradores_SinConservadosOSinVacantesSuficientes_NoAvanza()
     {
-        await Abre<FormatoConservarColab>("Conservar colaboradores", "Ana", ("_activacionInForm", Store.Activaciones.Single(a => a.IdActivacion == 3)));
+        Store.PuestosActivacion.Single(p => p.GclaveCompleta == "MTYPRO-2").IdCatEstatusPuestoActivacion = 5;
+        await Abre("Conservar colaboradores", 0, "Jorge");
         Boton("Siguiente").Click();
         dialogs.WaitForAssertion(() => Assert.Contains("Debe seleccionar al menos un colaborador", dialogs.Markup));
         Assert.Empty(dialogs.FindAll("input[placeholder^='Ingrese el Folio']"));

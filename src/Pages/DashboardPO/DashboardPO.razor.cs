@@ -215,6 +215,39 @@ namespace ControlRH.Client.Pages.DashboardPO
         }
 
         /// <summary>
+        /// Closes the activation keeping the chosen collaborators in another one's vacancies. The
+        /// dialog closes without a result, so the grid is reloaded either way.
+        /// </summary>
+        private async Task openConservarColab(ActivacionDto _activacion)
+        {
+            await DialogService.OpenAsync<FormatoConservarColab>($"Conservar colaboradores de la activación {_activacion.IdActivacion}",
+                new Dictionary<string, object>() { { "Usr", Usr }, { "_activacionInForm", _activacion } },
+                new DialogOptions() { Width = "70%", CloseDialogOnOverlayClick = false, ShowClose = true });
+            await getActivaciones();
+        }
+
+        /// <summary>
+        /// Covers a vacancy with a hired person, or requests the termination of the position's
+        /// holder for incapacity. Both dialogs change the row they get even when they fail, so the
+        /// activation's people and vacancies are reloaded when they close.
+        /// </summary>
+        private async Task openAsignarVacante(ActivacionDto _activacion, PuestoActivacionDto _vacante)
+        {
+            await DialogService.OpenAsync<FormatoAsignarVacante>($"Asignar vacante {_vacante.GclaveCompleta}",
+                new Dictionary<string, object>() { { "Usr", Usr }, { "vacante4Cubrir", _vacante } },
+                new DialogOptions() { Width = "60%", CloseDialogOnOverlayClick = false, ShowClose = true });
+            await openDetails(_activacion);
+        }
+
+        private async Task openIncapacidad(ActivacionDto _activacion, PuestoActivacionDto _puesto)
+        {
+            await DialogService.OpenAsync<FormatoIncapacidad>($"Baja por incapacidad {_puesto.GclaveCompleta}",
+                new Dictionary<string, object>() { { "Usr", Usr }, { "puesto4incapacidad", _puesto }, { "_activacionOrigen", _activacion } },
+                new DialogOptions() { Width = "60%", CloseDialogOnOverlayClick = false, ShowClose = true });
+            await openDetails(_activacion);
+        }
+
+        /// <summary>
         /// Builds the daily total from the base pay plus the fixed incentive. Aids, prizes and
         /// extra support are added only when their flag is true, and a null flag counts as off. For
         /// example, a base of 300, an incentive of 50, aids of 20 (food) and 10 (phone), and
@@ -648,6 +681,7 @@ namespace ControlRH.Client.Pages.DashboardPO
                             BuildActionButton(buttons, 0, "Modificar", "edit", ButtonStyle.Warning, () => openFormatoActivacion(2, act));
                             BuildActionButton(buttons, 1, "Agregar posiciones", "add_circle_outline", ButtonStyle.Info, () => openFormatoActivacion(3, act));
                             BuildActionButton(buttons, 2, "Reactivar", "autorenew", ButtonStyle.Success, () => openFormatoActivacion(4, act));
+                            BuildActionButton(buttons, 3, "Conservar colaboradores", "group_remove", ButtonStyle.Danger, () => openConservarColab(act));
                         }));
                         cell.CloseComponent();
                     }));
@@ -708,6 +742,18 @@ namespace ControlRH.Client.Pages.DashboardPO
                 BuildColumn<PuestoActivacionDto>(columns, 4, "Nombre", p => $"{p.NombresPersonal} {p.ApaternoPersonal} {p.AmaternoPersonal}");
                 BuildColumn<PuestoActivacionDto>(columns, 5, "RFC", p => p.Rfcpersonal);
                 BuildColumn<PuestoActivacionDto>(columns, 6, "Fecha Estatus", p => $"{p.FechaEstatus:dd/MM/yyyy}");
+                BuildColumn<PuestoActivacionDto>(columns, 7, "Observaciones", p => p.Observaciones);
+                columns.OpenComponent<RadzenDataGridColumn<PuestoActivacionDto>>(8);
+                columns.AddAttribute(9, "Title", "Acciones");
+                columns.AddAttribute(10, "Width", "130px");
+                columns.AddAttribute(11, "Template", (RenderFragment<PuestoActivacionDto>)(puesto => cell =>
+                {
+                    if (puesto.IdCatEstatusPuestoActivacion == (int)ControlRH.Shared.Roles.PuestoActivacionEstatus.Vacante)
+                        BuildActionButton(cell, 0, "Asignar", "how_to_reg", ButtonStyle.Info, () => openAsignarVacante(act, puesto));
+                    else if (puesto.IdCatEstatusPuestoActivacion == (int)ControlRH.Shared.Roles.PuestoActivacionEstatus.Asignado)
+                        BuildActionButton(cell, 1, "Incapacidad", "personal_injury", ButtonStyle.Danger, () => openIncapacidad(act, puesto));
+                }));
+                columns.CloseComponent();
             }));
             builder.AddComponentReferenceCapture(22, value => MasterDetail2 = (RadzenDataGrid<PuestoActivacionDto>)value);
             builder.CloseComponent();
