@@ -19,13 +19,16 @@ public class VacantesTests : PageTest
         dialogs = Render<RadzenComponents>();
         cut = RenderPage<DashboardPO>();
         cut.WaitForAssertion(() => Assert.Contains("Temporada alta", cut.Markup));
-        cut.FindAll(".rz-row-toggler")[0].Click();
+        cut.WaitForAssertion(() => cut.FindAll(".rz-row-toggler")[0].Click());
         cut.WaitForAssertion(() => Assert.Contains("DIMJ890720EF3", cut.Markup));
-        cut.FindAll("button").Where(b => b.TextContent.Contains(boton)).ElementAt(fila).Click();
+        cut.WaitForAssertion(() => cut.FindAll("button").Where(b => b.TextContent.Contains(boton)).ElementAt(fila).Click());
         dialogs.WaitForAssertion(() => Assert.Contains(espera, dialogs.Markup));
     }
 
     IElement Boton(string texto) => dialogs.FindAll("button").First(b => b.TextContent.Contains(texto));
+
+    /// <summary>Finds and acts again when a render replaced the element in between.</summary>
+    void Haz(Action accion) => dialogs.WaitForAssertion(accion);
 
     bool ConfirmarActivo => !Boton("Confirmar").HasAttribute("disabled");
 
@@ -41,14 +44,14 @@ public class VacantesTests : PageTest
         await Abre("Asignar", 0, "María Fernanda");
         Assert.DoesNotContain("Ricardo", dialogs.Markup);
 
-        dialogs.Find("#search").Input("HERJX");
+        Haz(() => dialogs.Find("#search").Input("HERJX"));
         dialogs.WaitForAssertion(() => Assert.DoesNotContain("José", dialogs.Markup));
-        dialogs.Find("#search").Input("HERJ");
+        Haz(() => dialogs.Find("#search").Input("HERJ"));
         dialogs.WaitForAssertion(() => Assert.Contains("José", dialogs.Markup));
         Assert.DoesNotContain("María Fernanda", dialogs.Markup);
-        Boton("Asignar").Click();
+        Haz(() => Boton("Asignar").Click());
         dialogs.WaitForAssertion(() => Assert.Contains("HERJ880704LK9", dialogs.Markup));
-        Boton("Confirmar").Click();
+        Haz(() => Boton("Confirmar").Click());
 
         cut.WaitForAssertion(() => Assert.Contains("José Hernández Ruiz", cut.Markup));
         Assert.Equal((4002, 5), Puesto("MTYPRO-5"));
@@ -59,17 +62,17 @@ public class VacantesTests : PageTest
     async Task Incapacidad(int folio, string espera)
     {
         await Abre("Incapacidad", 0, "RAVL900101AB1");
-        dialogs.Find("textarea").Change("Incapacidad permanente");
+        Haz(() => dialogs.Find("textarea").Change("Incapacidad permanente"));
         Folio(folio, espera);
     }
 
     void Folio(int folio, string espera)
     {
-        dialogs.Find("input.rz-spinner-input").Change(folio.ToString());
+        Haz(() => dialogs.Find("input.rz-spinner-input").Change(folio.ToString()));
         dialogs.WaitForAssertion(() => Assert.Contains(espera, dialogs.Markup));
     }
 
-    void GClave(string gclave) => dialogs.FindAll("li").First(li => li.TextContent.Trim() == gclave).Click();
+    void GClave(string gclave) => Haz(() => dialogs.FindAll("li").First(li => li.TextContent.Trim() == gclave).Click());
 
     [Fact]
     public async Task Incapacidad_SolicitaLaBajaYNombraLaVacante()
@@ -77,7 +80,7 @@ public class VacantesTests : PageTest
         await Incapacidad(1, "MTYPRO-1");
         GClave("MTYPRO-2");
         dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
-        Boton("Confirmar").Click();
+        Haz(() => Boton("Confirmar").Click());
 
         cut.WaitForAssertion(() => Assert.Contains("SolicitudBaja", cut.Markup));
         Assert.Contains("Motivos: Incapacidad permanente,Folio: 1,GClave: MTYPRO-2", cut.Markup);
@@ -108,18 +111,18 @@ public class VacantesTests : PageTest
     {
         var excel = JSInterop.SetupModule("./scripts/DescargaExcel.js");
         await Abre("Conservar colaboradores", 0, "Jorge");
-        dialogs.Find("li[aria-label='2001']").Click();
-        dialogs.Find("button[title='Move all selected source items to target collection']").Click();
-        Boton("Siguiente").Click();
-        dialogs.Find("input[placeholder^='Ingrese el Folio']").Change("1");
-        Boton("search").Click();
+        Haz(() => dialogs.Find("li[aria-label='2001']").Click());
+        Haz(() => dialogs.Find("button[title='Move all selected source items to target collection']").Click());
+        Haz(() => Boton("Siguiente").Click());
+        Haz(() => dialogs.Find("input[placeholder^='Ingrese el Folio']").Change("1"));
+        Haz(() => Boton("search").Click());
         dialogs.WaitForAssertion(() => Assert.Contains("MTYPRO-2", dialogs.Markup));
         Assert.False(ConfirmarActivo);
-        Boton("how_to_reg").Click();
+        Haz(() => Boton("how_to_reg").Click());
         dialogs.WaitForAssertion(() => dialogs.FindAll("li.rz-dropdown-item").Single(li => li.TextContent.Contains("2001 Luis")).Click());
-        Boton("how_to_reg").Click();
+        Haz(() => Boton("how_to_reg").Click());
         dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
-        Boton("Confirmar").Click();
+        Haz(() => Boton("Confirmar").Click());
 
         cut.WaitForAssertion(() => Assert.DoesNotContain("Temporada alta", cut.Markup));
         Assert.Equal(((2001, 5), (null, 1), (2102, 10)), (Puesto("MTYPRO-1"), Puesto("MTYPRO-3"), Puesto("MTYPRO-4")));
@@ -133,14 +136,14 @@ public class VacantesTests : PageTest
     {
         Store.PuestosActivacion.Single(p => p.GclaveCompleta == "MTYPRO-2").IdCatEstatusPuestoActivacion = 5;
         await Abre("Conservar colaboradores", 0, "Jorge");
-        Boton("Siguiente").Click();
+        Haz(() => Boton("Siguiente").Click());
         dialogs.WaitForAssertion(() => Assert.Contains("Debe seleccionar al menos un colaborador", dialogs.Markup));
         Assert.Empty(dialogs.FindAll("input[placeholder^='Ingrese el Folio']"));
 
-        dialogs.Find("button[title='Move all items from source to target collection']").Click();
-        Boton("Siguiente").Click();
-        dialogs.Find("input[placeholder^='Ingrese el Folio']").Change("1");
-        Boton("search").Click();
+        Haz(() => dialogs.Find("button[title='Move all items from source to target collection']").Click());
+        Haz(() => Boton("Siguiente").Click());
+        Haz(() => dialogs.Find("input[placeholder^='Ingrese el Folio']").Change("1"));
+        Haz(() => Boton("search").Click());
         dialogs.WaitForAssertion(() => Assert.Contains("no tiene suficientes vacantes", dialogs.Markup));
         Assert.DoesNotContain("how_to_reg", dialogs.Markup);
     }

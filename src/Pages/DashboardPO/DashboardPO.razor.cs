@@ -670,7 +670,7 @@ namespace ControlRH.Client.Pages.DashboardPO
                     BuildColumn<ActivacionDto>(columns, 9, "Observaciones", a => a.Observaciones);
                     columns.OpenComponent<RadzenDataGridColumn<ActivacionDto>>(10);
                     columns.AddAttribute(11, "Title", "Acciones");
-                    columns.AddAttribute(12, "Width", "200px");
+                    columns.AddAttribute(12, "Width", "240px");
                     columns.AddAttribute(13, "Template", (RenderFragment<ActivacionDto>)(act => cell =>
                     {
                         cell.OpenComponent<RadzenStack>(0);
