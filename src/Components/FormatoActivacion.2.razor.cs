@@ -261,7 +261,7 @@ namespace ControlRH.Client.Components
                 HorarioSalida = _position.HorarioSalida,
             };
 
-            await _DialogService.OpenSideAsync<FormatoPosicion>("Detalles de la posición: Test",
+            await _DialogService.OpenSideAsync<FormatoPosicion>("Detalles de la posición: ",
                 new Dictionary<string, object>() { { "Usr", Usr }, { "dataDetalle2addInForm", dataDetalle2add }, { "_positionInForm", _positionInForm }, 
                     { "_selectedCuenta", selectedCuenta } },
                 new SideDialogOptions() { CloseDialogOnOverlayClick = false, ShowClose = true, ShowTitle = true, Height = "91%", Width = "50%", ShowMask = true, Position = DialogPosition.Right });
@@ -283,7 +283,7 @@ namespace ControlRH.Client.Components
         {
             // The row object itself is handed to the dialog, so its edits apply in place. The
             // total is then recomputed below.
-            await _DialogService.OpenSideAsync<FormatoPosicion>("Detalles de la posición: Test",
+            await _DialogService.OpenSideAsync<FormatoPosicion>("Detalles de la posición: ",
                new Dictionary<string, object>() { { "Usr", Usr }, { "dataDetalle2addInForm", dataDetalle2add }, { "_positionInForm", _position }, { "_selectedCuenta", selectedCuenta } },
                new SideDialogOptions() { CloseDialogOnOverlayClick = false, ShowClose = true, ShowTitle = true, Height = "91%", Width = "50%", ShowMask = true, Position = DialogPosition.Right });
             GridDetalleForm.Reload();
@@ -377,12 +377,13 @@ namespace ControlRH.Client.Components
 
         }
         /// <summary>
-        /// When the text cannot be parsed, dt keeps its default value and the result is "00:00".
+        /// The text is read in the current culture, the one FormatoPosicion writes it in. When it
+        /// cannot be parsed, dt keeps its default value and the result is "00:00".
         /// </summary>
         public string formatHorario(string value)
         {
             DateTime dt;
-            DateTime.TryParse(value, mxCulture, out dt);
+            DateTime.TryParse(value, out dt);
             return dt.ToString("HH:mm", mxCulture);
         }
 

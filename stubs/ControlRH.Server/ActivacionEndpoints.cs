@@ -73,6 +73,10 @@ public static class ActivacionEndpoints
             }
         }).RequireToken();
 
+        // The active categories of a product account, for the form's position lines.
+        app.MapGet("api/CatPuesto/getPuestos/{id:int}", (int id, Store store) =>
+            Ok(store, s => s.Puestos.Where(p => p.IdCatCuentaProducto == id && p.IsActive && !string.IsNullOrEmpty(p.Categoria)))).RequireToken();
+
         // The people and vacancies of one activation.
         app.MapGet("api/PuestoActivacion/getPersonalActivacion/{id:int}", (int id, Store store) =>
             Ok(store, s => s.PuestosActivacion.Where(p => p.IdActivacion == id))).RequireToken();

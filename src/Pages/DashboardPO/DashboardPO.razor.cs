@@ -83,8 +83,8 @@ namespace ControlRH.Client.Pages.DashboardPO
                 if (usr != null)
                 {
                     Usr = JsonConvert.DeserializeObject<UsuarioPODto>(usr);
-                    isLoading = false;
                     await getActivaciones();
+                    isLoading = false;
                 }
                 else
                 {
@@ -203,13 +203,18 @@ namespace ControlRH.Client.Pages.DashboardPO
 
         /// <summary>
         /// Opens the request form: 1 new (no row), 2 modify, 3 add positions, 4 re-activate (on the
-        /// given row). The form closes itself without a result, so the grid is reloaded either way.
+        /// given row). The dialog hands its parameters again whenever it re-renders (e.g. when the
+        /// position side dialog opens), so a new request passes no _ActivacionInForm: the form's
+        /// own new one must stay. The form closes itself without a result, so the grid is reloaded
+        /// either way.
         /// </summary>
         private async Task openFormatoActivacion(int tipoActivacion, ActivacionDto _activacion)
         {
             string[] titulos = { "", "Nueva Activación", "Modificar Activación", "Agregar Posiciones a la Activación", "Reactivar Activación" };
-            await DialogService.OpenAsync<FormatoActivacion>($"{titulos[tipoActivacion]} {_activacion?.IdActivacion}",
-                new Dictionary<string, object>() { { "Usr", Usr }, { "_ActivacionInForm", _activacion }, { "SelectedTipoActivacion", tipoActivacion } },
+            var parametros = new Dictionary<string, object>() { { "Usr", Usr }, { "SelectedTipoActivacion", tipoActivacion } };
+            if (_activacion != null)
+                parametros.Add("_ActivacionInForm", _activacion);
+            await DialogService.OpenAsync<FormatoActivacion>($"{titulos[tipoActivacion]} {_activacion?.IdActivacion}", parametros,
                 new DialogOptions() { Width = "90%", Height = "90%", CloseDialogOnOverlayClick = false, ShowClose = true });
             await getActivaciones();
         }
@@ -674,13 +679,15 @@ namespace ControlRH.Client.Pages.DashboardPO
             builder.AddAttribute(5, "EmptyText", "Sin Información");
             builder.AddAttribute(6, "GridLines", DataGridGridLines.Both);
             builder.AddAttribute(7, "Density", Density.Compact);
+            // The form stores the hours as DateTime text of the browser's culture.
+            Func<string, string> hora = h => DateTime.TryParse(h, out var dt) ? dt.ToString("HH:mm") : h;
             builder.AddAttribute(8, "Columns", (RenderFragment)(columns =>
             {
                 BuildColumn<ActivacionDetalleDto>(columns, 0, "GCLAVE", d => $"{d.raiz_GCLAVE} {d.ConsecutivoInicial} - {d.ConsecutivoFinal}");
                 BuildColumn<ActivacionDetalleDto>(columns, 1, "Vacantes", d => d.CantidadVacantes);
                 BuildColumn<ActivacionDetalleDto>(columns, 2, "Categoría", d => $"{d.Categoria} {d.PosicionDescripcion}");
                 BuildColumn<ActivacionDetalleDto>(columns, 3, "Días", d => d.isDiasFijo ? d.WeekDays : "Variables");
-                BuildColumn<ActivacionDetalleDto>(columns, 4, "Horario", d => d.IsHorarioFijo ? $"{d.HorarioEntrada} - {d.HorarioSalida}" : "Variable");
+                BuildColumn<ActivacionDetalleDto>(columns, 4, "Horario", d => d.IsHorarioFijo ? $"{hora(d.HorarioEntrada)} - {hora(d.HorarioSalida)}" : "Variable");
                 BuildColumn<ActivacionDetalleDto>(columns, 5, "Ubicación", d => $"{d.nombreRegion} / {d.nombreEstado} / {d.nombreLocalidad}");
                 BuildColumn<ActivacionDetalleDto>(columns, 6, "Total diario", d => "$ " + calcularTotales(d));
             }));
