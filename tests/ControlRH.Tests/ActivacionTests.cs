@@ -109,9 +109,12 @@ public class ActivacionTests : PageTest
         Assert.Contains("Temporada alta", cut.Markup);
 
         cut.FindAll(".rz-row-toggler")[1].Click();
-        cut.WaitForAssertion(() => Assert.Contains("MTYPRO-2", cut.Markup));
-        Assert.Contains("MTYPRO 1 - 2", cut.Markup);
-        Assert.Contains("$ 380.00", cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("MTYPRO-2", cut.Markup);
+            Assert.Contains("MTYPRO 1 - 2", cut.Markup);
+            Assert.Contains("$ 380.00", cut.Markup);
+        });
         Assert.DoesNotContain("MTYPRO-3", cut.Markup);
     }
 
@@ -128,8 +131,11 @@ public class ActivacionTests : PageTest
 
         Boton("add_circle_outline");
         Posicion("1", "mtypro");
-        dialogs.WaitForAssertion(() => Assert.Contains("6 - 6", dialogs.Markup));
-        Assert.Contains("Lun,Mie,Vie (3 / 4)", dialogs.Markup);
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains("6 - 6", dialogs.Markup);
+            Assert.Contains("Lun,Mie,Vie (3 / 4)", dialogs.Markup);
+        });
         Boton("content_copy");
         Posicion("1", null);
         dialogs.WaitForAssertion(() => Assert.Contains("7 - 7", dialogs.Markup));
@@ -158,14 +164,14 @@ public class ActivacionTests : PageTest
         AbreFormato(cut, "Nueva activación");
         Boton("Siguiente");
         dialogs.WaitForAssertion(() => Assert.Contains("Campo Núm de Proyecto u Odt.", dialogs.Markup));
-        Assert.DoesNotContain("Empresa Pagadora", dialogs.Markup);
+        dialogs.WaitForAssertion(() => Assert.DoesNotContain("Empresa Pagadora", dialogs.Markup));
 
         Paso1();
         Boton("Siguiente");
         Escribe("PO Mínimo", "1");
         Boton("Siguiente");
         dialogs.WaitForAssertion(() => Assert.Contains("Campo Empresa.", dialogs.Markup));
-        Assert.DoesNotContain("Posiciones detalladas", dialogs.Markup);
+        dialogs.WaitForAssertion(() => Assert.DoesNotContain("Posiciones detalladas", dialogs.Markup));
 
         Paso2("1", true);
         Boton("Siguiente");
@@ -173,7 +179,7 @@ public class ActivacionTests : PageTest
         dialogs.WaitForAssertion(() => Assert.Contains("Continuar", dialogs.Markup));
         Boton("Continuar");
         dialogs.WaitForAssertion(() => Assert.Contains("Campo Region.", dialogs.Markup));
-        Assert.DoesNotContain("Guardar Posiciones", dialogs.Markup);
+        dialogs.WaitForAssertion(() => Assert.DoesNotContain("Guardar Posiciones", dialogs.Markup));
     }
 
     [Fact]
@@ -227,8 +233,11 @@ public class ActivacionTests : PageTest
 
         dialogs = Render<RadzenComponents>();
         var cut = RenderPage<Autorizacion>();
-        cut.WaitForAssertion(() => Assert.Contains("IPNUEVA-2", cut.Markup));
-        Assert.Contains("IPNUEVA-1", cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("IPNUEVA-2", cut.Markup);
+            Assert.Contains("IPNUEVA-1", cut.Markup);
+        });
     }
 
     [Fact]

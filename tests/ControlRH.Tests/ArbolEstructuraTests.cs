@@ -50,14 +50,17 @@ public class ArbolEstructuraTests : PageTest
     public async Task Abrir_ListaClientesCuentasYProductos()
     {
         var cut = await Abrir();
-        Assert.Contains(Filas(cut, 0), f => f.Contains("GRUPO COMERCIAL DEL NORTE"));
+        cut.WaitForAssertion(() => Assert.Contains(Filas(cut, 0), f => f.Contains("GRUPO COMERCIAL DEL NORTE")));
 
         Elegir(cut, 2, "SERVICIOS LOGISTICOS DEL BAJIO", "ALMACEN CENTRAL");
 
-        Assert.Equal(2, Filas(cut, 1).Count(f => f.Contains("UEN-20")));
-        var productos = Filas(cut, 2).ToList();
-        Assert.Contains(productos, f => f.Contains("ALMACEN LEON") && f.Contains("Activo"));
-        Assert.Contains(productos, f => f.Contains("ALMACEN CELAYA") && f.Contains("Inactivo"));
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Equal(2, Filas(cut, 1).Count(f => f.Contains("UEN-20")));
+            var productos = Filas(cut, 2).ToList();
+            Assert.Contains(productos, f => f.Contains("ALMACEN LEON") && f.Contains("Activo"));
+            Assert.Contains(productos, f => f.Contains("ALMACEN CELAYA") && f.Contains("Inactivo"));
+        });
     }
 
     [Fact]
@@ -65,7 +68,7 @@ public class ArbolEstructuraTests : PageTest
     {
         var cut = await Abrir("supervisor");
 
-        Assert.Contains("¡No autorizado!", cut.Markup);
+        cut.WaitForAssertion(() => Assert.Contains("¡No autorizado!", cut.Markup));
     }
 
     [Fact]
@@ -108,7 +111,7 @@ public class ArbolEstructuraTests : PageTest
         Elegir(cut, 2, "RECEPCION");
         Anadir(cut, ("Nombre Cuenta Producto...", "RECEPCION VERACRUZ"));
 
-        Assert.Contains(Filas(cut, 2), f => f.Contains("RECEPCION VERACRUZ") && f.Contains("Activo"));
+        cut.WaitForAssertion(() => Assert.Contains(Filas(cut, 2), f => f.Contains("RECEPCION VERACRUZ") && f.Contains("Activo")));
         var cliente = Store.ClientesGenerales.Single(c => c.NombreCliente == "HOTELES DEL GOLFO");
         var cuenta = Store.CuentasGenerales.Single(c => c.IdCatClienteGeneral == cliente.IdCatClienteGeneral);
         Assert.Equal(("RECEPCION", "UEN-601", true), (cuenta.NombreCuenta, cuenta.CuentaUEN, cuenta.IsActive));

@@ -31,8 +31,11 @@ public class AutorizacionTests : PageTest
     {
         var cut = await Abre("nomina", "MTYPRO-1");
 
-        Assert.Contains("Autorización Nóminas", cut.Markup);
-        Assert.Contains("Promotor de piso", cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("Autorización Nóminas", cut.Markup);
+            Assert.Contains("Promotor de piso", cut.Markup);
+        });
         Assert.DoesNotContain("MTYPRO-2", cut.Markup);
     }
 
@@ -40,12 +43,16 @@ public class AutorizacionTests : PageTest
     public async Task ListaPendientes_DGVeSoloLasSuyas()
     {
         var cut = await Abre("direccion", "MTYPRO-2");
-        Assert.Contains("Autorización Dirección General", cut.Markup);
+        cut.WaitForAssertion(() => Assert.Contains("Autorización Dirección General", cut.Markup));
         Assert.DoesNotContain("MTYPRO-1", cut.Markup);
 
         Store.AutorizadoresAdmin.Single(a => a.Tipo == "DG").IdUsuario = 1;
         cut = await Abre("direccion", "No hay datos para mostrar");
-        Assert.DoesNotContain("MTYPRO-2", cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("Autorización Dirección General", cut.Markup);
+            Assert.DoesNotContain("MTYPRO-2", cut.Markup);
+        });
     }
 
     [Fact]
@@ -61,8 +68,11 @@ public class AutorizacionTests : PageTest
         var cut = await Abre("nomina", "MTYPRO-1");
 
         Boton(cut, "content_paste_search").Click();
-        dialogs.WaitForAssertion(() => Assert.Contains("Acomodo y exhibición de producto", dialogs.Markup));
-        Assert.Contains("Función Específica", dialogs.Markup);
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains("Acomodo y exhibición de producto", dialogs.Markup);
+            Assert.Contains("Función Específica", dialogs.Markup);
+        });
         Boton(cut, "plagiarism").Click();
         dialogs.WaitForAssertion(() => Assert.Contains("Apertura de tienda", dialogs.Markup));
     }
@@ -80,7 +90,11 @@ public class AutorizacionTests : PageTest
         Assert.Equal(new[] { "MTYPRO-1", "MTYPRO-2" }, dg.Select(d => d.PuestoGclave).Order());
 
         cut = await Abre("nomina", "No hay datos para mostrar");
-        Assert.DoesNotContain("MTYPRO-1", cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("Autorización Nóminas", cut.Markup);
+            Assert.DoesNotContain("MTYPRO-1", cut.Markup);
+        });
     }
 
     [Fact]
@@ -124,7 +138,7 @@ public class AutorizacionTests : PageTest
         BotonDialogo("Close").Click();
 
         dialogs.WaitForAssertion(() => Assert.DoesNotContain("Folio 1", dialogs.Markup));
-        Assert.Contains("MTYPRO-1", cut.Markup);
+        cut.WaitForAssertion(() => Assert.Contains("MTYPRO-1", cut.Markup));
         Assert.Null(Store.Autorizaciones.Single(a => a.IdAutorizacion == 1).AutorizaNomina);
     }
 }

@@ -52,14 +52,14 @@ public class BajasTests : PageTest
         modulo.SetupVoid("saveExcelFile", _ => true).SetVoidResult();
         var cut = await AbreYBusca(2001);
         cut.WaitForAssertion(() => Assert.Equal("Luis Ramírez Ortiz", cut.Find("input[name=NombrePersonalBaja]").GetAttribute("value")));
-        Assert.Contains("Empleado encontrado", notes.Markup);
+        notes.WaitForAssertion(() => Assert.Contains("Empleado encontrado", notes.Markup));
         LlenaYAvanza(cut);
 
         cut.Find("form").Submit();
 
         // The first xlsx ClosedXML builds in a process takes a while.
         cut.WaitForAssertion(() => Assert.Equal("http://localhost/", Nav.Uri), TimeSpan.FromSeconds(10));
-        Assert.Contains("Se guardó la Baja del empleado 2001", notes.Markup);
+        notes.WaitForAssertion(() => Assert.Contains("Se guardó la Baja del empleado 2001", notes.Markup));
         var guardada = Store.SolicitudesBaja.Single(s => s.NumeroEmpleado == 2001);
         Assert.Equal(("VTC00042", "Fin de proyecto", "Concluyó el proyecto"), (guardada.GClave, guardada.DescripcionSubMotivoTerminacion, guardada.JustificacionBaja));
         var descarga = modulo.Invocations["saveExcelFile"].Single().Arguments;
@@ -75,23 +75,23 @@ public class BajasTests : PageTest
     {
         var cut = await AbreYBusca(9999);
 
-        cut.WaitForAssertion(() => Assert.Contains("No se encontró al empleado", notes.Markup));
+        notes.WaitForAssertion(() => Assert.Contains("No se encontró al empleado", notes.Markup));
         Siguiente(cut);
-        Assert.Contains("Personal para Baja: El campo 'Número Empleado' debe ser llenado", notes.Markup);
-        Assert.Contains("Buscar Empleado", cut.Markup);
+        notes.WaitForAssertion(() => Assert.Contains("Personal para Baja: El campo 'Número Empleado' debe ser llenado", notes.Markup));
+        cut.WaitForAssertion(() => Assert.Contains("Buscar Empleado", cut.Markup));
     }
 
     [Fact]
     public async Task FormatoBaja_SecondRequestForTheSameEmployee_IsRefused()
     {
         var cut = await AbreYBusca(2002);
-        cut.WaitForAssertion(() => Assert.Contains("Empleado encontrado", notes.Markup));
+        notes.WaitForAssertion(() => Assert.Contains("Empleado encontrado", notes.Markup));
         LlenaYAvanza(cut);
         lock (Store) Store.SolicitudesBaja.Add(new FormatoBajaDto { IdFormatoBaja = 9, NumeroEmpleado = 2002 });
 
         cut.Find("form").Submit();
 
-        cut.WaitForAssertion(() => Assert.Contains("No se logró realizar la baja del empleado 2002", notes.Markup));
+        notes.WaitForAssertion(() => Assert.Contains("No se logró realizar la baja del empleado 2002", notes.Markup));
         Assert.EndsWith("/FormatoBaja", Nav.Uri);
         Assert.Single(Store.SolicitudesBaja, s => s.NumeroEmpleado == 2002);
     }
@@ -112,9 +112,12 @@ public class BajasTests : PageTest
         lock (Store) Store.SolicitudesBaja.Add(new FormatoBajaDto { IdFormatoBaja = 2, NumeroEmpleado = 2005, NombrePersonalBaja = "Raúl Flores Díaz" });
         var cut = RenderPage<GridBajas>();
 
-        cut.WaitForAssertion(() => Assert.Contains("Raúl Flores Díaz", cut.Markup));
-        Assert.Contains("Karla Mendoza Luna", cut.Markup);
-        Assert.Contains("Cambio de residencia", cut.Markup);
-        Assert.Contains("VTC00044", cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("Raúl Flores Díaz", cut.Markup);
+            Assert.Contains("Karla Mendoza Luna", cut.Markup);
+            Assert.Contains("Cambio de residencia", cut.Markup);
+            Assert.Contains("VTC00044", cut.Markup);
+        });
     }
 }

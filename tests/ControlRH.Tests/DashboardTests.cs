@@ -20,12 +20,18 @@ public class DashboardTests : PageTest
         foreach (var (card, panel) in panels)
         {
             cut.FindAll(".rz-card").Single(c => c.TextContent.Trim() == card).Click();
-            Assert.Equal(panel, cut.Find("h3").TextContent);
-            Assert.DoesNotContain("OPERACIONES", cut.Markup);
+            cut.WaitForAssertion(() =>
+            {
+                Assert.Equal(panel, cut.Find("h3").TextContent);
+                Assert.DoesNotContain("OPERACIONES", cut.Markup);
+            });
 
             cut.Find("button").Click();
-            Assert.Empty(cut.FindAll("h3"));
-            Assert.Equal(9, cut.FindAll(".rz-card").Count(c => panels.Any(p => p.Item1 == c.TextContent.Trim())));
+            cut.WaitForAssertion(() =>
+            {
+                Assert.Empty(cut.FindAll("h3"));
+                Assert.Equal(9, cut.FindAll(".rz-card").Count(c => panels.Any(p => p.Item1 == c.TextContent.Trim())));
+            });
         }
     }
 }

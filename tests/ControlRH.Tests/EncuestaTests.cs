@@ -54,8 +54,11 @@ public class EncuestaTests : PageTest
         cut.Find("input.w-1000").Change("3005");
         Boton(cut, "Buscar").Click();
 
-        cut.WaitForAssertion(() => Assert.Equal(4, cut.FindAll("table").Count));
-        Assert.Contains("Andrés Morales Cruz", cut.FindAll("table")[3].TextContent);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Equal(4, cut.FindAll("table").Count);
+            Assert.Contains("Andrés Morales Cruz", cut.FindAll("table")[3].TextContent);
+        });
     }
 
     [Fact]
@@ -68,7 +71,7 @@ public class EncuestaTests : PageTest
         Boton(cut, "Buscar").Click();
 
         notes.WaitForAssertion(() => Assert.Contains("No existe un link para el número de empleado 9999", notes.Markup));
-        Assert.Equal(3, cut.FindAll("table").Count);
+        cut.WaitForAssertion(() => Assert.Equal(3, cut.FindAll("table").Count));
     }
 
     [Fact]
@@ -80,9 +83,12 @@ public class EncuestaTests : PageTest
         var cut = RenderGrid();
         BotonFila(cut, "3001", "visibility").Click();
 
-        dialogs.WaitForAssertion(() => Assert.Contains("Carlos Ramírez López", dialogs.Markup));
         var link = Store.LinksEncuesta[0].Link;
-        Assert.Contains(link, dialogs.Markup);
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains("Carlos Ramírez López", dialogs.Markup);
+            Assert.Contains(link, dialogs.Markup);
+        });
         dialogs.FindAll("button").First(b => b.TextContent.Contains("Copiar")).Click();
         dialogs.WaitForAssertion(() => Assert.Equal(link, modulo.Invocations["copyToClipboard"].Single().Arguments[0]));
     }
@@ -98,8 +104,11 @@ public class EncuestaTests : PageTest
         dialogs.WaitForAssertion(() => Assert.Contains("Jorge Gutiérrez Salas", dialogs.Markup));
         Boton(dialogs, "Sí").Click();
 
-        cut.WaitForAssertion(() => Assert.DoesNotContain("Jorge Gutiérrez Salas", cut.FindAll("table")[2].TextContent));
-        Assert.Contains("Jorge Gutiérrez Salas", cut.FindAll("table")[0].TextContent);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.DoesNotContain("Jorge Gutiérrez Salas", cut.FindAll("table")[2].TextContent);
+            Assert.Contains("Jorge Gutiérrez Salas", cut.FindAll("table")[0].TextContent);
+        });
         notes.WaitForAssertion(() => Assert.Contains("La vigencia se actualizó hasta", notes.Markup));
         Assert.True(Store.LinksEncuesta[2].FechaVigencia > DateTime.Now.AddDays(19));
     }
@@ -122,15 +131,21 @@ public class EncuestaTests : PageTest
         cut.WaitForAssertion(() => cut.Find("input.w-1000"));
         cut.Find("input.w-1000").Change("3006");
         Boton(cut, "Buscar").Click();
-        cut.WaitForAssertion(() => Assert.Contains("Fernanda Delgado Ríos", cut.Markup));
-        Assert.Contains("Renuncia / Estudios", cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("Fernanda Delgado Ríos", cut.Markup);
+            Assert.Contains("Renuncia / Estudios", cut.Markup);
+        });
         Boton(cut, "Generar Link").Click();
 
         cut.WaitForAssertion(() => Assert.Single(Store.LinksEncuesta, l => l.IdSolicitudBaja == 7));
         var link = Store.LinksEncuesta.Single(l => l.IdSolicitudBaja == 7);
         Assert.Equal(Nav.BaseUri + "EncuestaSalida/" + link.Token, link.Link);
-        Assert.Contains(link.Link, cut.Markup);
-        Assert.Contains(link.FechaVigencia.ToString(), cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains(link.Link, cut.Markup);
+            Assert.Contains(link.FechaVigencia.ToString(), cut.Markup);
+        });
     }
 
     [Fact]
@@ -141,9 +156,12 @@ public class EncuestaTests : PageTest
         var cut = RenderPage<LinkEncuestaSalida>(p => p.Add(x => x.numEmpleado, "3004"));
         cut.WaitForAssertion(() => Boton(cut, "Actualizar Link").Click());
 
-        cut.WaitForAssertion(() => Assert.NotEqual(anterior, Store.LinksEncuesta[3].Token));
+        cut.WaitForAssertion(() =>
+        {
+            Assert.NotEqual(anterior, Store.LinksEncuesta[3].Token);
+            Assert.True(Store.LinksEncuesta[3].FechaVigencia > DateTime.Now);
+        });
         Assert.Equal(5, Store.LinksEncuesta.Count);
-        Assert.True(Store.LinksEncuesta[3].FechaVigencia > DateTime.Now);
     }
 
     [Fact]
@@ -154,8 +172,11 @@ public class EncuestaTests : PageTest
         var cut = RenderPage<LinkEncuestaSalida>(p => p.Add(x => x.numEmpleado, "3005"));
 
         notes.WaitForAssertion(() => Assert.Contains("ya fue procesado el día " + Store.LinksEncuesta[4].FechaUso, notes.Markup));
-        Assert.DoesNotContain("Generar Link", cut.Markup);
-        Assert.DoesNotContain("Actualizar Link", cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.DoesNotContain("Generar Link", cut.Markup);
+            Assert.DoesNotContain("Actualizar Link", cut.Markup);
+        });
     }
 
     [Fact]
@@ -166,7 +187,7 @@ public class EncuestaTests : PageTest
         var cut = RenderPage<LinkEncuestaSalida>(p => p.Add(x => x.numEmpleado, "9999"));
 
         notes.WaitForAssertion(() => Assert.Contains("No existe una baja para el número de empleado 9999", notes.Markup));
-        Assert.DoesNotContain("Justificación de la baja", cut.Markup);
+        cut.WaitForAssertion(() => Assert.DoesNotContain("Justificación de la baja", cut.Markup));
     }
 
     [Fact]
@@ -193,7 +214,7 @@ public class EncuestaTests : PageTest
         // The save runs in an async void handler that renders nothing afterwards, so the store is polled.
         for (var i = 0; i < 100 && !link.Usado; i++) await Task.Delay(50);
         Assert.True(link.Usado);
-        Assert.Contains("GRACIAS POR AYUDARNOS A SER MEJORES", cut.Markup);
+        cut.WaitForAssertion(() => Assert.Contains("GRACIAS POR AYUDARNOS A SER MEJORES", cut.Markup));
         var guardada = Assert.Single(Store.EncuestasSalida);
         Assert.Equal(("Terminación de contrato", "Cumplí mis metas", 2), (guardada.P1_1, guardada.P3_10, guardada.IdFormatoBaja));
     }
@@ -206,7 +227,10 @@ public class EncuestaTests : PageTest
         var cut = Render<EncuestaSalida>(p => p.Add(x => x.token, Store.LinksEncuesta[4].Token));
 
         notes.WaitForAssertion(() => Assert.Contains("El link ya fue usando el día", notes.Markup));
-        Assert.DoesNotContain("Enviar Encuesta", cut.Markup);
-        Assert.Contains("GRACIAS POR AYUDARNOS A SER MEJORES", cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.DoesNotContain("Enviar Encuesta", cut.Markup);
+            Assert.Contains("GRACIAS POR AYUDARNOS A SER MEJORES", cut.Markup);
+        });
     }
 }

@@ -52,7 +52,7 @@ public class LoginTests : PageTest
         var cut = Render<Login>();
         cut.Find("form").Submit();
 
-        Assert.Contains("Campos incompletos", notes.Markup);
+        notes.WaitForAssertion(() => Assert.Contains("Campos incompletos", notes.Markup));
     }
 
     [Fact]
@@ -70,17 +70,20 @@ public class LoginTests : PageTest
         await SignIn("gestion");
         var cut = RenderPage<Index>();
 
-        cut.WaitForAssertion(() => Assert.Contains("gestion", cut.Markup));
-        Assert.Contains("Bienvenido a ControlRH Web", cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("gestion", cut.Markup);
+            Assert.Contains("Bienvenido a ControlRH Web", cut.Markup);
+        });
         Assert.Equal("Inicio", Layout.HeadBarTitle);
     }
 
     [Fact]
     public void Home_WithoutUser_GoesToLogin()
     {
-        RenderPage<Index>();
+        var cut = RenderPage<Index>();
 
-        Assert.EndsWith("/Login", Nav.Uri);
+        cut.WaitForAssertion(() => Assert.EndsWith("/Login", Nav.Uri));
     }
 
     [Fact]
@@ -89,9 +92,8 @@ public class LoginTests : PageTest
         await SignIn("nomina");
         var cut = Render<NewMainLayout>(p => p.Add(l => l.Body, (RenderFragment)(b => b.AddContent(0, "cuerpo"))));
 
-        cut.WaitForAssertion(() => Assert.Contains("Autorización", cut.Markup));
-        var items = cut.FindComponents<RadzenPanelMenuItem>().Select(i => i.Instance.Text).ToList();
-        Assert.Equal(new[] { "Inicio", "Dashboard", "Autorización", "Solicitud Categoria", "Bajas Realizadas", "LogOut" }, items);
+        cut.WaitForAssertion(() => Assert.Equal(new[] { "Inicio", "Dashboard", "Autorización", "Solicitud Categoria", "Bajas Realizadas", "LogOut" },
+            cut.FindComponents<RadzenPanelMenuItem>().Select(i => i.Instance.Text)));
     }
 
     [Fact]
@@ -100,8 +102,11 @@ public class LoginTests : PageTest
         await SignIn("empleado");
         var cut = RenderPage<TemplatePage>();
 
-        cut.WaitForAssertion(() => Assert.Contains("TITULO", cut.Markup));
-        Assert.Contains("Images/cosmicLogo.png", cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("TITULO", cut.Markup);
+            Assert.Contains("Images/cosmicLogo.png", cut.Markup);
+        });
     }
 
     [Fact]

@@ -69,9 +69,12 @@ public class RolEmpleadoTests : PageTest
         var cut = await Abrir();
         NuevoRol(cut, 100009, "Supervisor");
 
-        cut.WaitForAssertion(() => Assert.Contains("Nuevo Rol asignado", notes.Markup));
-        var fila = cut.FindComponent<RadzenDataGrid<UsuarioRolDto>>().Instance.Data.Single(r => r.NoEmpleado == 100009);
-        Assert.Equal(("Ana Torres Molina", "Supervisor"), (fila.Usuario, fila.NombreRol));
+        notes.WaitForAssertion(() => Assert.Contains("Nuevo Rol asignado", notes.Markup));
+        cut.WaitForAssertion(() =>
+        {
+            var fila = cut.FindComponent<RadzenDataGrid<UsuarioRolDto>>().Instance.Data.Single(r => r.NoEmpleado == 100009);
+            Assert.Equal(("Ana Torres Molina", "Supervisor"), (fila.Usuario, fila.NombreRol));
+        });
         Assert.Equal(3, (await SignIn("atorres")).permisosUsuario.IdCatRoles);
     }
 
@@ -82,7 +85,7 @@ public class RolEmpleadoTests : PageTest
         var cut = await Abrir();
         NuevoRol(cut, 100009, "Supervisor");
 
-        cut.WaitForAssertion(() => Assert.Contains("El Usuario ya tiene un Rol asignado", notes.Markup));
+        notes.WaitForAssertion(() => Assert.Contains("El Usuario ya tiene un Rol asignado", notes.Markup));
         Assert.Equal(7, Store.RolDe(100009));
         Assert.Equal(8, Store.RolesEmpleado.Count);
     }
@@ -92,7 +95,7 @@ public class RolEmpleadoTests : PageTest
     {
         var cut = await Abrir();
         Boton(Fila(cut, "1003"), "edit");
-        Assert.Equal("Supervisor", cut.FindComponent<RadzenDropDown<CatRolesPODto>>().Instance.Value is CatRolesPODto r ? r.NombreRol : null);
+        cut.WaitForAssertion(() => Assert.Equal("Supervisor", cut.FindComponent<RadzenDropDown<CatRolesPODto>>().Instance.Value is CatRolesPODto r ? r.NombreRol : null));
         EligeRol(cut, "Nómina");
         Boton(Fila(cut, "Sofía"), "check");
 

@@ -104,7 +104,7 @@ public class SolicitudCategoriaTests : PageTest
         var puesto = Store.Puestos.Last();
         Assert.Equal((1, "Supervisión", 455.50m, "", false, 3), (puesto.IdCatCuentaProducto, puesto.NombreNivelesPuesto, puesto.SueldoDiario, puesto.Categoria, puesto.IsActive, puesto.CreatedByIdUsuario));
         Assert.Equal((true, 20m, false), (puesto.Premios, puesto.PremioAsistencia, puesto.Ayudas));
-        Assert.DoesNotContain("Solicitud de nuevo puesto", cut.Markup);
+        cut.WaitForAssertion(() => Assert.DoesNotContain("Solicitud de nuevo puesto", cut.Markup));
     }
 
     [Fact]
@@ -147,8 +147,11 @@ public class SolicitudCategoriaTests : PageTest
         fila.QuerySelectorAll("input")[0].Change("COORDINADOR DE TIENDA");
         fila.QuerySelectorAll("input")[1].Change("ven-01");
 
-        cut.WaitForAssertion(() => Assert.Contains("Ingrese una Categoria disponible.", cut.Find("tr:has(button[aria-label=Save])").TextContent));
-        Assert.True(cut.Find("button[aria-label=Save]").HasAttribute("disabled"));
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("Ingrese una Categoria disponible.", cut.Find("tr:has(button[aria-label=Save])").TextContent);
+            Assert.True(cut.Find("button[aria-label=Save]").HasAttribute("disabled"));
+        });
     }
 
     [Fact]
@@ -160,7 +163,7 @@ public class SolicitudCategoriaTests : PageTest
 
         Clic(() => Boton(Filas(1).First(f => f.TextContent.Contains("Cajero de mostrador")), "delete"));
         dialogo.WaitForElement("button");
-        dialogo.InvokeAsync(() => dialogo.FindAll("button").First(b => b.TextContent.Contains("Sí")).Click());
+        await dialogo.InvokeAsync(() => dialogo.FindAll("button").First(b => b.TextContent.Contains("Sí")).Click());
 
         cut.WaitForAssertion(() => Assert.Contains("OK: Solicitud de puesto Cajero de mostrador eliminada", avisos));
         Assert.DoesNotContain(Store.Puestos, p => p.IdCatPuesto == 4);

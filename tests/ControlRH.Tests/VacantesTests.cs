@@ -42,13 +42,16 @@ public class VacantesTests : PageTest
     public async Task AsignarVacante_ConUnaAlta()
     {
         await Abre("Asignar", 0, "María Fernanda");
-        Assert.DoesNotContain("Ricardo", dialogs.Markup);
+        dialogs.WaitForAssertion(() => Assert.DoesNotContain("Ricardo", dialogs.Markup));
 
         Haz(() => dialogs.Find("#search").Input("HERJX"));
         dialogs.WaitForAssertion(() => Assert.DoesNotContain("José", dialogs.Markup));
         Haz(() => dialogs.Find("#search").Input("HERJ"));
-        dialogs.WaitForAssertion(() => Assert.Contains("José", dialogs.Markup));
-        Assert.DoesNotContain("María Fernanda", dialogs.Markup);
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains("José", dialogs.Markup);
+            Assert.DoesNotContain("María Fernanda", dialogs.Markup);
+        });
         Haz(() => Boton("Asignar").Click());
         dialogs.WaitForAssertion(() => Assert.Contains("HERJ880704LK9", dialogs.Markup));
         Haz(() => Boton("Confirmar").Click());
@@ -82,8 +85,11 @@ public class VacantesTests : PageTest
         dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
         Haz(() => Boton("Confirmar").Click());
 
-        cut.WaitForAssertion(() => Assert.Contains("SolicitudBaja", cut.Markup));
-        Assert.Contains("Motivos: Incapacidad permanente,Folio: 1,GClave: MTYPRO-2", cut.Markup);
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("SolicitudBaja", cut.Markup);
+            Assert.Contains("Motivos: Incapacidad permanente,Folio: 1,GClave: MTYPRO-2", cut.Markup);
+        });
         Assert.Equal((2001, 10), Puesto("MTYPRO-3"));
         Assert.Equal(1, Store.PuestosActivacion.Single(p => p.GclaveCompleta == "MTYPRO-3").IdUsuarioEstatusBy);
     }
@@ -96,13 +102,16 @@ public class VacantesTests : PageTest
         GClave("MTYPRO-1");
         dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
         Folio(2, "Folio de activación incorrecto");
-        Assert.False(ConfirmarActivo);
+        dialogs.WaitForAssertion(() => Assert.False(ConfirmarActivo));
 
         Folio(1, "MTYPRO-2");
-        Assert.False(ConfirmarActivo);
+        dialogs.WaitForAssertion(() => Assert.False(ConfirmarActivo));
         GClave("MTYPRO-2");
-        dialogs.WaitForAssertion(() => Assert.Contains("Gclave Incorrecta", dialogs.Markup));
-        Assert.False(ConfirmarActivo);
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains("Gclave Incorrecta", dialogs.Markup);
+            Assert.False(ConfirmarActivo);
+        });
         Assert.Equal((2001, 5), Puesto("MTYPRO-3"));
     }
 
@@ -116,8 +125,11 @@ public class VacantesTests : PageTest
         Haz(() => Boton("Siguiente").Click());
         Haz(() => dialogs.Find("input[placeholder^='Ingrese el Folio']").Change("1"));
         Haz(() => Boton("search").Click());
-        dialogs.WaitForAssertion(() => Assert.Contains("MTYPRO-2", dialogs.Markup));
-        Assert.False(ConfirmarActivo);
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains("MTYPRO-2", dialogs.Markup);
+            Assert.False(ConfirmarActivo);
+        });
         Haz(() => Boton("how_to_reg").Click());
         dialogs.WaitForAssertion(() => dialogs.FindAll("li.rz-dropdown-item").Single(li => li.TextContent.Contains("2001 Luis")).Click());
         Haz(() => Boton("how_to_reg").Click());
@@ -137,14 +149,20 @@ public class VacantesTests : PageTest
         Store.PuestosActivacion.Single(p => p.GclaveCompleta == "MTYPRO-2").IdCatEstatusPuestoActivacion = 5;
         await Abre("Conservar colaboradores", 0, "Jorge");
         Haz(() => Boton("Siguiente").Click());
-        dialogs.WaitForAssertion(() => Assert.Contains("Debe seleccionar al menos un colaborador", dialogs.Markup));
-        Assert.Empty(dialogs.FindAll("input[placeholder^='Ingrese el Folio']"));
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains("Debe seleccionar al menos un colaborador", dialogs.Markup);
+            Assert.Empty(dialogs.FindAll("input[placeholder^='Ingrese el Folio']"));
+        });
 
         Haz(() => dialogs.Find("button[title='Move all items from source to target collection']").Click());
         Haz(() => Boton("Siguiente").Click());
         Haz(() => dialogs.Find("input[placeholder^='Ingrese el Folio']").Change("1"));
         Haz(() => Boton("search").Click());
-        dialogs.WaitForAssertion(() => Assert.Contains("no tiene suficientes vacantes", dialogs.Markup));
-        Assert.DoesNotContain("how_to_reg", dialogs.Markup);
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains("no tiene suficientes vacantes", dialogs.Markup);
+            Assert.DoesNotContain("how_to_reg", dialogs.Markup);
+        });
     }
 }
