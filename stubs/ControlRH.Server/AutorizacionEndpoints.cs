@@ -91,6 +91,8 @@ public static class AutorizacionEndpoints
                 Categoria = p.Categoria ?? d.Categoria,
                 SueldoDiarioBase = d.SueldoDiarioBase,
                 CuentaNombre = act.CuentaProductoNombre,
+                TipoContrato = store.TiposContrato.FirstOrDefault(t => t.IdCatTipoContrato == act.IdCatTipoContrato)?.Nombre,
+                TipoNomina = store.TiposNomina.FirstOrDefault(t => t.IdCatTipoNomina == act.IdCatTipoNomina)?.Nombre,
                 Region = d.nombreRegion,
                 Estado = d.nombreEstado,
                 Localidad = d.nombreLocalidad

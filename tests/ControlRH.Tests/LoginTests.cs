@@ -36,6 +36,24 @@ public class LoginTests : PageTest
     }
 
     [Fact]
+    public void LeavingTheUserBox_FocusesThePasswordOnlyWhileItIsMasked_AndSignInWorksShown()
+    {
+        var cut = Render<Login>();
+        var enmascarada = cut.FindComponent<RadzenPassword>().Instance.Element.Id;
+        int Enfoques() => JSInterop.Invocations["Blazor._internal.domWrapper.focus"].Count(i => ((ElementReference)i.Arguments[0]).Id == enmascarada);
+        cut.Find("input[name=Usuario]").Change("nomina");
+        Assert.Equal(1, Enfoques());
+
+        cut.FindAll("button").Single(b => b.TextContent.Contains("visibility")).Click();
+        cut.Find("input[name=Usuario]").Change("nomina");
+        Assert.Equal(1, Enfoques());
+        cut.WaitForElement("input:not([name])").Change("Clave123");
+        cut.Find("form").Submit();
+
+        cut.WaitForAssertion(() => Assert.Contains("Acceso Concedido", cut.Markup));
+    }
+
+    [Fact]
     public void SignIn_WrongPassword_SaysUserNotFound()
     {
         var cut = RenderLogin("nomina", "otra");

@@ -13,8 +13,10 @@ public class SolicitudCategoriaTests : PageTest
     IRenderedComponent<SolicitudCategoria> cut;
     readonly List<string> avisos = new();
 
-    /// <summary>Signs in, opens the page and picks client, account and product account (MOSTRADOR MONTERREY).</summary>
-    async Task Abrir(string alias = "rhtotal", bool elegir = true)
+    static readonly string[] Monterrey = { "GRUPO COMERCIAL DEL NORTE", "VENTAS MOSTRADOR", "MOSTRADOR MONTERREY" };
+
+    /// <summary>Signs in, opens the page and picks client, account and product account (MOSTRADOR MONTERREY unless given).</summary>
+    async Task Abrir(string alias = "rhtotal", bool elegir = true, string[] ruta = null)
     {
         Services.GetRequiredService<NotificationService>().Messages.CollectionChanged += (_, e) =>
             avisos.AddRange(e.NewItems?.Cast<NotificationMessage>().Select(m => m.Summary + m.Detail) ?? []);
@@ -22,7 +24,7 @@ public class SolicitudCategoriaTests : PageTest
         cut = RenderPage<SolicitudCategoria>();
         cut.WaitForState(() => !cut.Markup.Contains("Cargando"));
         if (!elegir) return;
-        foreach (var opcion in new[] { "GRUPO COMERCIAL DEL NORTE", "VENTAS MOSTRADOR", "MOSTRADOR MONTERREY" }) Elegir(opcion);
+        foreach (var opcion in ruta ?? Monterrey) Elegir(opcion);
         cut.WaitForAssertion(() => Assert.NotEmpty(Filas(0)));
     }
 
@@ -51,10 +53,10 @@ public class SolicitudCategoriaTests : PageTest
         cut.WaitForAssertion(() => Assert.DoesNotContain("rz-datatable-loading", cut.Markup));
     }
 
-    void NuevaSolicitud()
+    void NuevaSolicitud(string cuentaProducto = "MOSTRADOR MONTERREY")
     {
         Clic(() => cut.FindAll("button").First(b => b.TextContent.Trim() == "add_circle_outline"));
-        cut.WaitForAssertion(() => Assert.Equal("MOSTRADOR MONTERREY", Campo("Cuenta Producto").GetAttribute("value")));
+        cut.WaitForAssertion(() => Assert.Equal(cuentaProducto, Campo("Cuenta Producto").GetAttribute("value")));
     }
 
     /// <summary>Puts a pending request of MOSTRADOR MONTERREY in edit mode.</summary>
@@ -71,7 +73,7 @@ public class SolicitudCategoriaTests : PageTest
         await Abrir();
 
         var filas = Filas(0).Select(f => f.TextContent).ToList();
-        Assert.Equal(3, filas.Count);
+        Assert.Equal(4, filas.Count);
         Assert.Contains(filas, f => f.Contains("VEN-03") && f.Contains("Inactivo") && f.Contains("$300.00"));
     }
 
@@ -108,6 +110,23 @@ public class SolicitudCategoriaTests : PageTest
     }
 
     [Fact]
+    public async Task Solicitar_Cliente23_ConservaLaCaja()
+    {
+        await Abrir(ruta: new[] { "TIENDAS DE CONVENIENCIA ORIENTE", "OPERACION TIENDAS", "TIENDAS PUEBLA" });
+        NuevaSolicitud("TIENDAS PUEBLA");
+
+        Elegir("Operativo");
+        Campo("Sueldo diario").Change("300");
+        Campo("Nombre Público").Change("Cajero de tienda");
+        Campo("Funciones").Change("Cobro en caja");
+        Campo("Caja").Change("Caja 5");
+        Enviar();
+
+        cut.WaitForAssertion(() => Assert.Contains("OK: Solicitud de puesto Cajero de tienda enviada", avisos));
+        Assert.Equal((7, "Caja 5"), (Store.Puestos.Last().IdCatCuentaProducto, Store.Puestos.Last().Caja));
+    }
+
+    [Fact]
     public async Task Solicitar_SinCampo_LoNombra()
     {
         await Abrir();
@@ -119,7 +138,7 @@ public class SolicitudCategoriaTests : PageTest
         Enviar();
 
         Assert.Equal(new[] { "Error: Campo Nivel de puesto.Seleccione un Nivel de puesto", "Error: Campo Nombre PúblicoIngrese una Nombre Público" }, avisos);
-        Assert.Equal(8, Store.Puestos.Count);
+        Assert.Equal(9, Store.Puestos.Count);
     }
 
     [Fact]

@@ -166,11 +166,11 @@ namespace ControlRH.Client.Pages.LogIn
         /// <summary>
         /// The comparison with "" is on object references, so it relies on the string literal being
         /// the same instance as the value; a null value also passes and moves focus to the password
-        /// box.
+        /// box. The masked box is focused only while it is the one shown.
         /// </summary>
         private async void OnUsrChange(object args)
         {
-            if (args != "")
+            if (args != "" && showPassword)
                 await TxtBoxPss.FocusAsync();
 
         }

@@ -453,9 +453,8 @@ namespace ControlRH.Client.Pages.SolicitudCat
                     isFormValid = false;
                     throw new CustomException("Ingrese Funciones del puesto", "Campo Funciones");
                 }
-                // Caja is required only for general clients 24 and 23, but the check further down
-                // keeps Caja only for 24, so a request for 23 must have Caja filled in and is
-                // still sent with an empty string.
+                // Caja is required only for general clients 24 and 23, and only they keep it when
+                // the request is sent.
                 if (SelectedClienteGen.IdCatClienteGeneral == 24 || SelectedClienteGen.IdCatClienteGeneral == 23)
                 {
                     if (formNuevoPuesto.Caja == null)
@@ -506,9 +505,8 @@ namespace ControlRH.Client.Pages.SolicitudCat
                     {
                         formNuevoPuesto.PrimaDominical = false;
                     }
-                    // Every client except 24 has Caja cleared before sending, which includes 23
-                    // even though 23 passed the required check above.
-                    if (SelectedClienteGen.IdCatClienteGeneral != 24)
+                    // Every client except 24 and 23 has Caja cleared before sending.
+                    if (SelectedClienteGen.IdCatClienteGeneral != 24 && SelectedClienteGen.IdCatClienteGeneral != 23)
                     {
                         formNuevoPuesto.Caja = string.Empty;
                     }
