@@ -8,6 +8,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
+using System.Net;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -22,12 +23,18 @@ public abstract class PageTest : BunitContext
     protected readonly WebApplicationFactory<Store> Server = new();
     protected readonly HttpClient Http;
 
+    /// <summary>
+    /// Failures a test makes the server give: a request whose path starts with a key gets that status,
+    /// or throws an HttpRequestException (a network failure) when the status is 0.
+    /// </summary>
+    protected readonly Dictionary<string, HttpStatusCode> Fallas = new();
+
     static PageTest() => DefaultWaitTimeout = TimeSpan.FromSeconds(10);
 
     protected PageTest()
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
-        Http = Server.CreateClient();
+        Http = Server.CreateDefaultClient(new FallaHandler(Fallas));
         Services.AddControlRHClient(Http.BaseAddress);
         Services.AddScoped(_ => Http);
     }
@@ -56,6 +63,17 @@ public abstract class PageTest : BunitContext
         });
 
     protected readonly NewMainLayout Layout = new();
+
+    sealed class FallaHandler(Dictionary<string, HttpStatusCode> fallas) : DelegatingHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            var falla = fallas.FirstOrDefault(f => request.RequestUri.AbsolutePath.TrimStart('/').StartsWith(f.Key, StringComparison.OrdinalIgnoreCase));
+            if (falla.Key is null) return base.SendAsync(request, cancellationToken);
+            if (falla.Value == 0) throw new HttpRequestException("sin conexión");
+            return Task.FromResult(new HttpResponseMessage(falla.Value) { RequestMessage = request });
+        }
+    }
 
     protected override void Dispose(bool disposing)
     {
