@@ -27,10 +27,10 @@ namespace ControlRH.Client.Services
                 {
                     rslt = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
                 }
-                if (rslt!.Success)
+                if (rslt is not null && rslt.Success)
                 {
-                    var nombreArchivo = "ReporteBaja_" + noEmpleado + "_" + DateTime.Now.ToString("dd/MM/yyyy") + ".xlsx";
-                    var module1 = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
+                    var nombreArchivo = "ReporteBaja_" + noEmpleado + "_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx";
+                    await using var module1 = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
                     await module1.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt!.Data!.ToString());
                 }
             }
@@ -45,10 +45,10 @@ namespace ControlRH.Client.Services
             {
                 rslt = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
             }
-            if (rslt!.Success)
+            if (rslt is not null && rslt.Success)
             {
-                var nombreArchivo = "Vacantes_Activacion_Folio_" + _vacantes2report[0].IdActivacion + "_" + DateTime.Now.ToString("dd/MM/yyyy") + ".xlsx";
-                var module1 = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
+                var nombreArchivo = "Vacantes_Activacion_Folio_" + _vacantes2report[0].IdActivacion + "_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx";
+                await using var module1 = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
                 await module1.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt!.Data!.ToString());
             }
         }
@@ -62,19 +62,19 @@ namespace ControlRH.Client.Services
             {
                 rslt = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
             }
-            if (rslt!.Success)
+            if (rslt is not null && rslt.Success)
             {
                 
                 if(_idActivacion != 0)
                 {
-                    var nombreArchivo = "Reporte_Activacion_Folio_" + _idActivacion + "_" + DateTime.Now.ToString("dd/MM/yyyy") + ".xlsx";
-                    var module1 = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
+                    var nombreArchivo = "Reporte_Activacion_Folio_" + _idActivacion + "_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx";
+                    await using var module1 = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
                     await module1.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt!.Data!.ToString());
                 }
                 else
                 {
-                    var nombreArchivo = "Reporte_Activacione_Activas_" + DateTime.Now.ToString("dd/MM/yyyy") + ".xlsx";
-                    var module1 = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
+                    var nombreArchivo = "Reporte_Activacione_Activas_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx";
+                    await using var module1 = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
                     await module1.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt!.Data!.ToString());
                 }
             }

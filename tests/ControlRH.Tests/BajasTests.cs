@@ -2,8 +2,11 @@ using Bunit;
 using ClosedXML.Excel;
 using ControlRH.Client.Components;
 using ControlRH.Client.Pages.SolitudBaja;
+using ControlRH.Client.Services;
 using ControlRH.Shared.Dto;
+using Microsoft.Extensions.DependencyInjection;
 using Radzen.Blazor;
+using System.Net;
 using Xunit;
 
 namespace ControlRH.Tests;
@@ -119,5 +122,26 @@ public class BajasTests : PageTest
             Assert.Contains("Cambio de residencia", cut.Markup);
             Assert.Contains("VTC00044", cut.Markup);
         });
+    }
+
+    [Theory]
+    [InlineData("api/SolicitudBaja/GeneraExcelBajas")]
+    [InlineData("api/PuestoActivacion/GeneraExcelVacantes")]
+    [InlineData("api/Activacion/getReporteByActivacion")]
+    public async Task ReporteExcel_ErrorStatus_DownloadsNothing(string ruta)
+    {
+        var modulo = JSInterop.SetupModule("./scripts/DescargaExcel.js");
+        var token = (await SignIn("rhtotal")).Token;
+        var reportes = Services.GetRequiredService<IServiceReporteExcel>();
+        Fallas[ruta] = HttpStatusCode.InternalServerError;
+
+        await (ruta switch
+        {
+            "api/SolicitudBaja/GeneraExcelBajas" => reportes.GeneraExcelBajas(2006, token),
+            "api/PuestoActivacion/GeneraExcelVacantes" => reportes.GeneraExcelVacantes(token, new List<VacanteDto> { new() { IdActivacion = 2 } }),
+            _ => reportes.GeneraExcelReporteActivacion(token, 2)
+        });
+
+        Assert.Empty(modulo.Invocations);
     }
 }
