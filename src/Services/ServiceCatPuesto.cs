@@ -56,13 +56,13 @@ namespace ControlRH.Client.Services
         }
 
         /// <summary>
-        /// The proposed category is placed in the path without escaping. Characters such as '/' or
-        /// '?' would change which route is requested.
+        /// The proposed category is escaped as one path segment, so characters such as '/' or '?'
+        /// stay part of the category.
         /// </summary>
         public async Task<HttpResponseMessage> validateCategoriaService(string Token, string _categoriapropuesta)
         {
             _HttpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token);
-            return await _HttpClient.GetAsync($"api/CatPuesto/validateCategoria/{_categoriapropuesta}");
+            return await _HttpClient.GetAsync($"api/CatPuesto/validateCategoria/{Uri.EscapeDataString(_categoriapropuesta)}");
         }
 
         /// <summary>

@@ -38,9 +38,11 @@ namespace ControlRH.Client.Services
             if(rolEmpleadoDto != null) 
             {
                 var response = await _httpClient.PostAsJsonAsync("api/RolEmpleado/GuardaNuevoRolEmpleado", rolEmpleadoDto);
+                if (!response.IsSuccessStatusCode)
+                    return false;
                 JObject JsonRes = JObject.Parse(await response.Content.ReadAsStringAsync());
-                // True only when the reply has a "success" field equal to true; a missing field or
-                // false gives false, whatever the HTTP status.
+                // True only when the reply has a "success" field equal to true; an error status, a
+                // missing field or false gives false.
                 if (JsonRes.GetValue("success")?.ToObject<bool>() == true)
                 {
                     return true;

@@ -54,10 +54,10 @@ namespace ControlRH.Client.Services
                 if (rslt is not null && rslt.Success)
                 {
                     // The number and the current date go into the file name. The date is formatted
-                    // with slashes, for example 05/03/2024.
-                    var nombreArchivo = $"ReporteBaja_{formatoBajaDto.NumeroEmpleado.ToString()}_{DateTime.Now.ToString("dd/MM/yyyy")}.xlsx";
+                    // with underscores, for example 05_03_2024.
+                    var nombreArchivo = $"ReporteBaja_{formatoBajaDto.NumeroEmpleado.ToString()}_{DateTime.Now.ToString("dd_MM_yyyy")}.xlsx";
                     
-                    var modulo = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
+                    await using var modulo = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
                     // The report content is passed to the script as the text form of the response
                     // data.
                     await modulo.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt.Data.ToString());
@@ -90,9 +90,9 @@ namespace ControlRH.Client.Services
                 if (rslt is not null && rslt.Success)
                 {
                     // The file name holds just the date because the report covers many employees.
-                    var nombreArchivo = $"ReporteBajasMasivas_{DateTime.Now.ToString("dd/MM/yyyy")}.xlsx";
+                    var nombreArchivo = $"ReporteBajasMasivas_{DateTime.Now.ToString("dd_MM_yyyy")}.xlsx";
 
-                    var modulo = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
+                    await using var modulo = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
                     await modulo.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt.Data.ToString());
                     success = true;
                 }
