@@ -1,3 +1,4 @@
+using System.Net;
 using AngleSharp.Dom;
 using Bunit;
 using ControlRH.Client.Pages.AdminArbol;
@@ -148,5 +149,48 @@ public class ArbolEstructuraTests : PageTest
         cut.Find(".rz-switch").Click();
 
         cut.WaitForAssertion(() => Assert.True(Store.ClientesGenerales[0].isActive));
+    }
+
+    [Theory]
+    [InlineData(HttpStatusCode.InternalServerError, "Internal Server Error")]
+    [InlineData(HttpStatusCode.Unauthorized, "Ingrese Nuevamente")]
+    [InlineData((HttpStatusCode)0, "sin conexión")]
+    public async Task Switch_SinGuardar_AvisaYLaFilaConservaSuEstado(HttpStatusCode falla, string aviso)
+    {
+        var avisos = Avisos();
+        var cut = await Abrir();
+        Fallas["api/ClientesGenerales/updateClienteGeneral"] = falla;
+
+        cut.Find(".rz-switch").Click();
+
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains(aviso, avisos);
+            Assert.DoesNotContain("Cargando", cut.Markup);
+            Assert.Contains("Activo", Filas(cut, 0).First());
+            Assert.DoesNotContain("Inactivo", Filas(cut, 0).First());
+        });
+        Assert.True(Store.ClientesGenerales[0].isActive);
+    }
+
+    [Theory]
+    [InlineData(HttpStatusCode.InternalServerError, "Internal Server Error")]
+    [InlineData((HttpStatusCode)0, "sin conexión")]
+    public async Task Guardar_SinRespuestaBuena_Avisa(HttpStatusCode falla, string aviso)
+    {
+        var avisos = Avisos();
+        var cut = await Abrir();
+        Fallas["api/ClientesGenerales/updateClienteGeneral"] = falla;
+
+        Boton(cut, "edit", 0).Click();
+        cut.WaitForElement("input[placeholder='Nombre Cliente...']").Change("OTRO NOMBRE");
+        cut.Find("button[aria-label=Save]").Click();
+
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains(aviso, avisos);
+            Assert.DoesNotContain("Cargando", cut.Markup);
+        });
+        Assert.NotEqual("OTRO NOMBRE", Store.ClientesGenerales[0].NombreCliente);
     }
 }

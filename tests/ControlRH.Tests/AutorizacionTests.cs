@@ -1,3 +1,4 @@
+using System.Net;
 using AngleSharp.Dom;
 using Bunit;
 using ControlRH.Client.Pages.Autorizacion;
@@ -140,5 +141,23 @@ public class AutorizacionTests : PageTest
         dialogs.WaitForAssertion(() => Assert.DoesNotContain("Folio 1", dialogs.Markup));
         cut.WaitForAssertion(() => Assert.Contains("MTYPRO-1", cut.Markup));
         Assert.Null(Store.Autorizaciones.Single(a => a.IdAutorizacion == 1).AutorizaNomina);
+    }
+
+    [Theory]
+    [InlineData(HttpStatusCode.OK, "No se pudo autorizar")]
+    [InlineData(HttpStatusCode.InternalServerError, "Error:")]
+    public async Task AutorizaPuesto_SinAutorizar_AvisaYLaFilaSigue(HttpStatusCode respuesta, string aviso)
+    {
+        var cut = await Abre("nomina", "MTYPRO-1");
+        if (respuesta == HttpStatusCode.OK) // decided elsewhere meanwhile: the server authorizes nothing
+            Store.Autorizaciones.Single(a => a.IdAutorizacion == 1).AutorizaNomina = false;
+        else
+            Fallas["api/Autorizacion/Autoriza"] = respuesta;
+
+        Boton(cut, "done").Click();
+        dialogs.WaitForAssertion(() => BotonDialogo("Sí").Click());
+
+        dialogs.WaitForAssertion(() => Assert.Contains(aviso, dialogs.Markup));
+        cut.WaitForAssertion(() => Assert.Contains("MTYPRO-1", cut.Markup));
     }
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Bunit;
 using ControlRH.Client.Pages.DashboardPO;
 using Xunit;
@@ -32,6 +33,27 @@ public class DashboardTests : PageTest
                 Assert.Empty(cut.FindAll("h3"));
                 Assert.Equal(9, cut.FindAll(".rz-card").Count(c => panels.Any(p => p.Item1 == c.TextContent.Trim())));
             });
+        }
+    }
+
+    [Fact]
+    public async Task Activaciones_TotalDiario_ConSeparadorDecimalDistintoEnLaInterfaz()
+    {
+        var (cultura, interfaz) = (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture);
+        (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture) = (new CultureInfo("en-US"), new CultureInfo("es-ES"));
+        try
+        {
+            await SignIn("gestion");
+            var cut = RenderPage<DashboardPO>();
+            cut.WaitForAssertion(() => Assert.Contains("Temporada alta", cut.Markup));
+
+            cut.FindAll(".rz-row-toggler")[1].Click();
+
+            cut.WaitForAssertion(() => Assert.Contains("$ 380.00", cut.Markup));
+        }
+        finally
+        {
+            (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture) = (cultura, interfaz);
         }
     }
 }

@@ -233,4 +233,30 @@ public class EncuestaTests : PageTest
             Assert.Contains("GRACIAS POR AYUDARNOS A SER MEJORES", cut.Markup);
         });
     }
+
+    [Fact]
+    public async Task Survey_SaveFails_ShowsTheErrorAndKeepsTheAnswers()
+    {
+        await SignIn("empleado");
+        var notes = Render<RadzenNotification>();
+        var link = Store.LinksEncuesta[0];
+        var cut = Render<EncuestaSalida>(p => p.Add(x => x.token, link.Token));
+        cut.WaitForAssertion(() => Assert.Contains("Ramírez López Carlos", cut.Markup));
+        cut.FindAll("li").First(li => li.TextContent.Contains("Terminación de contrato")).Click();
+        cut.FindAll("textarea")[0].Change("Cumplí mis metas");
+        cut.FindAll("textarea")[1].Change("Aprendí mucho");
+        Boton(cut, "Enviar Encuesta").Click();
+        notes.WaitForAssertion(() => Assert.Contains("De ser posible déjanos un teléfono", notes.Markup));
+        Fallas["api/EncuestaSalida/GrabaEncuesta"] = 0;
+
+        Boton(cut, "Enviar Encuesta").Click();
+
+        notes.WaitForAssertion(() => Assert.Contains("sin conexión", notes.Markup));
+        cut.WaitForAssertion(() =>
+        {
+            Assert.DoesNotContain("GRACIAS POR AYUDARNOS A SER MEJORES", cut.Markup);
+            Assert.Equal("Cumplí mis metas", cut.FindAll("textarea")[0].GetAttribute("value"));
+        });
+        Assert.False(link.Usado);
+    }
 }

@@ -114,4 +114,18 @@ public class RolEmpleadoTests : PageTest
         cut.WaitForAssertion(() => Assert.Contains("Supervisor", Fila(cut, "1003").TextContent));
         Assert.Equal(3, Store.RolDe(1003));
     }
+
+    [Fact]
+    public async Task NuevoRol_SinElegirRol_PideElRol()
+    {
+        var cut = await Abrir();
+        cut.FindAll("button").First(b => b.TextContent.Contains("Nuevo Rol")).Click();
+        cut.WaitForElement("input[name=NoEmpleado]").Change("100009");
+
+        Boton(cut.Find("tbody tr"), "check");
+
+        cut.WaitForAssertion(() => Assert.Contains("Rol es requerido", cut.Markup));
+        Assert.DoesNotContain("El Usuario ya tiene un Rol asignado", notes.Markup);
+        Assert.Equal(7, Store.RolesEmpleado.Count);
+    }
 }

@@ -443,33 +443,70 @@ namespace ControlRH.Client.Pages.AdminArbol
                     clienteGen.isActive = clienteGen.isActive == null ? null : !(clienteGen.isActive);
                     isLoading = true;
                     Response? Response = null;
-                    // The same update-or-create endpoint is used for the toggle. The whole row is
-                    // sent with only the flag changed.
-                    HttpResponseMessage responseHttp = await _ServiceClientesGenerales.updateOrCreateClienteGeneralService(Usr.Token, clienteGen);
-                    if (responseHttp.IsSuccessStatusCode)
+                    try
                     {
-                        Response = JsonConvert.DeserializeObject<Response>(await responseHttp.Content.ReadAsStringAsync());
-                        if (Response.Success)
+                        // The same update-or-create endpoint is used for the toggle. The whole row is
+                        // sent with only the flag changed.
+                        HttpResponseMessage responseHttp = await _ServiceClientesGenerales.updateOrCreateClienteGeneralService(Usr.Token, clienteGen);
+                        if (responseHttp.IsSuccessStatusCode)
                         {
-                            // On success, keeps the tab on the level just changed.
-                            selectedIndex = 0;
-                            _NotificationService.Notify(new NotificationMessage
+                            Response = JsonConvert.DeserializeObject<Response>(await responseHttp.Content.ReadAsStringAsync());
+                            if (Response.Success)
                             {
-                                Severity = NotificationSeverity.Success,
-                                Summary = "OK: ",
-                                Detail = Response.Message
-                            });
+                                // On success, keeps the tab on the level just changed.
+                                selectedIndex = 0;
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Success,
+                                    Summary = "OK: ",
+                                    Detail = Response.Message
+                                });
+                            }
+                            else
+                            {
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = "Error: ",
+                                    Detail = Response.Message
+                                });
+                            }
                         }
                         else
                         {
-                            _NotificationService.Notify(new NotificationMessage
+                            if (responseHttp.StatusCode == HttpStatusCode.Unauthorized)
                             {
-                                Severity = NotificationSeverity.Error,
-                                Summary = "Error: ",
-                                Detail = Response.Message
-                            });
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = "Sesión Caducada",
+                                    Detail = "Ingrese Nuevamente"
+                                });
+                                _NavManager.NavigateTo("/Login", forceLoad: false);
+                            }
+                            else
+                            {
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = responseHttp.StatusCode.ToString(),
+                                    Detail = responseHttp.ReasonPhrase
+                                });
+                            }
                         }
                     }
+                    catch (Exception e)
+                    {
+                        _NotificationService.Notify(new NotificationMessage
+                        {
+                            Severity = NotificationSeverity.Error,
+                            Summary = "Error: " + e.Source,
+                            Detail = e.Message
+                        });
+                    }
+                    // Unless the server took the change, the row shows the flag it kept.
+                    if (Response?.Success != true)
+                        clienteGen.isActive = !(clienteGen.isActive);
                     isLoading = false;
                     break;
                 case 1: //Cuenta General
@@ -478,30 +515,67 @@ namespace ControlRH.Client.Pages.AdminArbol
                     isLoading = true;
                     Response? Response2 = null;
 
-                    HttpResponseMessage responseHttp2 = await _ServiceCuentasGenerales.updateOrCreateCuentaGeneralService(Usr.Token, cuentaGen);
-                    if (responseHttp2.IsSuccessStatusCode)
+                    try
                     {
-                        Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp2.Content.ReadAsStringAsync());
-                        if (Response2.Success)
+                        HttpResponseMessage responseHttp2 = await _ServiceCuentasGenerales.updateOrCreateCuentaGeneralService(Usr.Token, cuentaGen);
+                        if (responseHttp2.IsSuccessStatusCode)
                         {
-                            selectedIndex = 1;
-                            _NotificationService.Notify(new NotificationMessage
+                            Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp2.Content.ReadAsStringAsync());
+                            if (Response2.Success)
                             {
-                                Severity = NotificationSeverity.Success,
-                                Summary = "OK: ",
-                                Detail = Response2.Message
-                            });
+                                selectedIndex = 1;
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Success,
+                                    Summary = "OK: ",
+                                    Detail = Response2.Message
+                                });
+                            }
+                            else
+                            {
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = "Error: ",
+                                    Detail = Response2.Message
+                                });
+                            }
                         }
                         else
                         {
-                            _NotificationService.Notify(new NotificationMessage
+                            if (responseHttp2.StatusCode == HttpStatusCode.Unauthorized)
                             {
-                                Severity = NotificationSeverity.Error,
-                                Summary = "Error: ",
-                                Detail = Response2.Message
-                            });
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = "Sesión Caducada",
+                                    Detail = "Ingrese Nuevamente"
+                                });
+                                _NavManager.NavigateTo("/Login", forceLoad: false);
+                            }
+                            else
+                            {
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = responseHttp2.StatusCode.ToString(),
+                                    Detail = responseHttp2.ReasonPhrase
+                                });
+                            }
                         }
                     }
+                    catch (Exception e)
+                    {
+                        _NotificationService.Notify(new NotificationMessage
+                        {
+                            Severity = NotificationSeverity.Error,
+                            Summary = "Error: " + e.Source,
+                            Detail = e.Message
+                        });
+                    }
+                    // Unless the server took the change, the row shows the flag it kept.
+                    if (Response2?.Success != true)
+                        cuentaGen.IsActive = !(cuentaGen.IsActive);
                     isLoading = false;
                     break;
                 case 2: //Cuenta Producto
@@ -509,31 +583,69 @@ namespace ControlRH.Client.Pages.AdminArbol
                     CuentaProductoDto cuentaProducto = (CuentaProductoDto)_args;
                     cuentaProducto.IsActive = cuentaProducto.IsActive == null ? null : !(cuentaProducto.IsActive);
                     isLoading = true;
+                    Response2 = null;
 
-                    HttpResponseMessage responseHttp3 = await _ServiceCuentaProducto.updateOrCreateCuentaProductoService(Usr.Token, cuentaProducto);
-                    if (responseHttp3.IsSuccessStatusCode)
+                    try
                     {
-                        Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp3.Content.ReadAsStringAsync());
-                        if (Response2.Success)
+                        HttpResponseMessage responseHttp3 = await _ServiceCuentaProducto.updateOrCreateCuentaProductoService(Usr.Token, cuentaProducto);
+                        if (responseHttp3.IsSuccessStatusCode)
                         {
-                            selectedIndex = 2;
-                            _NotificationService.Notify(new NotificationMessage
+                            Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp3.Content.ReadAsStringAsync());
+                            if (Response2.Success)
                             {
-                                Severity = NotificationSeverity.Success,
-                                Summary = "OK: ",
-                                Detail = Response2.Message
-                            });
+                                selectedIndex = 2;
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Success,
+                                    Summary = "OK: ",
+                                    Detail = Response2.Message
+                                });
+                            }
+                            else
+                            {
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = "Error: ",
+                                    Detail = Response2.Message
+                                });
+                            }
                         }
                         else
                         {
-                            _NotificationService.Notify(new NotificationMessage
+                            if (responseHttp3.StatusCode == HttpStatusCode.Unauthorized)
                             {
-                                Severity = NotificationSeverity.Error,
-                                Summary = "Error: ",
-                                Detail = Response2.Message
-                            });
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = "Sesión Caducada",
+                                    Detail = "Ingrese Nuevamente"
+                                });
+                                _NavManager.NavigateTo("/Login", forceLoad: false);
+                            }
+                            else
+                            {
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = responseHttp3.StatusCode.ToString(),
+                                    Detail = responseHttp3.ReasonPhrase
+                                });
+                            }
                         }
                     }
+                    catch (Exception e)
+                    {
+                        _NotificationService.Notify(new NotificationMessage
+                        {
+                            Severity = NotificationSeverity.Error,
+                            Summary = "Error: " + e.Source,
+                            Detail = e.Message
+                        });
+                    }
+                    // Unless the server took the change, the row shows the flag it kept.
+                    if (Response2?.Success != true)
+                        cuentaProducto.IsActive = !(cuentaProducto.IsActive);
                     isLoading = false;
                     break;
             }
@@ -571,29 +683,63 @@ namespace ControlRH.Client.Pages.AdminArbol
                     CatClienteGeneralDto clienteGen = (CatClienteGeneralDto)_args;
                     isLoading = true;
                     Response? Response = null;
-                    HttpResponseMessage responseHttp = await _ServiceClientesGenerales.updateOrCreateClienteGeneralService(Usr.Token, clienteGen);
-                    if (responseHttp.IsSuccessStatusCode)
+                    try
                     {
-                        Response = JsonConvert.DeserializeObject<Response>(await responseHttp.Content.ReadAsStringAsync());
-                        if (Response.Success)
+                        HttpResponseMessage responseHttp = await _ServiceClientesGenerales.updateOrCreateClienteGeneralService(Usr.Token, clienteGen);
+                        if (responseHttp.IsSuccessStatusCode)
                         {
-                            selectedIndex = 0;
-                            _NotificationService.Notify(new NotificationMessage
+                            Response = JsonConvert.DeserializeObject<Response>(await responseHttp.Content.ReadAsStringAsync());
+                            if (Response.Success)
                             {
-                                Severity = NotificationSeverity.Success,
-                                Summary = "OK: ",
-                                Detail = Response.Message
-                            });
+                                selectedIndex = 0;
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Success,
+                                    Summary = "OK: ",
+                                    Detail = Response.Message
+                                });
+                            }
+                            else
+                            {
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = "Error: ",
+                                    Detail = Response.Message
+                                });
+                            }
                         }
                         else
                         {
-                            _NotificationService.Notify(new NotificationMessage
+                            if (responseHttp.StatusCode == HttpStatusCode.Unauthorized)
                             {
-                                Severity = NotificationSeverity.Error,
-                                Summary = "Error: ",
-                                Detail = Response.Message
-                            });
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = "Sesión Caducada",
+                                    Detail = "Ingrese Nuevamente"
+                                });
+                                _NavManager.NavigateTo("/Login", forceLoad: false);
+                            }
+                            else
+                            {
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = responseHttp.StatusCode.ToString(),
+                                    Detail = responseHttp.ReasonPhrase
+                                });
+                            }
                         }
+                    }
+                    catch (Exception e)
+                    {
+                        _NotificationService.Notify(new NotificationMessage
+                        {
+                            Severity = NotificationSeverity.Error,
+                            Summary = "Error: " + e.Source,
+                            Detail = e.Message
+                        });
                     }
                     isLoading = false;
                     // Reloads the list after saving, whatever the outcome. Rows then reflect
@@ -605,29 +751,63 @@ namespace ControlRH.Client.Pages.AdminArbol
                     isLoading = true;
                     Response? Response2 = null;
 
-                    HttpResponseMessage responseHttp2 = await _ServiceCuentasGenerales.updateOrCreateCuentaGeneralService(Usr.Token, cuentaGen);
-                    if (responseHttp2.IsSuccessStatusCode)
+                    try
                     {
-                        Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp2.Content.ReadAsStringAsync());
-                        if (Response2.Success)
+                        HttpResponseMessage responseHttp2 = await _ServiceCuentasGenerales.updateOrCreateCuentaGeneralService(Usr.Token, cuentaGen);
+                        if (responseHttp2.IsSuccessStatusCode)
                         {
-                            selectedIndex = 1;
-                            _NotificationService.Notify(new NotificationMessage
+                            Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp2.Content.ReadAsStringAsync());
+                            if (Response2.Success)
                             {
-                                Severity = NotificationSeverity.Success,
-                                Summary = "OK: ",
-                                Detail = Response2.Message
-                            });
+                                selectedIndex = 1;
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Success,
+                                    Summary = "OK: ",
+                                    Detail = Response2.Message
+                                });
+                            }
+                            else
+                            {
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = "Error: ",
+                                    Detail = Response2.Message
+                                });
+                            }
                         }
                         else
                         {
-                            _NotificationService.Notify(new NotificationMessage
+                            if (responseHttp2.StatusCode == HttpStatusCode.Unauthorized)
                             {
-                                Severity = NotificationSeverity.Error,
-                                Summary = "Error: ",
-                                Detail = Response2.Message
-                            });
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = "Sesión Caducada",
+                                    Detail = "Ingrese Nuevamente"
+                                });
+                                _NavManager.NavigateTo("/Login", forceLoad: false);
+                            }
+                            else
+                            {
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = responseHttp2.StatusCode.ToString(),
+                                    Detail = responseHttp2.ReasonPhrase
+                                });
+                            }
                         }
+                    }
+                    catch (Exception e)
+                    {
+                        _NotificationService.Notify(new NotificationMessage
+                        {
+                            Severity = NotificationSeverity.Error,
+                            Summary = "Error: " + e.Source,
+                            Detail = e.Message
+                        });
                     }
                     isLoading = false;
                     // Reloads the accounts of the client that is still selected.
@@ -636,29 +816,63 @@ namespace ControlRH.Client.Pages.AdminArbol
                 case 2:
                     CuentaProductoDto cuentaProducto = (CuentaProductoDto)_args;
                     isLoading = true;
-                    HttpResponseMessage responseHttp3 = await _ServiceCuentaProducto.updateOrCreateCuentaProductoService(Usr.Token, cuentaProducto);
-                    if (responseHttp3.IsSuccessStatusCode)
+                    try
                     {
-                        Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp3.Content.ReadAsStringAsync());
-                        if (Response2.Success)
+                        HttpResponseMessage responseHttp3 = await _ServiceCuentaProducto.updateOrCreateCuentaProductoService(Usr.Token, cuentaProducto);
+                        if (responseHttp3.IsSuccessStatusCode)
                         {
-                            selectedIndex = 2;
-                            _NotificationService.Notify(new NotificationMessage
+                            Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp3.Content.ReadAsStringAsync());
+                            if (Response2.Success)
                             {
-                                Severity = NotificationSeverity.Success,
-                                Summary = "OK: ",
-                                Detail = Response2.Message
-                            });
+                                selectedIndex = 2;
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Success,
+                                    Summary = "OK: ",
+                                    Detail = Response2.Message
+                                });
+                            }
+                            else
+                            {
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = "Error: ",
+                                    Detail = Response2.Message
+                                });
+                            }
                         }
                         else
                         {
-                            _NotificationService.Notify(new NotificationMessage
+                            if (responseHttp3.StatusCode == HttpStatusCode.Unauthorized)
                             {
-                                Severity = NotificationSeverity.Error,
-                                Summary = "Error: ",
-                                Detail = Response2.Message
-                            });
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = "Sesión Caducada",
+                                    Detail = "Ingrese Nuevamente"
+                                });
+                                _NavManager.NavigateTo("/Login", forceLoad: false);
+                            }
+                            else
+                            {
+                                _NotificationService.Notify(new NotificationMessage
+                                {
+                                    Severity = NotificationSeverity.Error,
+                                    Summary = responseHttp3.StatusCode.ToString(),
+                                    Detail = responseHttp3.ReasonPhrase
+                                });
+                            }
                         }
+                    }
+                    catch (Exception e)
+                    {
+                        _NotificationService.Notify(new NotificationMessage
+                        {
+                            Severity = NotificationSeverity.Error,
+                            Summary = "Error: " + e.Source,
+                            Detail = e.Message
+                        });
                     }
                     isLoading = false;
                     // Reloads the products of the account that is still selected.

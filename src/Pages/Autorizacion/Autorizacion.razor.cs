@@ -202,9 +202,26 @@ namespace ControlRH.Client.Pages.Autorizacion
 
 
 
-                    var resultadoAutorizacion = await serviceAutorizacion.Autoriza(nuevaautorizacion);
+                    bool resultadoAutorizacion;
+                    try
+                    {
+                        resultadoAutorizacion = await serviceAutorizacion.Autoriza(nuevaautorizacion);
+                    }
+                    catch (Exception ex)
+                    {
+                        _NotificationService.Notify(new NotificationMessage
+                        {
+                            Severity = NotificationSeverity.Error,
+                            Summary = $"Error:",
+                            Detail = ex.Message,
+                            Duration = TimeSpan.FromSeconds(3).TotalMilliseconds
+                        });
+                        return;
+                    }
 
-                    listDatos.Remove(value);
+                    // Only an authorized item leaves the pending list.
+                    if (resultadoAutorizacion)
+                        listDatos.Remove(value);
                     await InvokeAsync(() => StateHasChanged());
                     dataActivacion.Reload();
 
@@ -215,6 +232,16 @@ namespace ControlRH.Client.Pages.Autorizacion
                             Severity = NotificationSeverity.Info,
                             Summary = $"Autorización",
                             Detail = $"Se autorizó con éxito",
+                            Duration = TimeSpan.FromSeconds(3).TotalMilliseconds
+                        });
+                    }
+                    else
+                    {
+                        _NotificationService.Notify(new NotificationMessage
+                        {
+                            Severity = NotificationSeverity.Error,
+                            Summary = $"Autorización",
+                            Detail = $"No se pudo autorizar",
                             Duration = TimeSpan.FromSeconds(3).TotalMilliseconds
                         });
                     }

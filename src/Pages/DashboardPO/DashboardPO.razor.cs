@@ -289,7 +289,7 @@ namespace ControlRH.Client.Pages.DashboardPO
         {
             if(value != null){
                 string t=value.ToString();
-                CultureInfo ci = System.Globalization.CultureInfo.CurrentUICulture;
+                CultureInfo ci = System.Globalization.CultureInfo.CurrentCulture;
                 string detectedDecimalSeparator = ci.NumberFormat.NumberDecimalSeparator;
                 // The value is turned into text with the current culture, then any '.' is swapped
                 // for that culture's decimal separator before parsing back. The parse therefore

@@ -225,9 +225,18 @@ namespace ControlRH.Client.Pages.LinkEncuesta
             {
                 // Cleared before the await so the next render shows the thank-you banner. The
                 // button is also gone by then, which prevents a second submit while the save is in
-                // progress.
+                // progress. A failed save shows the form again with its answers and the error.
                 datos = false;
-                encuestaSalidaDto = await serviceEncuestaSalida.GrabaEncuesta(encuestaSalidaDto, Usr.Token);
+                try
+                {
+                    encuestaSalidaDto = await serviceEncuestaSalida.GrabaEncuesta(encuestaSalidaDto, Usr.Token);
+                }
+                catch (Exception ex)
+                {
+                    datos = true;
+                    NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error:", Detail = ex.Message, Duration = 10000 });
+                    StateHasChanged();
+                }
             }
             
         }
@@ -412,7 +421,8 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                 builder.AddAttribute(19, "Text", "Enviar Encuesta");
                 builder.AddAttribute(20, "ButtonStyle", ButtonStyle.Warning);
                 // BtnEnviar is async void. The click callback therefore does not await the save,
-                // and exceptions from the save are not routed through the event callback.
+                // and exceptions from the save are not routed through the event callback; BtnEnviar
+                // catches them itself.
                 builder.AddAttribute(21, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(BtnEnviar)));
                 builder.AddAttribute(22, "Style", "color:black");
                 builder.CloseComponent();

@@ -91,6 +91,9 @@ namespace ControlRH.Client.Pages.LinkEncuesta
             {
                 DialogService.Close();
             }
+            // A user sent to the login page has no lists to load.
+            if (Usr == null)
+                return;
             try
             {
                 // Each grid gets the first page of up to 100 records from the service. The grid
@@ -208,9 +211,25 @@ namespace ControlRH.Client.Pages.LinkEncuesta
             if (confirmacion == true)
             {
                 // The new date is written onto the row object itself, so the notification below
-                // shows the value that was sent.
+                // shows the value that was sent. A failed update puts the old date back.
+                var vigenciaAnterior = Datos.FechaVigencia;
                 Datos.FechaVigencia = DateTime.Now.AddDays(20);
-                await serviceEncuestaSalida.UpdateLink(Datos, Usr.Token);
+                try
+                {
+                    await serviceEncuestaSalida.UpdateLink(Datos, Usr.Token);
+                }
+                catch (Exception e)
+                {
+                    Datos.FechaVigencia = vigenciaAnterior;
+                    NotificationService.Notify(new NotificationMessage
+                    {
+                        Severity = NotificationSeverity.Error,
+                        Summary = "Error:",
+                        Detail = e.Message,
+                        Duration = 10000
+                    });
+                    return;
+                }
                 NotificationService.Notify(new NotificationMessage
                 {
                     Severity = NotificationSeverity.Success,

@@ -76,7 +76,7 @@ namespace ControlRH.Client.Pages.RolEmpleado
             }
 
             numeroEditar = false;
-            catRolesPODto = new CatRolesPODto();
+            catRolesPODto = null;
 
             UsuarioRolDto usuarioRolDto = new UsuarioRolDto();
             // The row is registered before InsertRow so the pending list already holds it when the
@@ -136,7 +136,7 @@ namespace ControlRH.Client.Pages.RolEmpleado
             }
 
             numeroEditar = true;
-            catRolesPODto = listaCatRolesPODto.FirstOrDefault(r => r.NombreRol == usuarioRolDto.NombreRol) ?? new CatRolesPODto();
+            catRolesPODto = listaCatRolesPODto.FirstOrDefault(r => r.NombreRol == usuarioRolDto.NombreRol);
 
             catalogoUpdate.Add(usuarioRolDto);
             await RolEmpleadoGrid.EditRow(usuarioRolDto);
@@ -371,10 +371,17 @@ namespace ControlRH.Client.Pages.RolEmpleado
                             editor.AddAttribute(83, "TextProperty", "NombreRol");
                             editor.AddAttribute(84, "Style", "width: 170px;");
                             // The dropdown value is shared page state, set to the row's role when
-                            // editing starts and cleared for a new row.
+                            // editing starts and cleared for a new row; the row saves only with a
+                            // role picked.
                             editor.AddAttribute(85, "Value", (object)catRolesPODto);
                             editor.AddAttribute(86, "ValueChanged", EventCallback.Factory.Create<CatRolesPODto>(this, valor => catRolesPODto = valor));
                             editor.AddAttribute(87, "ValueExpression", (Expression<Func<CatRolesPODto>>)(() => catRolesPODto));
+                            editor.AddAttribute(123, "Name", "Rol");
+                            editor.CloseComponent();
+                            editor.OpenComponent<RadzenRequiredValidator>(124);
+                            editor.AddAttribute(125, "Text", "Rol es requerido");
+                            editor.AddAttribute(126, "Component", "Rol");
+                            editor.AddAttribute(127, "Popup", true);
                             editor.CloseComponent();
                         }));
                         columnas.CloseComponent();
@@ -432,10 +439,9 @@ namespace ControlRH.Client.Pages.RolEmpleado
 
             builder.OpenElement(120, "div");
             builder.AddAttribute(121, "class", "puff-in-center rz-p-4");
-            // This emits a plain "Loader" element, not the Loader component used by
-            // ShowBusyDialog.
-            builder.OpenElement(122, "Loader");
-            builder.CloseElement();
+            // The same Loader component that ShowBusyDialog shows.
+            builder.OpenComponent<Loader>(122);
+            builder.CloseComponent();
             builder.CloseElement();
         }
     }
