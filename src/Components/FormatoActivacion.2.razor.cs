@@ -54,7 +54,7 @@ namespace ControlRH.Client.Components
             var _unidad = CatUnidadesNegocios.FirstOrDefault(o => o.IdUnidadNegocio == _activacion.IdUnidadNegocio);
             selectedUnidadNegocio = _unidad;
             // UEN comes from the chosen business unit. If no unit matched above,
-            // selectedUnidadNegocio is null here.
+            // selectedUnidadNegocio is null here, the UEN stays empty and checkStep1 names the unit.
             setUEN(selectedUnidadNegocio);
 
             await InvokeAsync(() => { StateHasChanged(); });
@@ -107,7 +107,7 @@ namespace ControlRH.Client.Components
         /*********************************************/
         public async void setUEN(object args)
         {
-            selectedUEN = selectedUnidadNegocio.Uens;
+            selectedUEN = selectedUnidadNegocio?.Uens;
         }
         /// <summary>
         /// stepComplete[1] is cleared first, so any thrown check leaves the step marked incomplete.

@@ -87,9 +87,9 @@ namespace ControlRH.Client.Components
             consecInicial = _position.ConsecutivoInicial.Value;
             consecFinal = _position.ConsecutivoFinal.Value;
             await getPuesto(_selectedCuenta);
-            // First throws if the stored IdCatPuesto is not in the catalogue for this account, and
-            // it also throws if the catalogue failed to load.
-            CatPuestoDto categoriaEnc = CatCategorias.First(o => o.IdCatPuesto == _position.IdCatPuesto);
+            // First throws if the stored IdCatPuesto is not in the catalogue for this account. If
+            // the catalogue failed to load, the category stays empty and checkInfoGeneralPos names it.
+            CatPuestoDto categoriaEnc = CatCategorias?.First(o => o.IdCatPuesto == _position.IdCatPuesto);
             selectedCategoria = categoriaEnc;
             // validateCategoria overwrites the pay and benefit fields with catalogue values. The
             // stored values assigned below therefore replace those catalogue defaults for an
@@ -163,7 +163,7 @@ namespace ControlRH.Client.Components
             isCopy = true;
             raizGClave = _position.raiz_GCLAVE;
             await getPuesto(_selectedCuenta);
-            CatPuestoDto categoriaEnc = CatCategorias.First(o => o.IdCatPuesto == _position.IdCatPuesto);
+            CatPuestoDto categoriaEnc = CatCategorias?.First(o => o.IdCatPuesto == _position.IdCatPuesto);
             selectedCategoria = categoriaEnc;
             await validateCategoria(selectedCategoria);
             posicion = _position.PosicionDescripcion;
@@ -297,7 +297,7 @@ namespace ControlRH.Client.Components
         /// </summary>
         private async void toogleAyudasEconomicas()
         {
-            if (ayudas)
+            if (!ayudas)
             {
                 ayudaDespensa = null;
                 ayudaTransporteGasolina = null;
@@ -308,7 +308,7 @@ namespace ControlRH.Client.Components
 
         private async void tooglePremiosEconomicos()
         {
-            if (premios)
+            if (!premios)
             {
                 premioAsistencia = null;
                 premioPuntualidad = null;
@@ -316,7 +316,7 @@ namespace ControlRH.Client.Components
         }
         private async void toogleAyudasAdicional()
         {
-            if (ayudaAdicional)
+            if (!ayudaAdicional)
             {
                 ayudaUnicoPago = null;
             }
@@ -393,9 +393,8 @@ namespace ControlRH.Client.Components
         }
 
         /// <summary>
-        /// The Change handler and setForm4Edit both call this. A null argument leaves a blank
-        /// RegionDto instead of null, and that placeholder passes the null check in
-        /// checkInfoGeograficaPos.
+        /// The Change handler and setForm4Edit both call this. A null argument clears the region,
+        /// state and locality, so checkInfoGeograficaPos names the missing region.
         /// </summary>
         public async Task getEstados(object args)
         {
@@ -446,7 +445,9 @@ namespace ControlRH.Client.Components
             else
             {
                 NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Warning, Summary = "", Detail = "Seleccione Cliente" });
-                selectedRegion = new RegionDto();
+                selectedRegion = null;
+                selectedEstado = null;
+                selectedLocalidad = null;
                 await InvokeAsync(StateHasChanged);
             }
         }
@@ -497,7 +498,8 @@ namespace ControlRH.Client.Components
             else
             {
                 NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Warning, Summary = "", Detail = "Seleccione Cliente" });
-                selectedEstado = new EstadoDto();
+                selectedEstado = null;
+                selectedLocalidad = null;
                 await InvokeAsync(StateHasChanged);
             }
         }
@@ -532,16 +534,16 @@ namespace ControlRH.Client.Components
         /// <summary>
         /// This handles two clicks. The first click validates all three sections and fills
         /// newPosicionInForm, then sets isValidForm[3] and changes the button to "Guardar
-        /// Posiciones". The second click commits the entry to the shared list and closes the side
-        /// dialog. Any section failure clears isValidForm[3], so a user who fixes a field has to
-        /// confirm again.
+        /// Posiciones". The second click validates and fills the entry again from the fields as
+        /// they are now, then commits it to the shared list and closes the side dialog. Any
+        /// section failure clears isValidForm[3], so a user who fixes a field has to confirm again.
         /// </summary>
-        public async void checkFormPos()
+        public async Task checkFormPos()
         {
             try
             {
-                // Each section is rechecked only while its flag is false. A section already marked
-                // valid is not revalidated, even if its fields were edited after it passed.
+                // Each section is rechecked only while its flag is false. The second click clears
+                // the flags below, so fields edited after the first click are checked again.
                 if (!isValidForm[2])
                 {
                     await checkInfoGeograficaPos();
@@ -563,6 +565,12 @@ namespace ControlRH.Client.Components
                 {
                     if (isValidForm[3])
                     {
+                        isValidForm = new bool[4];
+                        newPosicionInForm = new ActivacionDetalleDto();
+                        await checkFormPos();
+                        if (!isValidForm[3])
+                            return;
+
                         // Both new entries and copies are appended. Only a pure edit swaps out the
                         // original object.
                         if (!isEdit || isCopy)
@@ -616,7 +624,12 @@ namespace ControlRH.Client.Components
 
                         newPosicionInForm.CantidadVacantes = cantPosiciones.Value;
                         newPosicionInForm.raiz_GCLAVE = raizGClave;
-                        await obtenerConsecInicialGLAVE(raizGClave);
+                        // An edited entry that keeps its root and needs no more positions keeps its
+                        // own block; any other entry gets a new block after the last one of its root.
+                        if (isEdit && raizGClave == _positionInForm.raiz_GCLAVE && cantPosiciones <= _positionInForm.CantidadVacantes)
+                            consecInicial = _positionInForm.ConsecutivoInicial.Value;
+                        else if (!await obtenerConsecInicialGLAVE(raizGClave))
+                            return;
                         newPosicionInForm.ConsecutivoInicial = consecInicial;
                         // The block runs ConsecutivoInicial through ConsecutivoFinal inclusive,
                         // hence the minus one. With cantPosiciones 5 and consecInicial 12,
@@ -684,11 +697,13 @@ namespace ControlRH.Client.Components
             }
         }
 
-        public async Task obtenerConsecInicialGLAVE(string _GCLAVE)
+        /// <summary>
+        /// Returns false, after a notification, when the consecutive could not be obtained, so
+        /// no entry is built with the value consecInicial held before.
+        /// </summary>
+        public async Task<bool> obtenerConsecInicialGLAVE(string _GCLAVE)
         {
-            // With an empty pending list the server consecutive is always used. When the request
-            // fails or Success is false, consecInicial keeps whatever value it held before, which
-            // may be zero or a value loaded for edit.
+            // With an empty pending list the server consecutive is always used.
             if (dataDetalle2addInForm.Count() > 0)
             {
                 // Entries already pending in this form with the same root take priority over the
@@ -699,6 +714,7 @@ namespace ControlRH.Client.Components
                 if (_existeRaiz != null && _existeRaiz.Count > 0)
                 {
                     consecInicial = _existeRaiz[0].ConsecutivoFinal.Value + 1;
+                    return true;
                 }
                 else
                 {
@@ -714,7 +730,18 @@ namespace ControlRH.Client.Components
                             if (Result.Success)
                             {
                                 consecInicial = Convert.ToInt32(Result.Data);
+                                return true;
                             }
+                            NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = $"Error: ", Detail = Result.Message });
+                        }
+                        else if (Response.StatusCode == HttpStatusCode.Unauthorized)
+                        {
+                            NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Sesión Caducada", Detail = "Ingrese Nuevamente" });
+                            NavManager.NavigateTo("/Login");
+                        }
+                        else
+                        {
+                            NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = Response.StatusCode.ToString(), Detail = Response.ReasonPhrase });
                         }
                     }
                     catch (Exception x)
@@ -737,7 +764,18 @@ namespace ControlRH.Client.Components
                         if (Result.Success)
                         {
                             consecInicial = Convert.ToInt32(Result.Data);
+                            return true;
                         }
+                        NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = $"Error: ", Detail = Result.Message });
+                    }
+                    else if (Response.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Sesión Caducada", Detail = "Ingrese Nuevamente" });
+                        NavManager.NavigateTo("/Login");
+                    }
+                    else
+                    {
+                        NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = Response.StatusCode.ToString(), Detail = Response.ReasonPhrase });
                     }
                 }
                 catch (Exception x)
@@ -745,6 +783,7 @@ namespace ControlRH.Client.Components
                     NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = $"Error: {x.Source}", Detail = x.Message });
                 }
             }
+            return false;
         }
 
         public async Task obtenerDias(string _idsDays)
@@ -807,7 +846,7 @@ namespace ControlRH.Client.Components
             // The item is looked up again in CatCategorias rather than trusting the argument. An
             // object that is not in the current catalogue leaves validCategoria false and the
             // previous field values untouched.
-            CatPuestoDto searchedCategoria = CatCategorias.FirstOrDefault(c => c.IdCatPuesto == _catSelected.IdCatPuesto);
+            CatPuestoDto searchedCategoria = CatCategorias?.FirstOrDefault(c => c.IdCatPuesto == _catSelected.IdCatPuesto);
             if (searchedCategoria != null)
             {
                 selectedCategoria = searchedCategoria;
@@ -854,6 +893,18 @@ namespace ControlRH.Client.Components
                     else
                     {
                         NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = $"Error: ", Detail = Result.Message });
+                    }
+                }
+                else
+                {
+                    if (Response.StatusCode == HttpStatusCode.Unauthorized)
+                    {
+                        NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Sesión Caducada", Detail = "Ingrese Nuevamente" });
+                        NavManager.NavigateTo("/Login");
+                    }
+                    else
+                    {
+                        NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = Response.StatusCode.ToString(), Detail = Response.ReasonPhrase });
                     }
                 }
             }

@@ -8,6 +8,7 @@ using ControlRH.Shared.Tools;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Radzen.Blazor;
+using System.Net;
 using Xunit;
 
 namespace ControlRH.Tests;
@@ -97,9 +98,16 @@ public class ActivacionTests : PageTest
         Elige("Seleccione Región", "Norte");
         Elige("Seleccione Estado", "Nuevo León");
         Elige("Seleccione Localidad", "Monterrey");
-        Boton("Continuar");
+        Continuar();
         Boton("Guardar Posiciones");
         dialogs.WaitForAssertion(() => Assert.DoesNotContain("Guardar Posiciones", dialogs.Markup));
+    }
+
+    /// <summary>Clicks "Continuar" and waits for that click to end: until then the button ignores another click.</summary>
+    void Continuar()
+    {
+        dialogs.WaitForAssertion(() => Assert.Contains("Continuar", dialogs.Markup));
+        dialogs.FindAll("button").First(b => b.TextContent.Contains("Continuar")).ClickAsync(new()).GetAwaiter().GetResult();
     }
 
     [Fact]
@@ -144,7 +152,7 @@ public class ActivacionTests : PageTest
         Boton("edit");
         dialogs.WaitForAssertion(() => Assert.Contains("Continuar", dialogs.Markup));
         Escribe("Ingrese Cantidad de Posiciones", "2");
-        Boton("Continuar");
+        Continuar();
         Boton("Guardar Posiciones");
         dialogs.WaitForAssertion(() => Assert.Contains("2</strong> de 2", dialogs.Markup));
 
@@ -221,6 +229,62 @@ public class ActivacionTests : PageTest
         var puesto = Store.PuestosActivacion.Single(p => p.IdActivacion == 3);
         Assert.Equal("MTYPRO-6", puesto.GclaveCompleta);
         Assert.Contains(Store.Autorizaciones, a => a.IdPuestoActivacion == puesto.IdPuestoActivacion && a.AutorizaNomina == null);
+    }
+
+    /// <summary>Opens the line of "Modificar" (MTYPRO 3 - 5) in the position side dialog.</summary>
+    async Task EditaLineaDeModificar()
+    {
+        var cut = await AbreDashboard();
+        AbreFormato(cut, "Modificar", 0);
+        Boton("Siguiente");
+        Boton("Siguiente");
+        dialogs.WaitForAssertion(() => Assert.Contains("3 - 5", dialogs.Markup));
+    }
+
+    [Fact]
+    public async Task EditarLinea_ConservaSuBloqueYGuardaLoCambiadoTrasContinuar()
+    {
+        await EditaLineaDeModificar();
+        Boton("edit");
+        Continuar();
+        dialogs.FindAll(".rz-accordion-header a").First(a => a.TextContent.Contains("General")).Click();
+        Escribe("Ingrese Cantidad de Posiciones", "2");
+        Boton("Guardar Posiciones");
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains("3 - 4", dialogs.Markup);
+            Assert.Contains("2</strong> de 3", dialogs.Markup);
+        });
+    }
+
+    [Theory]
+    [InlineData(HttpStatusCode.InternalServerError, "InternalServerError")]
+    [InlineData((HttpStatusCode)0, "sin conexión")]
+    public async Task ConsecutivoQueFalla_SeAvisaYNoSeArmaLaLinea(HttpStatusCode falla, string aviso)
+    {
+        await EditaLineaDeModificar();
+        Boton("edit");
+        Escribe("Ingrese Raiz de GCLAVE", "nueva");
+        Fallas["api/Activacion/getConsecutivo"] = falla;
+        Continuar();
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains(aviso, dialogs.Markup);
+            Assert.DoesNotContain("Guardar Posiciones", dialogs.Markup);
+        });
+    }
+
+    [Fact]
+    public async Task CatalogoDeCategoriasQueFalla_AvisaYAbreLaLinea()
+    {
+        await EditaLineaDeModificar();
+        Fallas["api/CatPuesto"] = HttpStatusCode.InternalServerError;
+        Boton("edit");
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains("InternalServerError", dialogs.Markup);
+            Assert.Contains("Continuar", dialogs.Markup);
+        });
     }
 
     [Fact]
