@@ -59,9 +59,9 @@ namespace ControlRH.Client.Components
             isLoading = true;
             await getPersonal4Vacante(vacante4Cubrir);
             // With searchString still empty, Contains("") is true for every row, so this keeps the
-            // whole list. A row whose Rfc is null would throw here.
+            // whole list. A row whose Rfc is null is matched as empty text.
             personal4Vacante = personal4Vacante.Where(p =>
-                                    p.Rfc.Contains(searchString)).ToList();
+                                    (p.Rfc ?? string.Empty).Contains(searchString)).ToList();
             isLoading = false;
         }
 
@@ -76,7 +76,7 @@ namespace ControlRH.Client.Components
             {
                 // This narrows the last list fetched from the server, so deleting back from "ABC"
                 // to "AB" shows the "AB" matches again. A fully empty box reloads the list below.
-                personal4Vacante = personalAltas.Select(p => p).Where(p => p.Rfc.Contains(_value.ToString())).ToList();
+                personal4Vacante = personalAltas.Select(p => p).Where(p => (p.Rfc ?? string.Empty).Contains(_value.ToString())).ToList();
                 return;
             }
             await getPersonal4Vacante(vacante4Cubrir);
@@ -185,45 +185,45 @@ namespace ControlRH.Client.Components
             // isLoading is never set back to false in this method. Every path inside the try/catch
             // closes the dialog instead, so the loader shows until the dialog goes away.
             isLoading = true;
-            // Rows typed in by hand carry no employee number. They are sent as 0 rather than null.
-            if (!personalSelected.Empleado.HasValue)
-            {
-                personalSelected.Empleado = 0;
-            }
-            vacante4Cubrir.NoEmpleado = personalSelected.Empleado;
-            vacante4Cubrir.NombresPersonal = personalSelected.Nombre;
-            vacante4Cubrir.ApaternoPersonal = personalSelected.Paterno;
-            vacante4Cubrir.AmaternoPersonal = personalSelected.Materno;
-            vacante4Cubrir.FechaNacimientoPersonal = personalSelected.Fecha_Nacimiento;
-            // Street and number are joined with one space. If both are null the stored address is
-            // a single space, not empty.
-            vacante4Cubrir.DomicilioPersonal = personalSelected.Calle + " " + personalSelected.Numero_Calle;
-            if (!personalSelected.Codigo_Postal.IsNullOrEmpty())
-            {
-                // Convert.ToInt32 throws FormatException on any non-digit content after trimming,
-                // for example "06 700". This runs before the try block, so that exception skips
-                // the save, the notifications and the dialog close, and isLoading stays true.
-                vacante4Cubrir.CodigoPostal = Convert.ToInt32(personalSelected.Codigo_Postal.Trim());
-            }
-            else
-            {
-                vacante4Cubrir.CodigoPostal = 0;
-            }
-
-            vacante4Cubrir.CveImssPesonal = personalSelected.Cedula_Imss;
-            vacante4Cubrir.Rfcpersonal = personalSelected.Rfc;
-            vacante4Cubrir.Telefono = personalSelected.Telefono_Propio;
-            vacante4Cubrir.Telefono2 = personalSelected.Telefono_Recado;
-            vacante4Cubrir.TotalHijos = personalSelected.Numero_De_Hijos;
-            // Any non-empty value in Credito_Infonavit, whatever its content, counts as having a
-            // credit.
-            vacante4Cubrir.CreditoInfonavit = !personalSelected.Credito_Infonavit.IsNullOrEmpty();
-            vacante4Cubrir.Email = personalSelected.Email;
-            vacante4Cubrir.IdCatEstatusPuestoActivacion = 5;
-            // This is the browser's local clock, not server time.
-            vacante4Cubrir.FechaEstatus = DateTime.Now;
             try
             {
+                // Rows typed in by hand carry no employee number. They are sent as 0 rather than null.
+                if (!personalSelected.Empleado.HasValue)
+                {
+                    personalSelected.Empleado = 0;
+                }
+                vacante4Cubrir.NoEmpleado = personalSelected.Empleado;
+                vacante4Cubrir.NombresPersonal = personalSelected.Nombre;
+                vacante4Cubrir.ApaternoPersonal = personalSelected.Paterno;
+                vacante4Cubrir.AmaternoPersonal = personalSelected.Materno;
+                vacante4Cubrir.FechaNacimientoPersonal = personalSelected.Fecha_Nacimiento;
+                // Street and number are joined with one space. If both are null the stored address is
+                // a single space, not empty.
+                vacante4Cubrir.DomicilioPersonal = personalSelected.Calle + " " + personalSelected.Numero_Calle;
+                if (!personalSelected.Codigo_Postal.IsNullOrEmpty())
+                {
+                    // Convert.ToInt32 throws FormatException on any non-digit content after trimming,
+                    // for example "06 700". The catch below then shows it and closes the dialog
+                    // without saving.
+                    vacante4Cubrir.CodigoPostal = Convert.ToInt32(personalSelected.Codigo_Postal.Trim());
+                }
+                else
+                {
+                    vacante4Cubrir.CodigoPostal = 0;
+                }
+
+                vacante4Cubrir.CveImssPesonal = personalSelected.Cedula_Imss;
+                vacante4Cubrir.Rfcpersonal = personalSelected.Rfc;
+                vacante4Cubrir.Telefono = personalSelected.Telefono_Propio;
+                vacante4Cubrir.Telefono2 = personalSelected.Telefono_Recado;
+                vacante4Cubrir.TotalHijos = personalSelected.Numero_De_Hijos;
+                // Any non-empty value in Credito_Infonavit, whatever its content, counts as having a
+                // credit.
+                vacante4Cubrir.CreditoInfonavit = !personalSelected.Credito_Infonavit.IsNullOrEmpty();
+                vacante4Cubrir.Email = personalSelected.Email;
+                vacante4Cubrir.IdCatEstatusPuestoActivacion = 5;
+                // This is the browser's local clock, not server time.
+                vacante4Cubrir.FechaEstatus = DateTime.Now;
                 Response _Response = null;
                 // The token is sent with the request, and the server's 401 answer is the only
                 // session-expiry signal handled here.
