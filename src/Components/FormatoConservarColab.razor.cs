@@ -231,13 +231,19 @@ namespace ControlRH.Client.Components
         }
 
         /// <summary>
-        /// The dropdown has already written the chosen NoEmpleado into the row. The matching
-        /// employee is then moved from the pending list to the placed list, so they cannot be
-        /// offered for another vacancy.
+        /// The dropdown has already written the chosen NoEmpleado into the row. A row saved before
+        /// still holds its occupant's Rfcpersonal, and that occupant first goes back to the pending
+        /// list. The chosen employee is then moved from the pending list to the placed list, so
+        /// they cannot be offered for another vacancy.
         /// </summary>
         public async Task SaveRow(PuestoActivacionDto _puesto)
         {
+            var anterior = _personalAlreadyAssign.Find(c => _puesto.Rfcpersonal != null && c.Rfcpersonal == _puesto.Rfcpersonal);
+            if (anterior != null && _personalAlreadyAssign.Remove(anterior))
+                _personal2RetainList.Add(anterior);
             var oldAsigned = _personal2RetainList.Find(c => c.NoEmpleado == _puesto.NoEmpleado);
+            if (oldAsigned is null) //no se eligio colaborador
+                return;
             _personalAlreadyAssign.Add(oldAsigned);
             _personal2RetainList.Remove(oldAsigned);
 
@@ -266,7 +272,8 @@ namespace ControlRH.Client.Components
 
         /// <summary>
         /// A row whose Rfcpersonal is still null was never saved. Any NoEmpleado on it came only
-        /// from the dropdown and is cleared so the row shows as vacant again.
+        /// from the dropdown and is cleared so the row shows as vacant again. A saved row gets back
+        /// the NoEmpleado of the occupant its Rfcpersonal names.
         /// </summary>
         public async Task CancelEdit(PuestoActivacionDto _puesto)
         {
@@ -274,19 +281,22 @@ namespace ControlRH.Client.Components
             {
                 if (_puesto.Rfcpersonal is null)
                     _puesto.NoEmpleado = null; //tengo que quitar el no empleado
+                else
+                    _puesto.NoEmpleado = _personalAlreadyAssign.Find(c => c.Rfcpersonal == _puesto.Rfcpersonal).NoEmpleado;
 
             }
             MasterDetail1.CancelEditRow(_puesto);
 
         }
         /// <summary>
-        /// Reverse of SaveRow. The employee goes back to the pending list, and the position returns
-        /// to Vacante with all personal fields cleared.
+        /// Reverse of SaveRow. The occupant its Rfcpersonal names, if the row was saved, goes back
+        /// to the pending list, and the position returns to Vacante with all personal fields cleared.
         /// </summary>
         public async Task DeleteRow(PuestoActivacionDto _puesto)
         {
-            var oldUpdateAsigned = _personalAlreadyAssign.Find(c => c.NoEmpleado == _puesto.NoEmpleado);
-            _personal2RetainList.Add(oldUpdateAsigned);
+            var oldUpdateAsigned = _personalAlreadyAssign.Find(c => _puesto.Rfcpersonal != null && c.Rfcpersonal == _puesto.Rfcpersonal);
+            if (oldUpdateAsigned != null)
+                _personal2RetainList.Add(oldUpdateAsigned);
             _personalAlreadyAssign.Remove(oldUpdateAsigned);
 
             _puesto.NoEmpleado = null; //aqui su asigna
@@ -328,17 +338,27 @@ namespace ControlRH.Client.Components
                     HttpResponseMessage httpResponse = await _ServicePuestoActivacion.assignPersonalService(((UsuarioCosmicDto)Usr).Token, puestosasignados[index]);
                     if (httpResponse.IsSuccessStatusCode)
                     {
-                        // The index only advances on a successful response, so a failed request is
-                        // sent again for the same position before the next one is tried.
+                        // The index only advances on a successful response. A failed request stops
+                        // the save before the terminations and the cancellation, and leaves the
+                        // dialog open.
                         index++;
+                    }
+                    else
+                    {
+                        _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = httpResponse.StatusCode.ToString(), Detail = httpResponse.ReasonPhrase });
+                        return;
                     }
                 } while (index < limit);
                 //---------------------------estas son las bajas
-                if (_personal2Bajas.Count() > 0)
+                if (_personal2Bajas?.Count() > 0)
                 {
                     // This holds what is left on the pick list source side, meaning everyone not
-                    // chosen to be kept.
-                    await _ServiceSolicitudBaja.RealizaBajaMasivaAsync(_personal2Bajas.ToList(), ((UsuarioCosmicDto)Usr).Token);
+                    // chosen to be kept. The pick list leaves it null once everyone is kept.
+                    if (!await _ServiceSolicitudBaja.RealizaBajaMasivaAsync(_personal2Bajas.ToList(), ((UsuarioCosmicDto)Usr).Token))
+                    {
+                        _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: ", Detail = "No se lograron realizar las bajas" });
+                        return;
+                    }
                 }
 
                 //aqui sera done
@@ -349,6 +369,10 @@ namespace ControlRH.Client.Components
                     // The dialog closes only when cancelling the activation succeeds. Any
                     // exception also closes it, after the error is shown.
                     _DialogService.Close(); //cerramos dialogo de forma correcta y recargamos actiavaciones
+                }
+                else
+                {
+                    _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = httpResponseActivacion.StatusCode.ToString(), Detail = httpResponseActivacion.ReasonPhrase });
                 }
             }
             catch (Exception error)
