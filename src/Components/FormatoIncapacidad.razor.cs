@@ -57,10 +57,9 @@ namespace ControlRH.Client.Components
         protected override async Task OnInitializedAsync()
         {
             isLoading = true;
-            // puestoInForm is the same object as the parameter, not a copy, so clearing
-            // Observaciones and later edits in guardarIncapacidad also change the caller's
-            // puesto4incapacidad.
-            puestoInForm = puesto4incapacidad;
+            // puestoInForm is a copy of the parameter, so clearing Observaciones and later edits
+            // in guardarIncapacidad leave the caller's puesto4incapacidad as it was.
+            puestoInForm = JsonConvert.DeserializeObject<PuestoActivacionDto>(JsonConvert.SerializeObject(puesto4incapacidad));
             puestoInForm.Observaciones = string.Empty;
             isLoading = false;
         }

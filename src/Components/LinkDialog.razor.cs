@@ -37,8 +37,9 @@ public partial class LinkDialog
 
     public async Task BtnCopiar()
     {
-        // Loads the JS module on every click. The copy cannot run until this import resolves.
-        var module = await JsRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/clipboardCopy.js");
+        // Loads the JS module on every click and releases it after the copy. The copy cannot run
+        // until this import resolves.
+        await using var module = await JsRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/clipboardCopy.js");
 
         await module.InvokeAsync<object>("copyToClipboard", link);
 
