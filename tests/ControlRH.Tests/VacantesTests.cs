@@ -61,6 +61,36 @@ public class VacantesTests : PageTest
         Assert.Equal(64010, Store.PuestosActivacion.Single(p => p.GclaveCompleta == "MTYPRO-5").CodigoPostal);
     }
 
+    [Fact]
+    public async Task AsignarVacante_AltaSinRfc_SeListaYSeBusca()
+    {
+        Store.Altas.Single(a => a.Empleado == 4003).Rfc = null;
+        await Abre("Asignar", 0, "Carla");
+        Haz(() => dialogs.Find("#search").Input("HERJ"));
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains("José", dialogs.Markup);
+            Assert.DoesNotContain("Carla", dialogs.Markup);
+        });
+    }
+
+    [Fact]
+    public async Task AsignarVacante_CodigoPostalNoNumerico_AvisaYCierra()
+    {
+        Store.Altas.Single(a => a.Empleado == 4002).Codigo_Postal = "64 010";
+        await Abre("Asignar", 0, "José");
+        Haz(() => dialogs.FindAll("button").Where(b => b.TextContent.Contains("Asignar")).ElementAt(1).Click());
+        dialogs.WaitForAssertion(() => Assert.Contains("HERJ880704LK9", dialogs.Markup));
+        Haz(() => Boton("Confirmar").Click());
+
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains("64 010", dialogs.Markup);
+            Assert.Empty(dialogs.FindAll(".rz-dialog"));
+        });
+        Assert.Equal((null, 1), Puesto("MTYPRO-5"));
+    }
+
     /// <summary>Opens "Incapacidad" on Luis (MTYPRO-3 of folio 2), writes the reasons and gives a folio.</summary>
     async Task Incapacidad(int folio, string espera)
     {
@@ -141,6 +171,88 @@ public class VacantesTests : PageTest
         Assert.Equal("Fin de proyecto", Store.SolicitudesBaja.Single(b => b.NumeroEmpleado == 2102).DescripcionSubMotivoTerminacion);
         Assert.Equal(ControlRH.Server.Store.ActivacionCancelada, Store.Activaciones.Single(a => a.IdActivacion == 2).IdCatEstatusActivacion);
         Assert.StartsWith("ReporteBajasMasivas_", (string)excel.Invocations["saveExcelFile"].Single().Arguments[0]);
+    }
+
+    /// <summary>Keeps the given people (all when none is named) and searches folio 1 as the target.</summary>
+    async Task Conserva(params string[] noEmpleados)
+    {
+        await Abre("Conservar colaboradores", 0, "Jorge");
+        foreach (var n in noEmpleados)
+            Haz(() => dialogs.Find($"li[aria-label='{n}']").Click());
+        Haz(() => dialogs.Find(noEmpleados.Length > 0 ? "button[title='Move all selected source items to target collection']" : "button[title='Move all items from source to target collection']").Click());
+        Haz(() => Boton("Siguiente").Click());
+        Haz(() => dialogs.Find("input[placeholder^='Ingrese el Folio']").Change("1"));
+        Haz(() => Boton("search").Click());
+        dialogs.WaitForAssertion(() => Assert.Contains("MTYPRO-2", dialogs.Markup));
+    }
+
+    IElement Fila(string gclave) => dialogs.FindAll("tr").Single(tr => tr.TextContent.Contains(gclave));
+
+    void Accion(string gclave, string icono) => Haz(() => Fila(gclave).QuerySelectorAll("button").First(b => b.TextContent.Contains(icono)).Click());
+
+    /// <summary>Opens the row for editing and picks a person in its dropdown.</summary>
+    void Cubre(string gclave, string quien)
+    {
+        Accion(gclave, "how_to_reg");
+        Haz(() => Fila(gclave).QuerySelectorAll("li.rz-dropdown-item").Single(li => li.TextContent.Contains(quien)).Click());
+    }
+
+    void Muestra(string gclave, string noEmpleado) => dialogs.WaitForAssertion(() =>
+    {
+        Assert.Empty(Fila(gclave).QuerySelectorAll(".rz-dropdown"));
+        Assert.Contains(noEmpleado, Fila(gclave).TextContent);
+    });
+
+    [Fact]
+    public async Task ConservarColaboradores_CambiarAlColocado_DevuelveAlAnterior()
+    {
+        await Conserva();
+        Cubre("MTYPRO-1", "2001 Luis");
+        Accion("MTYPRO-1", "how_to_reg");
+        Muestra("MTYPRO-1", "2001");
+
+        Cubre("MTYPRO-1", "2102 Jorge");
+        Accion("MTYPRO-1", "close");
+        Muestra("MTYPRO-1", "2001");
+        dialogs.WaitForAssertion(() => Assert.DoesNotContain("2102", Fila("MTYPRO-1").TextContent));
+
+        Accion("MTYPRO-1", "how_to_reg");
+        dialogs.WaitForAssertion(() => Assert.NotEmpty(Fila("MTYPRO-1").QuerySelectorAll(".rz-dropdown")));
+        Accion("MTYPRO-1", "how_to_reg");
+        Muestra("MTYPRO-1", "2001");
+
+        Cubre("MTYPRO-1", "2102 Jorge");
+        Accion("MTYPRO-1", "how_to_reg");
+        Muestra("MTYPRO-1", "2102");
+        Cubre("MTYPRO-2", "2001 Luis");
+        Accion("MTYPRO-2", "how_to_reg");
+        dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
+        Haz(() => Boton("Confirmar").Click());
+
+        cut.WaitForAssertion(() => Assert.DoesNotContain("Temporada alta", cut.Markup));
+        Assert.Equal(((2102, 5), (2001, 5)), (Puesto("MTYPRO-1"), Puesto("MTYPRO-2")));
+    }
+
+    [Theory]
+    [InlineData("api/PuestoActivacion/saveAssign", "InternalServerError")]
+    [InlineData("api/SolicitudBaja/RealizaBajaMasivas", "No se lograron realizar las bajas")]
+    [InlineData("api/Activacion/cancelActivacion", "InternalServerError")]
+    public async Task ConservarColaboradores_UnaFalla_AvisaYNoCancela(string ruta, string aviso)
+    {
+        JSInterop.SetupModule("./scripts/DescargaExcel.js");
+        await Conserva("2001");
+        Cubre("MTYPRO-1", "2001 Luis");
+        Accion("MTYPRO-1", "how_to_reg");
+        dialogs.WaitForAssertion(() => Assert.True(ConfirmarActivo));
+        Fallas[ruta] = System.Net.HttpStatusCode.InternalServerError;
+        Haz(() => Boton("Confirmar").Click());
+
+        dialogs.WaitForAssertion(() =>
+        {
+            Assert.Contains(aviso, dialogs.Markup);
+            Assert.True(ConfirmarActivo);
+        });
+        Assert.NotEqual(ControlRH.Server.Store.ActivacionCancelada, Store.Activaciones.Single(a => a.IdActivacion == 2).IdCatEstatusActivacion);
     }
 
     [Fact]
