@@ -357,7 +357,7 @@ namespace ControlRH.Client.Components
         #region Funciones Auxiliares
         
         /// <summary>
-        /// Returns two decimals with '.' as the separator whatever the UI culture. A null value
+        /// Returns two decimals with '.' as the separator whatever the current culture. A null value
         /// gives "0.00", and 1234.5 gives "1234.50". F2 adds no group separators, so the final
         /// Replace only changes the decimal separator.
         /// </summary>
@@ -370,7 +370,7 @@ namespace ControlRH.Client.Components
             else
             {
                 string valorOrg = value.ToString();
-                string cult = System.Globalization.CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator;
+                string cult = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                 decimal _val4Format = decimal.Parse(valorOrg.Replace(".", cult));
                 return _val4Format.ToString("F2").Replace(",",".");
             }

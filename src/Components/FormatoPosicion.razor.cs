@@ -285,7 +285,7 @@ namespace ControlRH.Client.Components
         /// </summary>
         private decimal? MyDecimalFormatConvert(string value)
         {
-            var separadorDecimal = System.Globalization.CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator;
+            var separadorDecimal = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
             var tempConvert = decimal.Parse(value.Replace(".", separadorDecimal)).ToString("F2").Replace(",", ".");
             return decimal.Parse(tempConvert, CultureInfo.InvariantCulture);
         }
