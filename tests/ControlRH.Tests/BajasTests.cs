@@ -120,4 +120,44 @@ public class BajasTests : PageTest
             Assert.Contains("VTC00044", cut.Markup);
         });
     }
+
+    [Fact]
+    public async Task FormatoBaja_SearchFails_ReportsAndClosesTheBusyDialog()
+    {
+        var dialogo = Render<RadzenDialog>();
+        Fallas["api/PuestoActivacion/BuscaEmpleadoPuestoActivacion"] = 0;
+
+        await AbreYBusca(2001);
+
+        notes.WaitForAssertion(() => Assert.Contains("Hubo un problema. Recargue página", notes.Markup));
+        dialogo.WaitForAssertion(() => Assert.DoesNotContain("Cargando", dialogo.Markup));
+    }
+
+    [Fact]
+    public async Task FormatoBaja_JumpAheadAfterStepTwoFails_StaysOnStepTwo()
+    {
+        var cut = await AbreYBusca(2001);
+        notes.WaitForAssertion(() => Assert.Contains("Empleado encontrado", notes.Markup));
+        Elige<CatTipoTerminacionDto>(cut, "Involuntaria");
+        Elige<CatTerminacionMotivoDto>(cut, "Término de contrato");
+        Elige<CatTerminacionSubMotivoDto>(cut, "Fin de proyecto");
+        cut.Find("input[name=JustificaciónBaja]").Change("Concluyó el proyecto");
+        Siguiente(cut);
+        Paso(cut, "Personal para Baja");
+        cut.WaitForElement(".rz-spinner input").Change("9999");
+        cut.WaitForAssertion(() => cut.FindAll("button").Single(b => b.TextContent.Contains("Buscar")).Click());
+        notes.WaitForAssertion(() => Assert.Contains("No se encontró al empleado", notes.Markup));
+
+        Paso(cut, "Adeudos y Finiquito");
+
+        notes.WaitForAssertion(() => Assert.Contains("Personal para Baja: El campo 'Número Empleado' debe ser llenado", notes.Markup));
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("Buscar Empleado", cut.Markup);
+            Assert.DoesNotContain("Adeudos ante la Empresa", cut.Markup);
+        });
+    }
+
+    static void Paso(IRenderedComponent<FormatoBaja> cut, string titulo) =>
+        cut.WaitForAssertion(() => cut.FindAll(".rz-steps li").Single(li => li.TextContent.Contains(titulo)).QuerySelector("[blazor\\:onclick]").Click());
 }

@@ -4,6 +4,7 @@ using ControlRH.Client.Pages.SolicitudCat;
 using Microsoft.Extensions.DependencyInjection;
 using Radzen;
 using Radzen.Blazor;
+using System.Net;
 using Xunit;
 
 namespace ControlRH.Tests;
@@ -214,5 +215,37 @@ public class SolicitudCategoriaTests : PageTest
         Clic(() => Filas(0)[0].QuerySelector(".rz-switch"));
 
         cut.WaitForAssertion(() => Assert.True(Store.Puestos[0].IsActive));
+    }
+
+    [Theory]
+    [InlineData(HttpStatusCode.InternalServerError, "InternalServerError")]
+    [InlineData((HttpStatusCode)0, "sin conexión")]
+    public async Task Solicitar_EnvioFallido_AvisaYElGridDejaDeCargar(HttpStatusCode falla, string aviso)
+    {
+        await Abrir();
+        NuevaSolicitud();
+        Elegir("Operativo");
+        Campo("Sueldo diario").Change("300");
+        Campo("Nombre Público").Change("Cajero");
+        Campo("Funciones").Change("Cobro");
+        Fallas["api/CatPuesto/crearPuestoCategoria"] = falla;
+
+        Enviar();
+
+        cut.WaitForAssertion(() => Assert.Contains(avisos, a => a.Contains(aviso)));
+        cut.WaitForAssertion(() => Assert.DoesNotContain("rz-datatable-loading", cut.Markup));
+    }
+
+    [Fact]
+    public async Task Switch_SinConexion_AvisaYElPuestoQuedaComoEstaba()
+    {
+        await Abrir();
+        Fallas["api/CatPuesto/crearPuestoCategoria"] = 0;
+
+        Clic(() => Filas(0)[0].QuerySelector(".rz-switch"));
+
+        cut.WaitForAssertion(() => Assert.Contains(avisos, a => a.Contains("sin conexión")));
+        cut.WaitForAssertion(() => Assert.Contains("Activo", Filas(0)[0].TextContent));
+        Assert.True(Store.Puestos[0].IsActive);
     }
 }

@@ -132,8 +132,14 @@ namespace ControlRH.Client.Pages.SolicitudCat
                     }
                     else
                     {
+                        isLoading = false;
                         _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: ", Detail = rslt.Message });
                     }
+                }
+                else
+                {
+                    isLoading = false;
+                    _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = $"{rsp.StatusCode}", Detail = rsp.ReasonPhrase });
                 }
             }
             // The grid is reloaded even when the user answers No, so any pending row state is
@@ -158,8 +164,14 @@ namespace ControlRH.Client.Pages.SolicitudCat
                 }
                 else
                 {
+                    isLoading = false;
                     _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: ", Detail = rslt.Message });
                 }
+            }
+            else
+            {
+                isLoading = false;
+                _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = $"{rsp.StatusCode}", Detail = rsp.ReasonPhrase });
             }
         }
         private async Task SaveRow(CatPuestoSolicitadoDto _puesto)
@@ -171,7 +183,6 @@ namespace ControlRH.Client.Pages.SolicitudCat
             _puesto.IsActive = true;
             _puesto.IsActiveAt = DateTime.Now;
             _puesto.IsActiveByIdUsuario = Usr.usuario.NoEmpleado;
-            // isLoading is cleared only on success; a failed save leaves it set.
             isLoading = true;
             var rsp = await _ServiceCatpuesto.createOrUpdatePuestoService(Usr.Token, _puesto);
             if (rsp.IsSuccessStatusCode)
@@ -190,8 +201,14 @@ namespace ControlRH.Client.Pages.SolicitudCat
                 }
                 else
                 {
+                    isLoading = false;
                     _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: ", Detail = rslt.Message });
                 }
+            }
+            else
+            {
+                isLoading = false;
+                _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = $"{rsp.StatusCode}", Detail = rsp.ReasonPhrase });
             }
         }
 
@@ -212,36 +229,54 @@ namespace ControlRH.Client.Pages.SolicitudCat
         }
 
         /// <summary>
-        /// async void: exceptions here are not observed by the caller, and the component does not
-        /// wait for it to finish.
+        /// async void: the component does not wait for it to finish, so failures are caught and
+        /// shown here.
         /// </summary>
         async void activateOrDeactivate(CatPuestoDto args)
         {
-            // The flag is flipped locally before the request is sent; if the server rejects it the
-            // row keeps the flipped value.
+            // The flag is flipped locally before the request is sent; if the save fails it is
+            // flipped back.
             args.IsActive = !args.IsActive;
             isLoading = true;
-            HttpResponseMessage rsp = await _ServiceCatpuesto.createOrUpdatePuestoService(Usr.Token, args);
-            if (rsp.IsSuccessStatusCode)
+            try
             {
-                var rslt = JsonConvert.DeserializeObject<Response>(await rsp.Content.ReadAsStringAsync());
-                if (rslt.Success)
+                HttpResponseMessage rsp = await _ServiceCatpuesto.createOrUpdatePuestoService(Usr.Token, args);
+                if (rsp.IsSuccessStatusCode)
                 {
-                    await setNuevoPuestoForm();   
-                    isLoading = false;
-                    nuevoPuesto = false;
-                    categoriaInvalida = true;
-                    selectedIndex = 0;
-                    OnTabChange(selectedIndex);
-                    await InvokeAsync(() => StateHasChanged());
-                    _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Success, Summary = "OK: ", Detail = rslt.Message });
+                    var rslt = JsonConvert.DeserializeObject<Response>(await rsp.Content.ReadAsStringAsync());
+                    if (rslt.Success)
+                    {
+                        await setNuevoPuestoForm();   
+                        isLoading = false;
+                        nuevoPuesto = false;
+                        categoriaInvalida = true;
+                        selectedIndex = 0;
+                        OnTabChange(selectedIndex);
+                        await InvokeAsync(() => StateHasChanged());
+                        _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Success, Summary = "OK: ", Detail = rslt.Message });
+                    }
+                    else
+                    {
+                        args.IsActive = !args.IsActive;
+                        _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: ", Detail = rslt.Message });
+                    }
                 }
                 else
                 {
-                    _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: ", Detail = rslt.Message });
+                    args.IsActive = !args.IsActive;
+                    _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = $"{rsp.StatusCode}", Detail = rsp.ReasonPhrase });
                 }
             }
-
+            catch (Exception ex)
+            {
+                args.IsActive = !args.IsActive;
+                _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: " + ex.Source, Detail = ex.Message });
+            }
+            finally
+            {
+                isLoading = false;
+                await InvokeAsync(() => StateHasChanged());
+            }
         }
 
 

@@ -376,8 +376,8 @@ namespace ControlRH.Client.Pages.SolicitudCat
 
         /// <summary>
         /// Copies the chosen level's Id and Name into the form so submission can check
-        /// Evdania_NivelesPuestoId. Clearing the dropdown passes null, which leaves the earlier
-        /// level on the form and shows the client-selection warning text.
+        /// Evdania_NivelesPuestoId. Clearing the dropdown passes null, which clears the level on
+        /// the form and shows the client-selection warning text.
         /// </summary>
         public async Task validateNivel(object args)
         {
@@ -396,6 +396,8 @@ namespace ControlRH.Client.Pages.SolicitudCat
             }
             else
             {
+                formNuevoPuesto.Evdania_NivelesPuestoId = null;
+                formNuevoPuesto.NombreNivelesPuesto = null;
                 _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Warning, Summary = "", Detail = "Seleccione Cliente General" });
                 await InvokeAsync(StateHasChanged);
             }
@@ -424,9 +426,9 @@ namespace ControlRH.Client.Pages.SolicitudCat
 
         /// <summary>
         /// Declared async void because the form's submit event calls it. Validation failures are
-        /// thrown as CustomException and shown as notifications. Any other exception, such as a
-        /// failed HTTP call or a null SelectedClienteGen or Usr, is not caught here. A 401 response
-        /// is not sent to the login page the way it is in the loaders.
+        /// thrown as CustomException and shown as notifications; any other exception, such as a
+        /// failed HTTP call, is shown as a notification too and the grid leaves its loading state.
+        /// A 401 response is not sent to the login page the way it is in the loaders.
         /// </summary>
         public async void OnSubmit()
         {
@@ -548,11 +550,13 @@ namespace ControlRH.Client.Pages.SolicitudCat
                         }
                         else
                         {
+                            isLoadingGrid = false;
                             _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: ", Detail = rslt.Message });
                         }
                     }
                     else
                     {
+                        isLoadingGrid = false;
                         _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = result.StatusCode.ToString(), Detail = result.ReasonPhrase });
                     }
                 }
@@ -561,6 +565,12 @@ namespace ControlRH.Client.Pages.SolicitudCat
             {
                 _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: " + ex.CustomSource, Detail = ex.Message });
             }
+            catch (Exception ex)
+            {
+                isLoadingGrid = false;
+                _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: " + ex.Source, Detail = ex.Message });
+            }
+            await InvokeAsync(StateHasChanged);
         }
 
         /// <summary>

@@ -70,27 +70,32 @@ namespace ControlRH.Client.Pages.SolitudBaja {
 
         public async Task BtnBuscaEmpleado() {
             ShowBusyDialog();
-            puestoActivacionBajaDto = await servicePuestoActivacion.BuscaEmpleadoPuestoActivacionAsync(noEmpleado, Usr.Token);
-            // The actual termination date defaults to today on every search, found or not.
-            FormatoBajaDto.FechaBajaReal = DateTime.Today;
-            // When the employee is not found the confirmed number and shown fields are cleared so
-            // step two cannot pass with stale data.
-            if (puestoActivacionBajaDto == null) {
-                NotificacionFormularioBaja(NotificationSeverity.Warning, "¡Atención!", "No se encontró al empleado");
-                numeroEmpleado = 0;
-                FormatoBajaDto.NombrePersonalBaja = "";
+            try {
+                puestoActivacionBajaDto = await servicePuestoActivacion.BuscaEmpleadoPuestoActivacionAsync(noEmpleado, Usr.Token);
+                // The actual termination date defaults to today on every search, found or not.
                 FormatoBajaDto.FechaBajaReal = DateTime.Today;
-                FormatoBajaDto.PuestoBaja = "";
-            } else {
-                NotificacionFormularioBaja(NotificationSeverity.Success, "¡Éxito!", "Empleado encontrado");
-                // NoEmpleado is nullable here; .Value throws if the lookup returns a record
-                // without an employee number.
-                numeroEmpleado = puestoActivacionBajaDto.NoEmpleado.Value;
-                FormatoBajaDto.NombrePersonalBaja = puestoActivacionBajaDto.NombresPersonal + " " + puestoActivacionBajaDto.APaternoPersonal + " " + puestoActivacionBajaDto.AMaternoPersonal;
-                FormatoBajaDto.PuestoBaja = puestoActivacionBajaDto.Puesto;
-                // The consecutive number is padded to five digits and appended to the key, e.g.
-                // key "AB" with consecutivo 42 gives "AB00042".
-                FormatoBajaDto.GClave = puestoActivacionBajaDto.GCLAVE + Convert.ToInt32(puestoActivacionBajaDto.consecutivo_GCLAVE).ToString("D5");
+                // When the employee is not found the confirmed number and shown fields are cleared so
+                // step two cannot pass with stale data.
+                if (puestoActivacionBajaDto == null) {
+                    NotificacionFormularioBaja(NotificationSeverity.Warning, "¡Atención!", "No se encontró al empleado");
+                    numeroEmpleado = 0;
+                    FormatoBajaDto.NombrePersonalBaja = "";
+                    FormatoBajaDto.FechaBajaReal = DateTime.Today;
+                    FormatoBajaDto.PuestoBaja = "";
+                } else {
+                    NotificacionFormularioBaja(NotificationSeverity.Success, "¡Éxito!", "Empleado encontrado");
+                    // NoEmpleado is nullable here; .Value throws if the lookup returns a record
+                    // without an employee number.
+                    numeroEmpleado = puestoActivacionBajaDto.NoEmpleado.Value;
+                    FormatoBajaDto.NombrePersonalBaja = puestoActivacionBajaDto.NombresPersonal + " " + puestoActivacionBajaDto.APaternoPersonal + " " + puestoActivacionBajaDto.AMaternoPersonal;
+                    FormatoBajaDto.PuestoBaja = puestoActivacionBajaDto.Puesto;
+                    // The consecutive number is padded to five digits and appended to the key, e.g.
+                    // key "AB" with consecutivo 42 gives "AB00042".
+                    FormatoBajaDto.GClave = puestoActivacionBajaDto.GCLAVE + Convert.ToInt32(puestoActivacionBajaDto.consecutivo_GCLAVE).ToString("D5");
+                }
+            } catch (Exception e) {
+                // A failed search is reported and the busy dialog below is still closed.
+                NotificacionFormularioBaja(NotificationSeverity.Error, "¡Error!", "Hubo un problema. Recargue página");
             }
             DialogService.Close();
         }
@@ -208,7 +213,8 @@ namespace ControlRH.Client.Pages.SolitudBaja {
 
         /// <summary>
         /// Moving to a later step reruns every earlier check in order, so jumping ahead still shows
-        /// warnings for any earlier step left incomplete.
+        /// warnings for any earlier step left incomplete; steps three and four are entered only
+        /// when the first two checks pass, otherwise the stepper stays on the failed step.
         /// </summary>
         public async void OnChangeStep(int step) {
             switch (step) {
@@ -222,13 +228,15 @@ namespace ControlRH.Client.Pages.SolitudBaja {
                 case 3:
                     ValidaStepUno();
                     ValidaStepDos();
-                    ValidaStepTres();
+                    if (step1 && step2) ValidaStepTres();
                     break;
                 case 4:
                     ValidaStepUno();
                     ValidaStepDos();
-                    ValidaStepTres();
-                    ValidaStepCuatro();
+                    if (step1 && step2) {
+                        ValidaStepTres();
+                        ValidaStepCuatro();
+                    }
                     break;
             }
             StateHasChanged();
