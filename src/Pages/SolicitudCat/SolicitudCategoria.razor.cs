@@ -407,8 +407,8 @@ namespace ControlRH.Client.Pages.SolicitudCat
 
         private decimal MyDecimalFormatConvert(string value)
         {
-            string decimalSeparator = CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator;
-            // Replaces every '.' with the current UI culture's decimal separator, parses with that
+            string decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            // Replaces every '.' with the current culture's decimal separator, parses with that
             // culture, rounds to two places with "F2", then swaps ',' back to '.' and parses
             // invariantly. With a separator of ',', "12.345" becomes "12,345", parses to 12.345,
             // formats as "12,35" (F2 rounds half away from zero) and ends as 12.35m. The input
@@ -418,7 +418,7 @@ namespace ControlRH.Client.Pages.SolicitudCat
         }
         private decimal? MyDecimalFormatConvertNulleable(string value)
         {
-            string decimalSeparator = CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator;
+            string decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
             // Same conversion as MyDecimalFormatConvert and it never returns null; a null value
             // throws on Replace before any parse happens.
             return decimal.Parse(decimal.Parse(value.Replace(".", decimalSeparator)).ToString("F2").Replace(",", "."), CultureInfo.InvariantCulture);
@@ -593,9 +593,9 @@ namespace ControlRH.Client.Pages.SolicitudCat
             if (value!=null)
             {
                 string valOperador = value.ToString();
-                string decimalSeparator = CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator;
+                string decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                 // Same round trip as MyDecimalFormatConvert, producing text with '.' and exactly
-                // two decimals whatever the UI culture: 7.5 gives "7.50". The result is a string
+                // two decimals whatever the current culture: 7.5 gives "7.50". The result is a string
                 // for display and is not rounded back into the model.
                 string valValue = decimal.Parse(valOperador.Replace(".", decimalSeparator)).ToString("F2").Replace(",", ".");
                 return valValue;
