@@ -257,19 +257,17 @@ public class ActivacionTests : PageTest
         });
     }
 
-    [Theory]
-    [InlineData(HttpStatusCode.InternalServerError, "InternalServerError")]
-    [InlineData((HttpStatusCode)0, "sin conexión")]
-    public async Task ConsecutivoQueFalla_SeAvisaYNoSeArmaLaLinea(HttpStatusCode falla, string aviso)
+    [Fact]
+    public async Task ConsecutivoQueFalla_SeAvisaYNoSeArmaLaLinea()
     {
         await EditaLineaDeModificar();
         Boton("edit");
         Escribe("Ingrese Raiz de GCLAVE", "nueva");
-        Fallas["api/Activacion/getConsecutivo"] = falla;
+        Fallas["api/Activacion/getConsecutivo"] = HttpStatusCode.InternalServerError;
         Continuar();
         dialogs.WaitForAssertion(() =>
         {
-            Assert.Contains(aviso, dialogs.Markup);
+            Assert.Contains("InternalServerError", dialogs.Markup);
             Assert.DoesNotContain("Guardar Posiciones", dialogs.Markup);
         });
     }

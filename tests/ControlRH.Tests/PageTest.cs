@@ -66,12 +66,14 @@ public abstract class PageTest : BunitContext
 
     sealed class FallaHandler(Dictionary<string, HttpStatusCode> fallas) : DelegatingHandler
     {
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
             var falla = fallas.FirstOrDefault(f => request.RequestUri.AbsolutePath.TrimStart('/').StartsWith(f.Key, StringComparison.OrdinalIgnoreCase));
-            if (falla.Key is null) return base.SendAsync(request, cancellationToken);
+            if (falla.Key is null) return await base.SendAsync(request, cancellationToken);
+            // Answers later, as a server does, so that the page keeps its own order of events.
+            await Task.Yield();
             if (falla.Value == 0) throw new HttpRequestException("sin conexión");
-            return Task.FromResult(new HttpResponseMessage(falla.Value) { RequestMessage = request });
+            return new HttpResponseMessage(falla.Value) { RequestMessage = request };
         }
     }
 
