@@ -30,8 +30,8 @@ namespace ControlRH.Client.Services
                 if (rslt is not null && rslt.Success)
                 {
                     var nombreArchivo = "ReporteBaja_" + noEmpleado + "_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx";
-                    await using var module1 = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
-                    await module1.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt!.Data!.ToString());
+                    await using var modulo = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
+                    await modulo.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt!.Data!.ToString());
                 }
             }
         }
@@ -48,8 +48,8 @@ namespace ControlRH.Client.Services
             if (rslt is not null && rslt.Success)
             {
                 var nombreArchivo = "Vacantes_Activacion_Folio_" + _vacantes2report[0].IdActivacion + "_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx";
-                await using var module1 = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
-                await module1.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt!.Data!.ToString());
+                await using var modulo = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
+                await modulo.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt!.Data!.ToString());
             }
         }
 
@@ -68,14 +68,14 @@ namespace ControlRH.Client.Services
                 if(_idActivacion != 0)
                 {
                     var nombreArchivo = "Reporte_Activacion_Folio_" + _idActivacion + "_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx";
-                    await using var module1 = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
-                    await module1.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt!.Data!.ToString());
+                    await using var modulo = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
+                    await modulo.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt!.Data!.ToString());
                 }
                 else
                 {
                     var nombreArchivo = "Reporte_Activacione_Activas_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx";
-                    await using var module1 = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
-                    await module1.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt!.Data!.ToString());
+                    await using var modulo = await _jSRuntime.InvokeAsync<IJSObjectReference>("import", "./scripts/DescargaExcel.js");
+                    await modulo.InvokeVoidAsync("saveExcelFile", nombreArchivo, rslt!.Data!.ToString());
                 }
             }
         }
