@@ -15,7 +15,7 @@ public interface IServiceEncuestaSalida
     /// <summary>
     /// The first argument is the link's own token, and the second is the session token.
     /// </summary>
-    Task<LinkEncuestaSalidumDto> BuscaLinkToken(string token, string Token);
+    Task<LinkEncuestaSalidumDto> BuscaLinkToken(string tokenLink, string Token);
     Task<EncuestaSalidaDto> GrabaEncuesta(EncuestaSalidaDto encuestaSalida, string Token);
     /// <summary>
     /// Paged results: numpagina selects the page and numregistros sets its size.

@@ -91,12 +91,12 @@ namespace ControlRH.Client.Services
                 throw new Exception(rslt?.Message);
         }
 
-        public async Task<LinkEncuestaSalidumDto> BuscaLinkToken(string token, string Token)
+        public async Task<LinkEncuestaSalidumDto> BuscaLinkToken(string tokenLink, string Token)
         {
             var LinkEncuestaSalidumDto = new LinkEncuestaSalidumDto();
 
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token);
-            var rslt = await _httpClient.GetFromJsonAsync<Response>("api/EncuestaSalida/BuscarLinkToken/" + token);
+            var rslt = await _httpClient.GetFromJsonAsync<Response>("api/EncuestaSalida/BuscarLinkToken/" + tokenLink);
             if (rslt.Success)
             {
                 LinkEncuestaSalidumDto = JsonConvert.DeserializeObject<LinkEncuestaSalidumDto>(rslt!.Data!.ToString()!)!;
