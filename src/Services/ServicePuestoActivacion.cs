@@ -45,8 +45,7 @@ namespace ControlRH.Client.Services
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token);
             // Returns the raw response without checking the status code; callers must inspect
             // IsSuccessStatusCode and read the body themselves.
-            var resultado = await _httpClient.PostAsJsonAsync<PuestoActivacionDto>("api/PuestoActivacion/updatePuesto", _puesto2Update);
-            return resultado;
+            return await _httpClient.PostAsJsonAsync<PuestoActivacionDto>("api/PuestoActivacion/updatePuesto", _puesto2Update);
         }
 
         public async Task<HttpResponseMessage> getPersonalFromAltasService(
@@ -57,8 +56,7 @@ namespace ControlRH.Client.Services
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token);            
             // Only IdPuestoActivacion is sent, as a path segment; the rest of the DTO is ignored,
             // and a null _vacante2Cover throws before any request.
-            var resultado = await _httpClient.GetAsync($"api/PuestoActivacion/getPersonalFromAltas/" + _vacante2Cover.IdPuestoActivacion.ToString());
-            return resultado;
+            return await _httpClient.GetAsync($"api/PuestoActivacion/getPersonalFromAltas/" + _vacante2Cover.IdPuestoActivacion.ToString());
         }
 
         public async Task<HttpResponseMessage> assignPersonalService(
@@ -67,8 +65,7 @@ namespace ControlRH.Client.Services
             )
         {
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token);
-            var resultado = await _httpClient.PostAsJsonAsync<PuestoActivacionDto>("api/PuestoActivacion/saveAssign", _person2Assign);
-            return resultado;
+            return await _httpClient.PostAsJsonAsync<PuestoActivacionDto>("api/PuestoActivacion/saveAssign", _person2Assign);
         }
 
         public async Task<HttpResponseMessage> closePositionService(
@@ -77,8 +74,7 @@ namespace ControlRH.Client.Services
             )
         {
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token);
-            var resultado = await _httpClient.PostAsJsonAsync<PuestoActivacionDto>("api/PuestoActivacion/closePosition", _position2Close);
-            return resultado;
+            return await _httpClient.PostAsJsonAsync<PuestoActivacionDto>("api/PuestoActivacion/closePosition", _position2Close);
         }
 
         public async Task<HttpResponseMessage> getPersonalActivacion(
@@ -87,8 +83,7 @@ namespace ControlRH.Client.Services
             )
         {
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token);
-            var resultado = await _httpClient.GetAsync($"api/PuestoActivacion/getPersonalActivacion/" + _IdActivacion.ToString());
-            return resultado;
+            return await _httpClient.GetAsync($"api/PuestoActivacion/getPersonalActivacion/" + _IdActivacion.ToString());
         }
 
         public async Task<HttpResponseMessage> getVacantesFromActivacion(
@@ -97,8 +92,7 @@ namespace ControlRH.Client.Services
             )
         {
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token);
-            var resultado = await _httpClient.GetAsync($"api/PuestoActivacion/getVacantesByIdAct/" + _IdActivacion.ToString());
-            return resultado;
+            return await _httpClient.GetAsync($"api/PuestoActivacion/getVacantesByIdAct/" + _IdActivacion.ToString());
         }
 
         public async Task<HttpResponseMessage> getPuestosVacantesInActivacion(
@@ -109,8 +103,7 @@ namespace ControlRH.Client.Services
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token);
             // Unlike the other methods, this one calls the Activacion controller, not
             // PuestoActivacion.
-            var resultado = await _httpClient.GetAsync($"api/Activacion/getPuestosVacantesInActivacion/" + _IdActivacion.ToString());
-            return resultado;
+            return await _httpClient.GetAsync($"api/Activacion/getPuestosVacantesInActivacion/" + _IdActivacion.ToString());
         }
     }
 }
