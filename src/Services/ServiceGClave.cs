@@ -28,15 +28,13 @@ namespace ControlRH.Client.Services
             // sends.
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
             // Throws HttpRequestException on a non-success status; a JSON null body gives null.
-            var result = await _httpClient.GetFromJsonAsync<PuestoActivacionDto>($"api/GClave/BuscarGClave/{noEmpleado}");
-            return result;
+            return await _httpClient.GetFromJsonAsync<PuestoActivacionDto>($"api/GClave/BuscarGClave/{noEmpleado}");
         }
 
         public async Task<List<FormatoBajaDto>> ObtieneListaBajaAsync(string token)
         {
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
-            var result = await _httpClient.GetFromJsonAsync<List<FormatoBajaDto>>("api/GClave/ObtieneListaBajaAync");
-            return result;
+            return await _httpClient.GetFromJsonAsync<List<FormatoBajaDto>>("api/GClave/ObtieneListaBajaAync");
         }
     }
 }
