@@ -29,9 +29,7 @@ namespace ControlRH.Client.Services
         public async Task<AltumDto> BuscaEmpleadoAsync(int idEmpleado, string token)
         {
             _httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
-            var rslt = await _httpClient.GetFromJsonAsync<AltumDto>($"api/SolicitudBaja/BuscaEmpleado/{idEmpleado}");
-
-            return rslt;
+            return await _httpClient.GetFromJsonAsync<AltumDto>($"api/SolicitudBaja/BuscaEmpleado/{idEmpleado}");
         }
 
         /// <summary>
