@@ -7,7 +7,7 @@ namespace ControlRH.Client.Services;
 /// </summary>
 public interface IServiceEncuestaSalida
 {
-    Task<FormatoBajaSmallDto> BuscarEmpleado(int idEmpleado, string Token);
+    Task<FormatoBajaSmallDto> BuscarEmpleado(int NumEmpleado, string Token);
     Task<DatosEmpleadoDto> BuscarEmpleadoId(int IdSolicitudBaja, string Token);
     Task<LinkEncuestaSalidumDto> InsertaLink(LinkEncuestaSalidumDto linkEncuestaSalidumDto, string Token);
     Task<LinkEncuestaSalidumDto> BuscaLink(int idEncuestaSalida, string Token);
