@@ -14,8 +14,7 @@ namespace ControlRH.Client.Shared
             if (value != null)
             {
                 var culture = new CultureInfo("en-US");
-                var moneyFormat = "$ " + value.Value.ToString("N2", culture);
-                return moneyFormat;
+                return "$ " + value.Value.ToString("N2", culture);
             }
             else  return "0.00";
             
@@ -29,8 +28,7 @@ namespace ControlRH.Client.Shared
             if (value != null)
             {
                 var culture = new CultureInfo("en-US");
-                var moneyFormat = "$ " + value.Value.ToString("N2", culture);
-                return moneyFormat;
+                return "$ " + value.Value.ToString("N2", culture);
             }
             else return "0.00";
 
