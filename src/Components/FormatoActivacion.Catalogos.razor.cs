@@ -36,9 +36,9 @@ namespace ControlRH.Client.Components
                     // client never stays selected with the new client.
                     selectedDivision = null;
                     Response? response = null;
-                    // The session token comes from Usr. Usr must be a UsuarioCosmicDto, or the
-                    // cast throws and the catch shows it as a notice.
-                    HttpResponseMessage result = await _ServiceDivision.getDivisionesService(((UsuarioCosmicDto)Usr).Token, selectedClient);
+                    // The session token comes from Usr. A missing Usr throws, and the catch
+                    // shows it as a notice.
+                    HttpResponseMessage result = await _ServiceDivision.getDivisionesService(Usr.Token, selectedClient);
                     if(result.IsSuccessStatusCode)
                     {
                         // The body is read in two passes. First it is parsed into the Response
@@ -104,7 +104,7 @@ namespace ControlRH.Client.Components
                     selectedUnidadNegocio = null;
                     selectedUEN = null;
                     Response? response = null;
-                    HttpResponseMessage result = await _ServiceUnidadNegocio.getUnidadesNegocioService(((UsuarioCosmicDto)Usr).Token, selectedDivision);
+                    HttpResponseMessage result = await _ServiceUnidadNegocio.getUnidadesNegocioService(Usr.Token, selectedDivision);
                     if(result.IsSuccessStatusCode)
                     {
                         response = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
@@ -153,7 +153,7 @@ namespace ControlRH.Client.Components
             try
             {
                 Response ? response = null;
-                HttpResponseMessage result = await _ServiceEmpresaPago.getEmpresasService(((UsuarioCosmicDto)Usr).Token);
+                HttpResponseMessage result = await _ServiceEmpresaPago.getEmpresasService(Usr.Token);
                 if(result.IsSuccessStatusCode)
                 {
                     response = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
@@ -198,7 +198,7 @@ namespace ControlRH.Client.Components
                 {
                     selectedClientGen = (CatClienteGeneralDto)args;
                     Response? response = null;
-                    HttpResponseMessage result = await _ServiceCuentasGenerales.getCuentasGeneralesService(((UsuarioCosmicDto)Usr).Token, selectedClientGen);
+                    HttpResponseMessage result = await _ServiceCuentasGenerales.getCuentasGeneralesService(Usr.Token, selectedClientGen);
                     if(result.IsSuccessStatusCode)
                     {
                         response = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
@@ -249,7 +249,7 @@ namespace ControlRH.Client.Components
                 Response ? response = null;
                 // If selectedCuentaGeneral is still unset, it is passed to the service unchanged.
                 // Whatever the service does with it decides the outcome.
-                HttpResponseMessage result = await _ServiceCuentaProducto.getCuentasProductosService(((UsuarioCosmicDto)Usr).Token, selectedCuentaGeneral);
+                HttpResponseMessage result = await _ServiceCuentaProducto.getCuentasProductosService(Usr.Token, selectedCuentaGeneral);
                 if(result.IsSuccessStatusCode)
                 {
                     response = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
@@ -292,7 +292,7 @@ namespace ControlRH.Client.Components
             try
             {
                 Response ? response = null;
-                HttpResponseMessage result = await _ServiceTipoContrato.getTipoContratosService(((UsuarioCosmicDto)Usr).Token);
+                HttpResponseMessage result = await _ServiceTipoContrato.getTipoContratosService(Usr.Token);
                 if(result.IsSuccessStatusCode)
                 {
                     response = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
@@ -330,7 +330,7 @@ namespace ControlRH.Client.Components
             try
             {
                 Response ? response = null;
-                HttpResponseMessage result = await _ServiceTipoPosicion.getTipoPosicionService(((UsuarioCosmicDto)Usr).Token);
+                HttpResponseMessage result = await _ServiceTipoPosicion.getTipoPosicionService(Usr.Token);
                 if(result.IsSuccessStatusCode)
                 {
                     response = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
@@ -368,7 +368,7 @@ namespace ControlRH.Client.Components
             try
             {
                 Response ? response = null;
-                HttpResponseMessage result = await _ServiceTipoNomina.getTipoNominaService(((UsuarioCosmicDto)Usr).Token);
+                HttpResponseMessage result = await _ServiceTipoNomina.getTipoNominaService(Usr.Token);
                 if(result.IsSuccessStatusCode)
                 {
                     response = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
@@ -406,7 +406,7 @@ namespace ControlRH.Client.Components
             try
             {
                 Response ? response = null;
-                HttpResponseMessage result = await _ServiceTipoFacturacion.getTipoFacturacionService(((UsuarioCosmicDto)Usr).Token);
+                HttpResponseMessage result = await _ServiceTipoFacturacion.getTipoFacturacionService(Usr.Token);
                 if(result.IsSuccessStatusCode)
                 {
                     response = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
@@ -444,7 +444,7 @@ namespace ControlRH.Client.Components
             try
             {
                 Response ? response = null;
-                HttpResponseMessage result = await _ServicePeriodoFacturacion.getPeriodoFacturacionService(((UsuarioCosmicDto)Usr).Token);
+                HttpResponseMessage result = await _ServicePeriodoFacturacion.getPeriodoFacturacionService(Usr.Token);
                 if(result.IsSuccessStatusCode)
                 {
                     response = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
@@ -485,7 +485,7 @@ namespace ControlRH.Client.Components
             try
             {
                 Response ? response = null;
-                HttpResponseMessage result = await _ServiceActivaciones.getDiasFestivosService(((UsuarioCosmicDto)Usr).Token);
+                HttpResponseMessage result = await _ServiceActivaciones.getDiasFestivosService(Usr.Token);
                 if(result.IsSuccessStatusCode)
                 {
                     response = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
@@ -528,7 +528,7 @@ namespace ControlRH.Client.Components
             try
             {
                 Response ? response = null;
-                HttpResponseMessage result = await _ServiceAutorizaAdmin.getAutorizadoresNomService(((UsuarioCosmicDto)Usr).Token);
+                HttpResponseMessage result = await _ServiceAutorizaAdmin.getAutorizadoresNomService(Usr.Token);
                 if(result.IsSuccessStatusCode)
                 {
                     response = JsonConvert.DeserializeObject<Response>(await result.Content.ReadAsStringAsync());
@@ -556,7 +556,7 @@ namespace ControlRH.Client.Components
 
                 // The response variable is reused for the DG envelope. The Nom envelope is not
                 // needed past this point.
-                HttpResponseMessage result2 = await _ServiceAutorizaAdmin.getAutorizadoresDGService(((UsuarioCosmicDto)Usr).Token);
+                HttpResponseMessage result2 = await _ServiceAutorizaAdmin.getAutorizadoresDGService(Usr.Token);
                 if(result2.IsSuccessStatusCode)
                 {
                     response = JsonConvert.DeserializeObject<Response>(await result2.Content.ReadAsStringAsync());
