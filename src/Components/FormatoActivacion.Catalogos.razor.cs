@@ -556,10 +556,10 @@ namespace ControlRH.Client.Components
 
                 // The response variable is reused for the DG envelope. The Nom envelope is not
                 // needed past this point.
-                HttpResponseMessage result2 = await _ServiceAutorizaAdmin.getAutorizadoresDGService(Usr.Token);
-                if(result2.IsSuccessStatusCode)
+                HttpResponseMessage resultDG = await _ServiceAutorizaAdmin.getAutorizadoresDGService(Usr.Token);
+                if(resultDG.IsSuccessStatusCode)
                 {
-                    response = JsonConvert.DeserializeObject<Response>(await result2.Content.ReadAsStringAsync());
+                    response = JsonConvert.DeserializeObject<Response>(await resultDG.Content.ReadAsStringAsync());
                     if(response.Success){
                         CatAutorizadoresDG = JsonConvert.DeserializeObject<List<CatAutorizaAdminDto>>(response.Data.ToString());
                         await InvokeAsync(StateHasChanged);
@@ -571,14 +571,14 @@ namespace ControlRH.Client.Components
                         return;
                     }
                 }
-                else if(result2.StatusCode == HttpStatusCode.Unauthorized)
+                else if(resultDG.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Sesión Caducada", Detail = "Ingrese Nuevamente" });
                     NavManager.NavigateTo("/Login", false);
                 }
                 else 
                 {
-                    NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = result2.StatusCode.ToString(), Detail = result2.ReasonPhrase});
+                    NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = resultDG.StatusCode.ToString(), Detail = resultDG.ReasonPhrase});
                     return;
                 }
             }
