@@ -212,12 +212,12 @@ namespace ControlRH.Client.Components
 
             // The total is rebuilt from the whole list instead of being adjusted by a delta, so
             // changes made inside the dialog are counted. An empty list gives 0.
-            int _v = 0;
+            int _totalVacantes = 0;
             foreach (var item in dataDetalle2add)
             {
-                _v = _v + item.CantidadVacantes;
+                _totalVacantes = _totalVacantes + item.CantidadVacantes;
             }
-            posicionesEspecificadas = _v;
+            posicionesEspecificadas = _totalVacantes;
 
             checkTotalPosititions();
 
@@ -267,12 +267,12 @@ namespace ControlRH.Client.Components
                 new SideDialogOptions() { CloseDialogOnOverlayClick = false, ShowClose = true, ShowTitle = true, Height = "91%", Width = "50%", ShowMask = true, Position = DialogPosition.Right });
             GridDetalleForm.Reload();
 
-            int _v = 0;
+            int _totalVacantes = 0;
             foreach (var item in dataDetalle2add)
             {
-                _v = _v + item.CantidadVacantes;
+                _totalVacantes = _totalVacantes + item.CantidadVacantes;
             }
-            posicionesEspecificadas = _v;
+            posicionesEspecificadas = _totalVacantes;
 
             checkTotalPosititions();
 
@@ -289,12 +289,12 @@ namespace ControlRH.Client.Components
             GridDetalleForm.Reload();
 
 
-            int _v = 0;
+            int _totalVacantes = 0;
             foreach (var item in dataDetalle2add)
             {
-                _v = _v + item.CantidadVacantes;
+                _totalVacantes = _totalVacantes + item.CantidadVacantes;
             }
-            posicionesEspecificadas = _v;
+            posicionesEspecificadas = _totalVacantes;
 
             checkTotalPosititions();
 
