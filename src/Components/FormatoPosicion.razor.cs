@@ -873,12 +873,12 @@ namespace ControlRH.Client.Components
                 validCategoria = false;
         }
 
-        public async Task getPuesto(CuentaProductoDto _IdCuenta)
+        public async Task getPuesto(CuentaProductoDto _cuentaProducto)
         {
             try
             {
                 Response Result = null;
-                HttpResponseMessage Response = await _ServiceCatPuestos.getPuestosService(Usr.Token, _IdCuenta);
+                HttpResponseMessage Response = await _ServiceCatPuestos.getPuestosService(Usr.Token, _cuentaProducto);
                 if (Response.IsSuccessStatusCode)
                 {
                     var Content = await Response.Content.ReadAsStringAsync();
