@@ -89,8 +89,7 @@ namespace ControlRH.Client.Components
             await getPuesto(_selectedCuenta);
             // First throws if the stored IdCatPuesto is not in the catalogue for this account. If
             // the catalogue failed to load, the category stays empty and checkInfoGeneralPos names it.
-            CatPuestoDto categoriaEnc = CatCategorias?.First(o => o.IdCatPuesto == _position.IdCatPuesto);
-            selectedCategoria = categoriaEnc;
+            selectedCategoria = CatCategorias?.First(o => o.IdCatPuesto == _position.IdCatPuesto);
             // validateCategoria overwrites the pay and benefit fields with catalogue values. The
             // stored values assigned below therefore replace those catalogue defaults for an
             // edited entry.
@@ -105,13 +104,11 @@ namespace ControlRH.Client.Components
                 // on.
                 if (_position.IdsWeekDays.EndsWith(","))
                 {
-                    IEnumerable<int> selecteDias = _position.IdsWeekDays.TrimEnd(',').Split(",").Select(int.Parse);
-                    selectedDiasLaborables = selecteDias;
+                    selectedDiasLaborables = _position.IdsWeekDays.TrimEnd(',').Split(",").Select(int.Parse);
                 }
                 else
                 {
-                    IEnumerable<int> selecteDias = _position.IdsWeekDays.Split(",").Select(int.Parse);
-                    selectedDiasLaborables = selecteDias;
+                    selectedDiasLaborables = _position.IdsWeekDays.Split(",").Select(int.Parse);
                 }
                 checkTotalDays();
             }
@@ -163,8 +160,7 @@ namespace ControlRH.Client.Components
             isCopy = true;
             raizGClave = _position.raiz_GCLAVE;
             await getPuesto(_selectedCuenta);
-            CatPuestoDto categoriaEnc = CatCategorias?.First(o => o.IdCatPuesto == _position.IdCatPuesto);
-            selectedCategoria = categoriaEnc;
+            selectedCategoria = CatCategorias?.First(o => o.IdCatPuesto == _position.IdCatPuesto);
             await validateCategoria(selectedCategoria);
             posicion = _position.PosicionDescripcion;
             funcionEspecifica = _position.FuncionEspecificaDesc;
@@ -173,13 +169,11 @@ namespace ControlRH.Client.Components
             {
                 if (_position.IdsWeekDays.EndsWith(","))
                 {
-                    IEnumerable<int> selecteDias = _position.IdsWeekDays.TrimEnd(',').Split(",").Select(int.Parse);
-                    selectedDiasLaborables = selecteDias;
+                    selectedDiasLaborables = _position.IdsWeekDays.TrimEnd(',').Split(",").Select(int.Parse);
                 }
                 else
                 {
-                    IEnumerable<int> selecteDias = _position.IdsWeekDays.Split(",").Select(int.Parse);
-                    selectedDiasLaborables = selecteDias;
+                    selectedDiasLaborables = _position.IdsWeekDays.Split(",").Select(int.Parse);
                 }
                 checkTotalDays();
             }
