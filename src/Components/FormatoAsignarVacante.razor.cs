@@ -1,6 +1,7 @@
 using ControlRH.Client.Services;
 using ControlRH.Shared.Dto;
 using ControlRH.Shared.LoginDtos;
+using ControlRH.Shared.Roles;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
@@ -221,7 +222,7 @@ namespace ControlRH.Client.Components
                 // credit.
                 vacante4Cubrir.CreditoInfonavit = !personalSelected.Credito_Infonavit.IsNullOrEmpty();
                 vacante4Cubrir.Email = personalSelected.Email;
-                vacante4Cubrir.IdCatEstatusPuestoActivacion = 5;
+                vacante4Cubrir.IdCatEstatusPuestoActivacion = (int)PuestoActivacionEstatus.Asignado;
                 // This is the browser's local clock, not server time.
                 vacante4Cubrir.FechaEstatus = DateTime.Now;
                 Response _Response = null;

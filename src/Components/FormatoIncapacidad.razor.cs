@@ -1,5 +1,6 @@
 using ControlRH.Client.Services;
 using ControlRH.Shared.Dto;
+using ControlRH.Shared.Roles;
 using Microsoft.AspNetCore.Components;
 using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
@@ -73,7 +74,7 @@ namespace ControlRH.Client.Components
         {
 
             isLoading = true;
-            puestoInForm.IdCatEstatusPuestoActivacion = 10; // -->SOLICITUD BAJA
+            puestoInForm.IdCatEstatusPuestoActivacion = (int)PuestoActivacionEstatus.SolicitudBaja; // -->SOLICITUD BAJA
             // Builds the stored text from all three inputs, e.g. "Motivos: x,Folio: 12,GClave:
             // ABC"; it replaces what the user typed, so it must run after the form is validated
             // and before the update call.
