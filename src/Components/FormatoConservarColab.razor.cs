@@ -48,7 +48,7 @@ namespace ControlRH.Client.Components
             Response responseApi = null;
             // Loads everyone in the activation being closed. Only employees with status Asignado
             // are candidates, so vacant or otherwise-marked positions never reach the pick list.
-            HttpResponseMessage httpResponse = await _ServicePuestoActivacion.getPersonalActivacion(((UsuarioCosmicDto)Usr).Token, _activacionInForm.IdActivacion.Value);
+            HttpResponseMessage httpResponse = await _ServicePuestoActivacion.getPersonalActivacion(Usr.Token, _activacionInForm.IdActivacion.Value);
 
             if (httpResponse.IsSuccessStatusCode)
             {
@@ -156,7 +156,7 @@ namespace ControlRH.Client.Components
             try
             {
                 Response responseApi = null;
-                HttpResponseMessage httpResponse = await _ServicePuestoActivacion.getPuestosVacantesInActivacion(((UsuarioCosmicDto)Usr).Token, idActivacionFolio.Value);
+                HttpResponseMessage httpResponse = await _ServicePuestoActivacion.getPuestosVacantesInActivacion(Usr.Token, idActivacionFolio.Value);
 
                 if (httpResponse.IsSuccessStatusCode)
                 {
@@ -335,7 +335,7 @@ namespace ControlRH.Client.Components
                 int index = 0;
                 do
                 {
-                    HttpResponseMessage httpResponse = await _ServicePuestoActivacion.assignPersonalService(((UsuarioCosmicDto)Usr).Token, puestosasignados[index]);
+                    HttpResponseMessage httpResponse = await _ServicePuestoActivacion.assignPersonalService(Usr.Token, puestosasignados[index]);
                     if (httpResponse.IsSuccessStatusCode)
                     {
                         // The index only advances on a successful response. A failed request stops
@@ -354,7 +354,7 @@ namespace ControlRH.Client.Components
                 {
                     // This holds what is left on the pick list source side, meaning everyone not
                     // chosen to be kept. The pick list leaves it null once everyone is kept.
-                    if (!await _ServiceSolicitudBaja.RealizaBajaMasivaAsync(_personal2Bajas.ToList(), ((UsuarioCosmicDto)Usr).Token))
+                    if (!await _ServiceSolicitudBaja.RealizaBajaMasivaAsync(_personal2Bajas.ToList(), Usr.Token))
                     {
                         _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: ", Detail = "No se lograron realizar las bajas" });
                         return;
@@ -362,7 +362,7 @@ namespace ControlRH.Client.Components
                 }
 
                 //aqui sera done
-                HttpResponseMessage httpResponseActivacion = await _ServiceActivaciones.cancelActivacionService(((UsuarioCosmicDto)Usr).Token, _activacionInForm);
+                HttpResponseMessage httpResponseActivacion = await _ServiceActivaciones.cancelActivacionService(Usr.Token, _activacionInForm);
                 if (httpResponseActivacion.IsSuccessStatusCode)
                 {
                     _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Success, Summary = "Exito: ", Detail = "Los cambios han sido realizados" });
