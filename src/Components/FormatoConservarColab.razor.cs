@@ -30,7 +30,7 @@ namespace ControlRH.Client.Components
         private List<PuestoActivacionDto> _personal2RetainFilteredList = new List<PuestoActivacionDto>();
         List<PuestoActivacionDto> _personalAlreadyAssign = new List<PuestoActivacionDto>(); //colabs que se ya se han asignado
         List<PuestoActivacionDto> Data4Asignaciones = new List<PuestoActivacionDto>();//solo vacantes
-        private RadzenDataGrid<PuestoActivacionDto> MasterDetail1; //grid de asignaciones
+        private RadzenDataGrid<PuestoActivacionDto> gridAsignaciones; //grid de asignaciones
 
         private bool isLoading = true;
         [Parameter] public UsuarioPODto Usr { get; set; }
@@ -226,7 +226,7 @@ namespace ControlRH.Client.Components
             {
                 _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Warning, Summary = "Error: ", Detail = "No ha seleccionado colaboradores con la categoria de esta vacante." });
             }
-            await MasterDetail1.EditRow(_puesto);
+            await gridAsignaciones.EditRow(_puesto);
 
         }
 
@@ -267,7 +267,7 @@ namespace ControlRH.Client.Components
             _puesto.IdCatEstatusPuestoActivacion = (int)PuestoActivacionEstatus.Asignado;
             _puesto.FechaEstatus = DateTime.Now;
 
-            await MasterDetail1.UpdateRow(_puesto);
+            await gridAsignaciones.UpdateRow(_puesto);
         }
 
         /// <summary>
@@ -285,7 +285,7 @@ namespace ControlRH.Client.Components
                     _puesto.NoEmpleado = _personalAlreadyAssign.Find(c => c.Rfcpersonal == _puesto.Rfcpersonal).NoEmpleado;
 
             }
-            MasterDetail1.CancelEditRow(_puesto);
+            gridAsignaciones.CancelEditRow(_puesto);
 
         }
         /// <summary>
@@ -316,7 +316,7 @@ namespace ControlRH.Client.Components
 
             _puesto.IdCatEstatusPuestoActivacion = (int)PuestoActivacionEstatus.Vacante;
             _puesto.FechaEstatus = DateTime.Now;
-            await MasterDetail1.UpdateRow(_puesto);
+            await gridAsignaciones.UpdateRow(_puesto);
         }
 
         /// <summary>
