@@ -241,28 +241,28 @@ namespace ControlRH.Client.Components
             var anterior = _personalAlreadyAssign.Find(c => _puesto.Rfcpersonal != null && c.Rfcpersonal == _puesto.Rfcpersonal);
             if (anterior != null && _personalAlreadyAssign.Remove(anterior))
                 _personal2RetainList.Add(anterior);
-            var oldAsigned = _personal2RetainList.Find(c => c.NoEmpleado == _puesto.NoEmpleado);
-            if (oldAsigned is null) //no se eligio colaborador
+            var elegido = _personal2RetainList.Find(c => c.NoEmpleado == _puesto.NoEmpleado);
+            if (elegido is null) //no se eligio colaborador
                 return;
-            _personalAlreadyAssign.Add(oldAsigned);
-            _personal2RetainList.Remove(oldAsigned);
+            _personalAlreadyAssign.Add(elegido);
+            _personal2RetainList.Remove(elegido);
 
             // Copies the employee's personal data onto the vacancy. This is what later gets sent
             // to assignPersonalService.
-            _puesto.NoEmpleado = oldAsigned.NoEmpleado; //aqui su asigna
-            _puesto.NombresPersonal = oldAsigned.NombresPersonal;
-            _puesto.ApaternoPersonal = oldAsigned.ApaternoPersonal;
-            _puesto.AmaternoPersonal = oldAsigned.AmaternoPersonal;
-            _puesto.FechaNacimientoPersonal = oldAsigned.FechaNacimientoPersonal;
-            _puesto.DomicilioPersonal = oldAsigned.DomicilioPersonal;
-            _puesto.CodigoPostal = oldAsigned.CodigoPostal;
-            _puesto.CveImssPesonal = oldAsigned.CveImssPesonal;
-            _puesto.Rfcpersonal = oldAsigned.Rfcpersonal;
-            _puesto.Telefono = oldAsigned.Telefono;
-            _puesto.Telefono2 = oldAsigned.Telefono2;
-            _puesto.TotalHijos = oldAsigned.TotalHijos;
-            _puesto.CreditoInfonavit = oldAsigned.CreditoInfonavit;
-            _puesto.Email = oldAsigned.Email;
+            _puesto.NoEmpleado = elegido.NoEmpleado; //aqui su asigna
+            _puesto.NombresPersonal = elegido.NombresPersonal;
+            _puesto.ApaternoPersonal = elegido.ApaternoPersonal;
+            _puesto.AmaternoPersonal = elegido.AmaternoPersonal;
+            _puesto.FechaNacimientoPersonal = elegido.FechaNacimientoPersonal;
+            _puesto.DomicilioPersonal = elegido.DomicilioPersonal;
+            _puesto.CodigoPostal = elegido.CodigoPostal;
+            _puesto.CveImssPesonal = elegido.CveImssPesonal;
+            _puesto.Rfcpersonal = elegido.Rfcpersonal;
+            _puesto.Telefono = elegido.Telefono;
+            _puesto.Telefono2 = elegido.Telefono2;
+            _puesto.TotalHijos = elegido.TotalHijos;
+            _puesto.CreditoInfonavit = elegido.CreditoInfonavit;
+            _puesto.Email = elegido.Email;
 
             _puesto.IdCatEstatusPuestoActivacion = (int)PuestoActivacionEstatus.Asignado;
             _puesto.FechaEstatus = DateTime.Now;
