@@ -78,8 +78,7 @@ namespace ControlRH.Client.Components
             // Builds the stored text from all three inputs, e.g. "Motivos: x,Folio: 12,GClave:
             // ABC"; it replaces what the user typed, so it must run after the form is validated
             // and before the update call.
-            string motivos = "Motivos: " + puestoInForm.Observaciones + ",Folio: " + idActivacion4Cubrir + ",GClave: " + selectedGclave.GCLAVECompleta;
-            puestoInForm.Observaciones = motivos;
+            puestoInForm.Observaciones = "Motivos: " + puestoInForm.Observaciones + ",Folio: " + idActivacion4Cubrir + ",GClave: " + selectedGclave.GCLAVECompleta;
             puestoInForm.IdUsuarioEstatusBy = Usr.usuario.IdUsuario;
             puestoInForm.FechaEstatus = DateTime.Now;
             Response _response = null;
@@ -87,8 +86,7 @@ namespace ControlRH.Client.Components
             var response = await _ServicePuestoActivacion.updatePuestoService(Usr.Token, puestoInForm);
             if (response.IsSuccessStatusCode)
             {
-                string dataResponse = await response.Content.ReadAsStringAsync();
-                _response = JsonConvert.DeserializeObject<Response>(dataResponse);
+                _response = JsonConvert.DeserializeObject<Response>(await response.Content.ReadAsStringAsync());
                 if (_response.Success == true)
                 {
                     // On success the server's copy of the post replaces the local one and is what
@@ -136,8 +134,7 @@ namespace ControlRH.Client.Components
                     var response = await _ServicePuestoActivacion.getVacantesFromActivacion(Usr.Token, (int)_IdActivacion);
                     if (response.IsSuccessStatusCode)
                     {
-                        string dataResponse = await response.Content.ReadAsStringAsync();
-                        _response = JsonConvert.DeserializeObject<Response>(dataResponse);
+                        _response = JsonConvert.DeserializeObject<Response>(await response.Content.ReadAsStringAsync());
                         if (_response.Success == true)
                         {
                             _vacantesActivacion = JsonConvert.DeserializeObject<List<VacanteDto>>(_response.Data.ToString());
