@@ -312,7 +312,7 @@ namespace ControlRH.Client.Components
             builder.AddAttribute(14, "Style", "");
             builder.AddAttribute(15, "WrapItems", true);
             builder.AddAttribute(16, "AllowPaging", true);
-            builder.AddAttribute(17, "Data", (IEnumerable<AltumDto>)personal4Vacante);
+            builder.AddAttribute(17, "Data", personal4Vacante);
             builder.AddAttribute(18, "PageSize", 5);
             builder.AddAttribute(19, "PagerHorizontalAlign", HorizontalAlign.Center);
             builder.AddAttribute(20, "ShowPagingSummary", true);
