@@ -146,9 +146,9 @@ namespace ControlRH.Client.Components
         /// <summary>
         /// Only marks a row for confirmation. Nothing is saved until Confirmar runs saveAssign.
         /// </summary>
-        private async Task setPersonal2Confirm(AltumDto _person2Assing)
+        private async Task setPersonal2Confirm(AltumDto _person2Assign)
         {
-            personalSelected = _person2Assing;
+            personalSelected = _person2Assign;
             isPersonSelected = true;
         }
         /// <summary>
