@@ -79,8 +79,7 @@ namespace ControlRH.Client.Components
             }
             // The caller receives the service result as the dialog result. Cancel always closes
             // with false instead.
-            var response = await serviceAutorizacion.Rechaza(autorizaAdminRechazo);
-            dialogService.Close(response);
+            dialogService.Close(await serviceAutorizacion.Rechaza(autorizaAdminRechazo));
 
         }
 
