@@ -1,6 +1,7 @@
 using ControlRH.Client.Services;
 using ControlRH.Shared.Dto;
 using ControlRH.Shared.LoginDtos;
+using ControlRH.Shared.Roles;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
@@ -145,9 +146,9 @@ namespace ControlRH.Client.Components
         /// <summary>
         /// Only marks a row for confirmation. Nothing is saved until Confirmar runs saveAssign.
         /// </summary>
-        private async Task setPersonal2Confirm(AltumDto _person2Assing)
+        private async Task setPersonal2Confirm(AltumDto _person2Assign)
         {
-            personalSelected = _person2Assing;
+            personalSelected = _person2Assign;
             isPersonSelected = true;
         }
         /// <summary>
@@ -221,7 +222,7 @@ namespace ControlRH.Client.Components
                 // credit.
                 vacante4Cubrir.CreditoInfonavit = !personalSelected.Credito_Infonavit.IsNullOrEmpty();
                 vacante4Cubrir.Email = personalSelected.Email;
-                vacante4Cubrir.IdCatEstatusPuestoActivacion = 5;
+                vacante4Cubrir.IdCatEstatusPuestoActivacion = (int)PuestoActivacionEstatus.Asignado;
                 // This is the browser's local clock, not server time.
                 vacante4Cubrir.FechaEstatus = DateTime.Now;
                 Response _Response = null;
@@ -311,7 +312,7 @@ namespace ControlRH.Client.Components
             builder.AddAttribute(14, "Style", "");
             builder.AddAttribute(15, "WrapItems", true);
             builder.AddAttribute(16, "AllowPaging", true);
-            builder.AddAttribute(17, "Data", (IEnumerable<AltumDto>)personal4Vacante);
+            builder.AddAttribute(17, "Data", personal4Vacante);
             builder.AddAttribute(18, "PageSize", 5);
             builder.AddAttribute(19, "PagerHorizontalAlign", HorizontalAlign.Center);
             builder.AddAttribute(20, "ShowPagingSummary", true);

@@ -30,7 +30,7 @@ namespace ControlRH.Client.Components
         private List<PuestoActivacionDto> _personal2RetainFilteredList = new List<PuestoActivacionDto>();
         List<PuestoActivacionDto> _personalAlreadyAssign = new List<PuestoActivacionDto>(); //colabs que se ya se han asignado
         List<PuestoActivacionDto> Data4Asignaciones = new List<PuestoActivacionDto>();//solo vacantes
-        private RadzenDataGrid<PuestoActivacionDto> MasterDetail1; //grid de asignaciones
+        private RadzenDataGrid<PuestoActivacionDto> gridAsignaciones; //grid de asignaciones
 
         private bool isLoading = true;
         [Parameter] public UsuarioPODto Usr { get; set; }
@@ -48,7 +48,7 @@ namespace ControlRH.Client.Components
             Response responseApi = null;
             // Loads everyone in the activation being closed. Only employees with status Asignado
             // are candidates, so vacant or otherwise-marked positions never reach the pick list.
-            HttpResponseMessage httpResponse = await _ServicePuestoActivacion.getPersonalActivacion(((UsuarioCosmicDto)Usr).Token, _activacionInForm.IdActivacion.Value);
+            HttpResponseMessage httpResponse = await _ServicePuestoActivacion.getPersonalActivacion(Usr.Token, _activacionInForm.IdActivacion.Value);
 
             if (httpResponse.IsSuccessStatusCode)
             {
@@ -156,7 +156,7 @@ namespace ControlRH.Client.Components
             try
             {
                 Response responseApi = null;
-                HttpResponseMessage httpResponse = await _ServicePuestoActivacion.getPuestosVacantesInActivacion(((UsuarioCosmicDto)Usr).Token, idActivacionFolio.Value);
+                HttpResponseMessage httpResponse = await _ServicePuestoActivacion.getPuestosVacantesInActivacion(Usr.Token, idActivacionFolio.Value);
 
                 if (httpResponse.IsSuccessStatusCode)
                 {
@@ -226,7 +226,7 @@ namespace ControlRH.Client.Components
             {
                 _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Warning, Summary = "Error: ", Detail = "No ha seleccionado colaboradores con la categoria de esta vacante." });
             }
-            await MasterDetail1.EditRow(_puesto);
+            await gridAsignaciones.EditRow(_puesto);
 
         }
 
@@ -241,33 +241,33 @@ namespace ControlRH.Client.Components
             var anterior = _personalAlreadyAssign.Find(c => _puesto.Rfcpersonal != null && c.Rfcpersonal == _puesto.Rfcpersonal);
             if (anterior != null && _personalAlreadyAssign.Remove(anterior))
                 _personal2RetainList.Add(anterior);
-            var oldAsigned = _personal2RetainList.Find(c => c.NoEmpleado == _puesto.NoEmpleado);
-            if (oldAsigned is null) //no se eligio colaborador
+            var elegido = _personal2RetainList.Find(c => c.NoEmpleado == _puesto.NoEmpleado);
+            if (elegido is null) //no se eligio colaborador
                 return;
-            _personalAlreadyAssign.Add(oldAsigned);
-            _personal2RetainList.Remove(oldAsigned);
+            _personalAlreadyAssign.Add(elegido);
+            _personal2RetainList.Remove(elegido);
 
             // Copies the employee's personal data onto the vacancy. This is what later gets sent
             // to assignPersonalService.
-            _puesto.NoEmpleado = oldAsigned.NoEmpleado; //aqui su asigna
-            _puesto.NombresPersonal = oldAsigned.NombresPersonal;
-            _puesto.ApaternoPersonal = oldAsigned.ApaternoPersonal;
-            _puesto.AmaternoPersonal = oldAsigned.AmaternoPersonal;
-            _puesto.FechaNacimientoPersonal = oldAsigned.FechaNacimientoPersonal;
-            _puesto.DomicilioPersonal = oldAsigned.DomicilioPersonal;
-            _puesto.CodigoPostal = oldAsigned.CodigoPostal;
-            _puesto.CveImssPesonal = oldAsigned.CveImssPesonal;
-            _puesto.Rfcpersonal = oldAsigned.Rfcpersonal;
-            _puesto.Telefono = oldAsigned.Telefono;
-            _puesto.Telefono2 = oldAsigned.Telefono2;
-            _puesto.TotalHijos = oldAsigned.TotalHijos;
-            _puesto.CreditoInfonavit = oldAsigned.CreditoInfonavit;
-            _puesto.Email = oldAsigned.Email;
+            _puesto.NoEmpleado = elegido.NoEmpleado; //aqui su asigna
+            _puesto.NombresPersonal = elegido.NombresPersonal;
+            _puesto.ApaternoPersonal = elegido.ApaternoPersonal;
+            _puesto.AmaternoPersonal = elegido.AmaternoPersonal;
+            _puesto.FechaNacimientoPersonal = elegido.FechaNacimientoPersonal;
+            _puesto.DomicilioPersonal = elegido.DomicilioPersonal;
+            _puesto.CodigoPostal = elegido.CodigoPostal;
+            _puesto.CveImssPesonal = elegido.CveImssPesonal;
+            _puesto.Rfcpersonal = elegido.Rfcpersonal;
+            _puesto.Telefono = elegido.Telefono;
+            _puesto.Telefono2 = elegido.Telefono2;
+            _puesto.TotalHijos = elegido.TotalHijos;
+            _puesto.CreditoInfonavit = elegido.CreditoInfonavit;
+            _puesto.Email = elegido.Email;
 
             _puesto.IdCatEstatusPuestoActivacion = (int)PuestoActivacionEstatus.Asignado;
             _puesto.FechaEstatus = DateTime.Now;
 
-            await MasterDetail1.UpdateRow(_puesto);
+            await gridAsignaciones.UpdateRow(_puesto);
         }
 
         /// <summary>
@@ -285,7 +285,7 @@ namespace ControlRH.Client.Components
                     _puesto.NoEmpleado = _personalAlreadyAssign.Find(c => c.Rfcpersonal == _puesto.Rfcpersonal).NoEmpleado;
 
             }
-            MasterDetail1.CancelEditRow(_puesto);
+            gridAsignaciones.CancelEditRow(_puesto);
 
         }
         /// <summary>
@@ -316,7 +316,7 @@ namespace ControlRH.Client.Components
 
             _puesto.IdCatEstatusPuestoActivacion = (int)PuestoActivacionEstatus.Vacante;
             _puesto.FechaEstatus = DateTime.Now;
-            await MasterDetail1.UpdateRow(_puesto);
+            await gridAsignaciones.UpdateRow(_puesto);
         }
 
         /// <summary>
@@ -335,7 +335,7 @@ namespace ControlRH.Client.Components
                 int index = 0;
                 do
                 {
-                    HttpResponseMessage httpResponse = await _ServicePuestoActivacion.assignPersonalService(((UsuarioCosmicDto)Usr).Token, puestosasignados[index]);
+                    HttpResponseMessage httpResponse = await _ServicePuestoActivacion.assignPersonalService(Usr.Token, puestosasignados[index]);
                     if (httpResponse.IsSuccessStatusCode)
                     {
                         // The index only advances on a successful response. A failed request stops
@@ -354,7 +354,7 @@ namespace ControlRH.Client.Components
                 {
                     // This holds what is left on the pick list source side, meaning everyone not
                     // chosen to be kept. The pick list leaves it null once everyone is kept.
-                    if (!await _ServiceSolicitudBaja.RealizaBajaMasivaAsync(_personal2Bajas.ToList(), ((UsuarioCosmicDto)Usr).Token))
+                    if (!await _ServiceSolicitudBaja.RealizaBajaMasivaAsync(_personal2Bajas.ToList(), Usr.Token))
                     {
                         _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: ", Detail = "No se lograron realizar las bajas" });
                         return;
@@ -362,7 +362,7 @@ namespace ControlRH.Client.Components
                 }
 
                 //aqui sera done
-                HttpResponseMessage httpResponseActivacion = await _ServiceActivaciones.cancelActivacionService(((UsuarioCosmicDto)Usr).Token, _activacionInForm);
+                HttpResponseMessage httpResponseActivacion = await _ServiceActivaciones.cancelActivacionService(Usr.Token, _activacionInForm);
                 if (httpResponseActivacion.IsSuccessStatusCode)
                 {
                     _NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Success, Summary = "Exito: ", Detail = "Los cambios han sido realizados" });
