@@ -53,7 +53,7 @@ namespace ControlRH.Client.Pages.AdminArbol
         /// Starts all false so a user whose role matches no entry is denied. The markup reads only
         /// element 0.
         /// </summary>
-        private bool[] permisosSolicitudCategoria = new bool[13];
+        private bool[] permisosArbolEstructura = new bool[13];
 
         protected override async Task OnInitializedAsync()
         {
@@ -974,27 +974,27 @@ namespace ControlRH.Client.Pages.AdminArbol
                 // Only role ids 1 and 2 get access. Roles 3, 4 and 7 get an explicit false. Any
                 // other id leaves the initial array of 13 false entries, so index 0 is false and
                 // the page renders Unauthorized.
-                permisosSolicitudCategoria = new bool[1] { true };
+                permisosArbolEstructura = new bool[1] { true };
             });
 
             PermisosRoles.Add(Id => Id == 2, () =>
             {
-                permisosSolicitudCategoria = new bool[1] { true };
+                permisosArbolEstructura = new bool[1] { true };
             });
 
             PermisosRoles.Add(Id => Id == 7, () =>
             {
-                permisosSolicitudCategoria = new bool[1] { false };
+                permisosArbolEstructura = new bool[1] { false };
             });
 
             PermisosRoles.Add(Id => Id == 3, () =>
             {
-                permisosSolicitudCategoria = new bool[1] { false };                
+                permisosArbolEstructura = new bool[1] { false };                
             });
 
             PermisosRoles.Add(Id => Id == 4, () =>
             {
-                permisosSolicitudCategoria = new bool[1] { false };
+                permisosArbolEstructura = new bool[1] { false };
             });
 
             // Every predicate is checked, not just the first match. The keys test distinct ids, so
