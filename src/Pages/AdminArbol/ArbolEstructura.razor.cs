@@ -513,22 +513,22 @@ namespace ControlRH.Client.Pages.AdminArbol
                     CatCuentaGeneralDto cuentaGen = (CatCuentaGeneralDto)_args;
                     cuentaGen.IsActive = cuentaGen.IsActive == null ? null : !(cuentaGen.IsActive);
                     isLoading = true;
-                    Response? Response2 = null;
+                    Response? responseCuenta = null;
 
                     try
                     {
-                        HttpResponseMessage responseHttp2 = await _ServiceCuentasGenerales.updateOrCreateCuentaGeneralService(Usr.Token, cuentaGen);
-                        if (responseHttp2.IsSuccessStatusCode)
+                        HttpResponseMessage responseHttp = await _ServiceCuentasGenerales.updateOrCreateCuentaGeneralService(Usr.Token, cuentaGen);
+                        if (responseHttp.IsSuccessStatusCode)
                         {
-                            Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp2.Content.ReadAsStringAsync());
-                            if (Response2.Success)
+                            responseCuenta = JsonConvert.DeserializeObject<Response>(await responseHttp.Content.ReadAsStringAsync());
+                            if (responseCuenta.Success)
                             {
                                 selectedIndex = 1;
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Success,
                                     Summary = "OK: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                             else
@@ -537,13 +537,13 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 {
                                     Severity = NotificationSeverity.Error,
                                     Summary = "Error: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                         }
                         else
                         {
-                            if (responseHttp2.StatusCode == HttpStatusCode.Unauthorized)
+                            if (responseHttp.StatusCode == HttpStatusCode.Unauthorized)
                             {
                                 _NotificationService.Notify(new NotificationMessage
                                 {
@@ -558,8 +558,8 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Error,
-                                    Summary = responseHttp2.StatusCode.ToString(),
-                                    Detail = responseHttp2.ReasonPhrase
+                                    Summary = responseHttp.StatusCode.ToString(),
+                                    Detail = responseHttp.ReasonPhrase
                                 });
                             }
                         }
@@ -574,7 +574,7 @@ namespace ControlRH.Client.Pages.AdminArbol
                         });
                     }
                     // Unless the server took the change, the row shows the flag it kept.
-                    if (Response2?.Success != true)
+                    if (responseCuenta?.Success != true)
                         cuentaGen.IsActive = !(cuentaGen.IsActive);
                     isLoading = false;
                     break;
@@ -583,22 +583,22 @@ namespace ControlRH.Client.Pages.AdminArbol
                     CuentaProductoDto cuentaProducto = (CuentaProductoDto)_args;
                     cuentaProducto.IsActive = cuentaProducto.IsActive == null ? null : !(cuentaProducto.IsActive);
                     isLoading = true;
-                    Response2 = null;
+                    responseCuenta = null;
 
                     try
                     {
-                        HttpResponseMessage responseHttp3 = await _ServiceCuentaProducto.updateOrCreateCuentaProductoService(Usr.Token, cuentaProducto);
-                        if (responseHttp3.IsSuccessStatusCode)
+                        HttpResponseMessage responseHttp = await _ServiceCuentaProducto.updateOrCreateCuentaProductoService(Usr.Token, cuentaProducto);
+                        if (responseHttp.IsSuccessStatusCode)
                         {
-                            Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp3.Content.ReadAsStringAsync());
-                            if (Response2.Success)
+                            responseCuenta = JsonConvert.DeserializeObject<Response>(await responseHttp.Content.ReadAsStringAsync());
+                            if (responseCuenta.Success)
                             {
                                 selectedIndex = 2;
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Success,
                                     Summary = "OK: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                             else
@@ -607,13 +607,13 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 {
                                     Severity = NotificationSeverity.Error,
                                     Summary = "Error: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                         }
                         else
                         {
-                            if (responseHttp3.StatusCode == HttpStatusCode.Unauthorized)
+                            if (responseHttp.StatusCode == HttpStatusCode.Unauthorized)
                             {
                                 _NotificationService.Notify(new NotificationMessage
                                 {
@@ -628,8 +628,8 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Error,
-                                    Summary = responseHttp3.StatusCode.ToString(),
-                                    Detail = responseHttp3.ReasonPhrase
+                                    Summary = responseHttp.StatusCode.ToString(),
+                                    Detail = responseHttp.ReasonPhrase
                                 });
                             }
                         }
@@ -644,7 +644,7 @@ namespace ControlRH.Client.Pages.AdminArbol
                         });
                     }
                     // Unless the server took the change, the row shows the flag it kept.
-                    if (Response2?.Success != true)
+                    if (responseCuenta?.Success != true)
                         cuentaProducto.IsActive = !(cuentaProducto.IsActive);
                     isLoading = false;
                     break;
@@ -749,22 +749,22 @@ namespace ControlRH.Client.Pages.AdminArbol
                 case 1:
                     CatCuentaGeneralDto cuentaGen = (CatCuentaGeneralDto)_args;
                     isLoading = true;
-                    Response? Response2 = null;
+                    Response? responseCuenta = null;
 
                     try
                     {
-                        HttpResponseMessage responseHttp2 = await _ServiceCuentasGenerales.updateOrCreateCuentaGeneralService(Usr.Token, cuentaGen);
-                        if (responseHttp2.IsSuccessStatusCode)
+                        HttpResponseMessage responseHttp = await _ServiceCuentasGenerales.updateOrCreateCuentaGeneralService(Usr.Token, cuentaGen);
+                        if (responseHttp.IsSuccessStatusCode)
                         {
-                            Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp2.Content.ReadAsStringAsync());
-                            if (Response2.Success)
+                            responseCuenta = JsonConvert.DeserializeObject<Response>(await responseHttp.Content.ReadAsStringAsync());
+                            if (responseCuenta.Success)
                             {
                                 selectedIndex = 1;
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Success,
                                     Summary = "OK: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                             else
@@ -773,13 +773,13 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 {
                                     Severity = NotificationSeverity.Error,
                                     Summary = "Error: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                         }
                         else
                         {
-                            if (responseHttp2.StatusCode == HttpStatusCode.Unauthorized)
+                            if (responseHttp.StatusCode == HttpStatusCode.Unauthorized)
                             {
                                 _NotificationService.Notify(new NotificationMessage
                                 {
@@ -794,8 +794,8 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Error,
-                                    Summary = responseHttp2.StatusCode.ToString(),
-                                    Detail = responseHttp2.ReasonPhrase
+                                    Summary = responseHttp.StatusCode.ToString(),
+                                    Detail = responseHttp.ReasonPhrase
                                 });
                             }
                         }
@@ -818,18 +818,18 @@ namespace ControlRH.Client.Pages.AdminArbol
                     isLoading = true;
                     try
                     {
-                        HttpResponseMessage responseHttp3 = await _ServiceCuentaProducto.updateOrCreateCuentaProductoService(Usr.Token, cuentaProducto);
-                        if (responseHttp3.IsSuccessStatusCode)
+                        HttpResponseMessage responseHttp = await _ServiceCuentaProducto.updateOrCreateCuentaProductoService(Usr.Token, cuentaProducto);
+                        if (responseHttp.IsSuccessStatusCode)
                         {
-                            Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp3.Content.ReadAsStringAsync());
-                            if (Response2.Success)
+                            responseCuenta = JsonConvert.DeserializeObject<Response>(await responseHttp.Content.ReadAsStringAsync());
+                            if (responseCuenta.Success)
                             {
                                 selectedIndex = 2;
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Success,
                                     Summary = "OK: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                             else
@@ -838,13 +838,13 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 {
                                     Severity = NotificationSeverity.Error,
                                     Summary = "Error: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                         }
                         else
                         {
-                            if (responseHttp3.StatusCode == HttpStatusCode.Unauthorized)
+                            if (responseHttp.StatusCode == HttpStatusCode.Unauthorized)
                             {
                                 _NotificationService.Notify(new NotificationMessage
                                 {
@@ -859,8 +859,8 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Error,
-                                    Summary = responseHttp3.StatusCode.ToString(),
-                                    Detail = responseHttp3.ReasonPhrase
+                                    Summary = responseHttp.StatusCode.ToString(),
+                                    Detail = responseHttp.ReasonPhrase
                                 });
                             }
                         }
