@@ -70,8 +70,7 @@ namespace ControlRH.Client.Pages.AdminArbol
 
                 if (result != null)
                 {
-                    var response = JsonConvert.DeserializeObject<UsuarioPODto>(result);
-                    Usr = response;
+                    Usr = JsonConvert.DeserializeObject<UsuarioPODto>(result);
                     // Permissions are set before the first data load. Usr must be assigned first
                     // because every service call takes Usr.Token.
                     await setPermisosPage(Usr.permisosUsuario.IdCatRoles);
