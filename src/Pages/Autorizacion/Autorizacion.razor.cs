@@ -64,7 +64,7 @@ namespace ControlRH.Client.Pages.Autorizacion
                     await setPermisosPage(Usr.permisosUsuario.IdCatRoles);
                     IsNomina = Usr.permisosUsuario.IdCatRoles == 5;
                     IsDG = Usr.permisosUsuario.IdCatRoles == 6;
-                    int IdUsuario = ((UsuarioCosmicDto)Usr).usuario.IdUsuario;
+                    int IdUsuario = Usr.usuario.IdUsuario;
 
                     if (permisosAutorizaciones[0] && IsNomina)
                     {
