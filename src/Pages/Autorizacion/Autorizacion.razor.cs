@@ -527,17 +527,17 @@ namespace ControlRH.Client.Pages.Autorizacion
             AgregaDato(contenido, 5, "Localidad: \u00A0", data.Localidad, "black");
         });
 
-        private RenderFragment PlantillaAcciones(DatosActivacionAdminDto acciones) => builder =>
+        private RenderFragment PlantillaAcciones(DatosActivacionAdminDto data) => builder =>
         {
             builder.OpenComponent<RadzenStack>(0);
             builder.AddAttribute(1, "AlignItems", AlignItems.Center);
             builder.AddAttribute(2, "Orientation", Orientation.Vertical);
             builder.AddAttribute(3, "ChildContent", (RenderFragment)(botones =>
             {
-                AgregaBoton(botones, 0, ButtonStyle.Warning, "content_paste_search", "Ver Descriptiva", () => formDescriptiva(acciones));
-                AgregaBoton(botones, 1, ButtonStyle.Warning, "plagiarism", "Ver Observaciones", () => formObservaciones(acciones));
-                AgregaBoton(botones, 2, ButtonStyle.Success, "done", "Autoriza Puesto", () => autorizaPuesto(acciones));
-                AgregaBoton(botones, 3, ButtonStyle.Danger, "cancel", "Rechaza Puesto", () => RechazaPuesto(acciones));
+                AgregaBoton(botones, 0, ButtonStyle.Warning, "content_paste_search", "Ver Descriptiva", () => formDescriptiva(data));
+                AgregaBoton(botones, 1, ButtonStyle.Warning, "plagiarism", "Ver Observaciones", () => formObservaciones(data));
+                AgregaBoton(botones, 2, ButtonStyle.Success, "done", "Autoriza Puesto", () => autorizaPuesto(data));
+                AgregaBoton(botones, 3, ButtonStyle.Danger, "cancel", "Rechaza Puesto", () => RechazaPuesto(data));
             }));
             builder.CloseComponent();
         };
