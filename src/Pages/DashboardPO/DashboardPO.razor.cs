@@ -29,9 +29,9 @@ namespace ControlRH.Client.Pages.DashboardPO
         /// </summary>
         private List<ControlRH.Shared.Dto.ActivacionDto> Data4Grid = new List<ActivacionDto>();
         private bool IsLoadingMainDataGrid = false;
-        private Radzen.Blazor.RadzenDataGrid<ControlRH.Shared.Dto.ActivacionDetalleDto>? MasterDetail1;
-        private Radzen.Blazor.RadzenDataGrid<ControlRH.Shared.Dto.PuestoActivacionDto>? MasterDetail2;
-        private List<ControlRH.Shared.Dto.PuestoActivacionDto> Data4MasterDetail2 = new List<PuestoActivacionDto>();
+        private Radzen.Blazor.RadzenDataGrid<ControlRH.Shared.Dto.ActivacionDetalleDto>? PosicionesDataGrid;
+        private Radzen.Blazor.RadzenDataGrid<ControlRH.Shared.Dto.PuestoActivacionDto>? PersonalVacantesDataGrid;
+        private List<ControlRH.Shared.Dto.PuestoActivacionDto> Data4PersonalVacantes = new List<PuestoActivacionDto>();
         private string SelectedCardTitle = "TITULO SELECCIONADO";
         private bool opcSelected = false;
         private bool isLine1Visible = true;
@@ -172,7 +172,7 @@ namespace ControlRH.Client.Pages.DashboardPO
         public async Task openDetails(object args)
         {
             var _activacion = (ActivacionDto)args;
-            Data4MasterDetail2 = new List<PuestoActivacionDto>();
+            Data4PersonalVacantes = new List<PuestoActivacionDto>();
             try
             {
                 HttpResponseMessage respuestaHttp = await _ServicePuestoActivacion.getPersonalActivacion(Usr.Token, _activacion.IdActivacion.Value);
@@ -180,7 +180,7 @@ namespace ControlRH.Client.Pages.DashboardPO
                 {
                     Response response = JsonConvert.DeserializeObject<Response>(await respuestaHttp.Content.ReadAsStringAsync());
                     if (response.Success)
-                        Data4MasterDetail2 = JsonConvert.DeserializeObject<List<PuestoActivacionDto>>(response.Data.ToString());
+                        Data4PersonalVacantes = JsonConvert.DeserializeObject<List<PuestoActivacionDto>>(response.Data.ToString());
                     else
                         NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Error, Summary = "Error: ", Detail = response.Message });
                 }
@@ -725,7 +725,7 @@ namespace ControlRH.Client.Pages.DashboardPO
                 BuildColumn<ActivacionDetalleDto>(columns, 5, "Ubicación", d => $"{d.nombreRegion} / {d.nombreEstado} / {d.nombreLocalidad}");
                 BuildColumn<ActivacionDetalleDto>(columns, 6, "Total diario", d => "$ " + calcularTotales(d));
             }));
-            builder.AddComponentReferenceCapture(9, value => MasterDetail1 = (RadzenDataGrid<ActivacionDetalleDto>)value);
+            builder.AddComponentReferenceCapture(9, value => PosicionesDataGrid = (RadzenDataGrid<ActivacionDetalleDto>)value);
             builder.CloseComponent();
 
             builder.OpenComponent<RadzenText>(10);
@@ -734,7 +734,7 @@ namespace ControlRH.Client.Pages.DashboardPO
             builder.AddAttribute(13, "ChildContent", (RenderFragment)(text => text.AddContent(0, "Personal y vacantes")));
             builder.CloseComponent();
             builder.OpenComponent<RadzenDataGrid<PuestoActivacionDto>>(14);
-            builder.AddAttribute(15, "Data", Data4MasterDetail2);
+            builder.AddAttribute(15, "Data", Data4PersonalVacantes);
             builder.AddAttribute(16, "EmptyText", "Sin Información");
             builder.AddAttribute(17, "GridLines", DataGridGridLines.Both);
             builder.AddAttribute(18, "Density", Density.Compact);
@@ -762,7 +762,7 @@ namespace ControlRH.Client.Pages.DashboardPO
                 }));
                 columns.CloseComponent();
             }));
-            builder.AddComponentReferenceCapture(22, value => MasterDetail2 = (RadzenDataGrid<PuestoActivacionDto>)value);
+            builder.AddComponentReferenceCapture(22, value => PersonalVacantesDataGrid = (RadzenDataGrid<PuestoActivacionDto>)value);
             builder.CloseComponent();
         }
 
