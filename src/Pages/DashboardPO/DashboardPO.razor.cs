@@ -298,8 +298,7 @@ namespace ControlRH.Client.Pages.DashboardPO
                 // Whatever the culture, the result always has exactly two decimals and uses '.' as
                 // the separator. For example, 1234.5 becomes "1234.50", and in a comma-decimal
                 // culture "1234,50" also ends up as "1234.50".
-                var da = (numericValue.ToString("F2")).Replace(",",".");
-                return da;
+                return (numericValue.ToString("F2")).Replace(",",".");
             }else{
                 return "0.00";
             }
