@@ -47,13 +47,13 @@ namespace ControlRH.Client.Pages.Home
                 ShowBusyDialog();
                 // A missing "Usr" key comes back as null, which means nobody is signed in. A read
                 // that throws lands in the catch, which also sends the visitor to login.
-                string j = await localStorage.GetItemAsync<string>("Usr");
-                if (j != null)
+                string localUsr = await localStorage.GetItemAsync<string>("Usr");
+                if (localUsr != null)
                 {
                     // Unreadable JSON throws here and is routed to login by the catch. If the
                     // stored text is the JSON literal null, Usr stays null and the page keeps
                     // showing the loader.
-                    Usr = JsonConvert.DeserializeObject<UsuarioPODto>(j);
+                    Usr = JsonConvert.DeserializeObject<UsuarioPODto>(localUsr);
                 }
                 else
                 {
