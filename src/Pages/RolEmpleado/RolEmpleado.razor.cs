@@ -48,11 +48,11 @@ namespace ControlRH.Client.Pages.RolEmpleado
             try
             {
                 ShowBusyDialog();
-                string cookieValueString = await localStorage.GetItemAsync<string>("Usr");
+                string localUsr = await localStorage.GetItemAsync<string>("Usr");
 
-                if (cookieValueString != null)
+                if (localUsr != null)
                 {
-                    Usr = JsonConvert.DeserializeObject<UsuarioPODto>(cookieValueString);
+                    Usr = JsonConvert.DeserializeObject<UsuarioPODto>(localUsr);
 
                     //Establecemos los permisos de la página
                     await setPermisosPage(Usr.permisosUsuario.IdCatRoles);
