@@ -292,7 +292,7 @@ namespace ControlRH.Client.Pages.RolEmpleado
                     card.CloseComponent();
 
                     card.OpenComponent<RadzenDataGrid<UsuarioRolDto>>(27);
-                    card.AddAttribute(28, "Data", (IEnumerable<UsuarioRolDto>)listaUsuarioRolDto);
+                    card.AddAttribute(28, "Data", listaUsuarioRolDto);
                     card.AddAttribute(29, "GridLines", DataGridGridLines.Both);
                     card.AddAttribute(30, "AllowAlternatingRows", false);
                     card.AddAttribute(31, "AllowFiltering", false);
@@ -367,13 +367,13 @@ namespace ControlRH.Client.Pages.RolEmpleado
                         columnas.AddAttribute(80, "EditTemplate", new RenderFragment<UsuarioRolDto>(fila => editor =>
                         {
                             editor.OpenComponent<RadzenDropDown<CatRolesPODto>>(81);
-                            editor.AddAttribute(82, "Data", (System.Collections.IEnumerable)listaCatRolesPODto);
+                            editor.AddAttribute(82, "Data", listaCatRolesPODto);
                             editor.AddAttribute(83, "TextProperty", "NombreRol");
                             editor.AddAttribute(84, "Style", "width: 170px;");
                             // The dropdown value is shared page state, set to the row's role when
                             // editing starts and cleared for a new row; the row saves only with a
                             // role picked.
-                            editor.AddAttribute(85, "Value", (object)catRolesPODto);
+                            editor.AddAttribute(85, "Value", catRolesPODto);
                             editor.AddAttribute(86, "ValueChanged", EventCallback.Factory.Create<CatRolesPODto>(this, valor => catRolesPODto = valor));
                             editor.AddAttribute(87, "ValueExpression", (Expression<Func<CatRolesPODto>>)(() => catRolesPODto));
                             editor.AddAttribute(123, "Name", "Rol");
