@@ -30,7 +30,7 @@ namespace ControlRH.Client.Pages.LogIn
         [Inject] private TooltipService _TooltipService { set; get; }
         private UsrLoginDto _UsrLogin = new UsrLoginDto();
         public UsuarioPODto Usr { set; get; }
-        bool showPassword = true;
+        bool hidePassword = true;
         private RadzenTextBox TxtBoxUsuario;
         private RadzenPassword TxtBoxPss;
         bool showPopup = false;
@@ -170,7 +170,7 @@ namespace ControlRH.Client.Pages.LogIn
         /// </summary>
         private async void OnUsrChange(object args)
         {
-            if (args != "" && showPassword)
+            if (args != "" && hidePassword)
                 await TxtBoxPss.FocusAsync();
 
         }
@@ -191,7 +191,7 @@ namespace ControlRH.Client.Pages.LogIn
         /// </summary>
         void TogglePassword()
         {
-            showPassword = !showPassword;
+            hidePassword = !hidePassword;
         }
 
         private const string TooltipStyle = "background: rgb(255, 181, 153); color: rgb(0,0,0)";
@@ -337,9 +337,9 @@ namespace ControlRH.Client.Pages.LogIn
                                 {
                                     field.OpenComponent<RadzenTextBox>(88);
                                     // Only one of the two password inputs is visible at a time,
-                                    // and Visible is the inverse of showPassword; showPassword
-                                    // true therefore shows the masked box, despite the name.
-                                    field.AddAttribute(89, "Visible", !showPassword);
+                                    // and Visible is the inverse of hidePassword; hidePassword
+                                    // true therefore shows the masked box.
+                                    field.AddAttribute(89, "Visible", !hidePassword);
                                     field.AddAttribute(90, "class", "w-100");
                                     field.AddAttribute(91, "Value", _UsrLogin.passwordValue);
                                     field.AddAttribute(92, "ValueChanged", EventCallback.Factory.Create<string>(this, value => _UsrLogin.passwordValue = value));
@@ -347,7 +347,7 @@ namespace ControlRH.Client.Pages.LogIn
                                     field.CloseComponent();
                                     field.OpenComponent<RadzenPassword>(94);
                                     field.AddAttribute(95, "Name", "Password");
-                                    field.AddAttribute(96, "Visible", showPassword);
+                                    field.AddAttribute(96, "Visible", hidePassword);
                                     field.AddAttribute(97, "class", "w-100");
                                     field.AddAttribute(98, "Value", _UsrLogin.passwordValue);
                                     field.AddAttribute(99, "ValueChanged", EventCallback.Factory.Create<string>(this, value => _UsrLogin.passwordValue = value));
@@ -369,7 +369,7 @@ namespace ControlRH.Client.Pages.LogIn
                                 fieldset.AddAttribute(108, "End", (RenderFragment)(end =>
                                 {
                                     end.OpenComponent<RadzenButton>(109);
-                                    end.AddAttribute(110, "Icon", showPassword ? "visibility" : "visibility_off");
+                                    end.AddAttribute(110, "Icon", hidePassword ? "visibility" : "visibility_off");
                                     end.AddAttribute(111, "MouseEnter", EventCallback.Factory.Create<ElementReference>(this, args =>
                                         ShowTooltip(args, new TooltipOptions { Text = "Mostrar contraseña", Style = TooltipStyle, Position = TooltipPosition.Bottom })));
                                     end.AddAttribute(112, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, TogglePassword));
