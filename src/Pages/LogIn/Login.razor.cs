@@ -215,8 +215,8 @@ namespace ControlRH.Client.Pages.LogIn
             {
                 //Columna del logo
                 row.OpenComponent<RadzenColumn>(11);
-                row.AddAttribute(12, "Size", (int?)12);
-                row.AddAttribute(13, "SizeMD", (int?)5);
+                row.AddAttribute(12, "Size", 12);
+                row.AddAttribute(13, "SizeMD", 5);
                 row.AddAttribute(14, "Style", "background-color: white");
                 row.AddAttribute(15, "ChildContent", (RenderFragment)(logoColumn =>
                 {
@@ -235,8 +235,8 @@ namespace ControlRH.Client.Pages.LogIn
 
                 //Columna del formulario
                 row.OpenComponent<RadzenColumn>(22);
-                row.AddAttribute(23, "Size", (int?)12);
-                row.AddAttribute(24, "SizeMD", (int?)7);
+                row.AddAttribute(23, "Size", 12);
+                row.AddAttribute(24, "SizeMD", 7);
                 row.AddAttribute(25, "ChildContent", (RenderFragment)(formColumn =>
                 {
                     formColumn.OpenComponent<RadzenCard>(26);
