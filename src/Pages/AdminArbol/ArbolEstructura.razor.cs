@@ -53,7 +53,7 @@ namespace ControlRH.Client.Pages.AdminArbol
         /// Starts all false so a user whose role matches no entry is denied. The markup reads only
         /// element 0.
         /// </summary>
-        private bool[] permisosSolicitudCategoria = new bool[13];
+        private bool[] permisosArbolEstructura = new bool[13];
 
         protected override async Task OnInitializedAsync()
         {
@@ -70,8 +70,7 @@ namespace ControlRH.Client.Pages.AdminArbol
 
                 if (result != null)
                 {
-                    var response = JsonConvert.DeserializeObject<UsuarioPODto>(result);
-                    Usr = response;
+                    Usr = JsonConvert.DeserializeObject<UsuarioPODto>(result);
                     // Permissions are set before the first data load. Usr must be assigned first
                     // because every service call takes Usr.Token.
                     await setPermisosPage(Usr.permisosUsuario.IdCatRoles);
@@ -513,22 +512,22 @@ namespace ControlRH.Client.Pages.AdminArbol
                     CatCuentaGeneralDto cuentaGen = (CatCuentaGeneralDto)_args;
                     cuentaGen.IsActive = cuentaGen.IsActive == null ? null : !(cuentaGen.IsActive);
                     isLoading = true;
-                    Response? Response2 = null;
+                    Response? responseCuenta = null;
 
                     try
                     {
-                        HttpResponseMessage responseHttp2 = await _ServiceCuentasGenerales.updateOrCreateCuentaGeneralService(Usr.Token, cuentaGen);
-                        if (responseHttp2.IsSuccessStatusCode)
+                        HttpResponseMessage responseHttp = await _ServiceCuentasGenerales.updateOrCreateCuentaGeneralService(Usr.Token, cuentaGen);
+                        if (responseHttp.IsSuccessStatusCode)
                         {
-                            Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp2.Content.ReadAsStringAsync());
-                            if (Response2.Success)
+                            responseCuenta = JsonConvert.DeserializeObject<Response>(await responseHttp.Content.ReadAsStringAsync());
+                            if (responseCuenta.Success)
                             {
                                 selectedIndex = 1;
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Success,
                                     Summary = "OK: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                             else
@@ -537,13 +536,13 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 {
                                     Severity = NotificationSeverity.Error,
                                     Summary = "Error: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                         }
                         else
                         {
-                            if (responseHttp2.StatusCode == HttpStatusCode.Unauthorized)
+                            if (responseHttp.StatusCode == HttpStatusCode.Unauthorized)
                             {
                                 _NotificationService.Notify(new NotificationMessage
                                 {
@@ -558,8 +557,8 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Error,
-                                    Summary = responseHttp2.StatusCode.ToString(),
-                                    Detail = responseHttp2.ReasonPhrase
+                                    Summary = responseHttp.StatusCode.ToString(),
+                                    Detail = responseHttp.ReasonPhrase
                                 });
                             }
                         }
@@ -574,7 +573,7 @@ namespace ControlRH.Client.Pages.AdminArbol
                         });
                     }
                     // Unless the server took the change, the row shows the flag it kept.
-                    if (Response2?.Success != true)
+                    if (responseCuenta?.Success != true)
                         cuentaGen.IsActive = !(cuentaGen.IsActive);
                     isLoading = false;
                     break;
@@ -583,22 +582,22 @@ namespace ControlRH.Client.Pages.AdminArbol
                     CuentaProductoDto cuentaProducto = (CuentaProductoDto)_args;
                     cuentaProducto.IsActive = cuentaProducto.IsActive == null ? null : !(cuentaProducto.IsActive);
                     isLoading = true;
-                    Response2 = null;
+                    responseCuenta = null;
 
                     try
                     {
-                        HttpResponseMessage responseHttp3 = await _ServiceCuentaProducto.updateOrCreateCuentaProductoService(Usr.Token, cuentaProducto);
-                        if (responseHttp3.IsSuccessStatusCode)
+                        HttpResponseMessage responseHttp = await _ServiceCuentaProducto.updateOrCreateCuentaProductoService(Usr.Token, cuentaProducto);
+                        if (responseHttp.IsSuccessStatusCode)
                         {
-                            Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp3.Content.ReadAsStringAsync());
-                            if (Response2.Success)
+                            responseCuenta = JsonConvert.DeserializeObject<Response>(await responseHttp.Content.ReadAsStringAsync());
+                            if (responseCuenta.Success)
                             {
                                 selectedIndex = 2;
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Success,
                                     Summary = "OK: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                             else
@@ -607,13 +606,13 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 {
                                     Severity = NotificationSeverity.Error,
                                     Summary = "Error: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                         }
                         else
                         {
-                            if (responseHttp3.StatusCode == HttpStatusCode.Unauthorized)
+                            if (responseHttp.StatusCode == HttpStatusCode.Unauthorized)
                             {
                                 _NotificationService.Notify(new NotificationMessage
                                 {
@@ -628,8 +627,8 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Error,
-                                    Summary = responseHttp3.StatusCode.ToString(),
-                                    Detail = responseHttp3.ReasonPhrase
+                                    Summary = responseHttp.StatusCode.ToString(),
+                                    Detail = responseHttp.ReasonPhrase
                                 });
                             }
                         }
@@ -644,7 +643,7 @@ namespace ControlRH.Client.Pages.AdminArbol
                         });
                     }
                     // Unless the server took the change, the row shows the flag it kept.
-                    if (Response2?.Success != true)
+                    if (responseCuenta?.Success != true)
                         cuentaProducto.IsActive = !(cuentaProducto.IsActive);
                     isLoading = false;
                     break;
@@ -749,22 +748,22 @@ namespace ControlRH.Client.Pages.AdminArbol
                 case 1:
                     CatCuentaGeneralDto cuentaGen = (CatCuentaGeneralDto)_args;
                     isLoading = true;
-                    Response? Response2 = null;
+                    Response? responseCuenta = null;
 
                     try
                     {
-                        HttpResponseMessage responseHttp2 = await _ServiceCuentasGenerales.updateOrCreateCuentaGeneralService(Usr.Token, cuentaGen);
-                        if (responseHttp2.IsSuccessStatusCode)
+                        HttpResponseMessage responseHttp = await _ServiceCuentasGenerales.updateOrCreateCuentaGeneralService(Usr.Token, cuentaGen);
+                        if (responseHttp.IsSuccessStatusCode)
                         {
-                            Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp2.Content.ReadAsStringAsync());
-                            if (Response2.Success)
+                            responseCuenta = JsonConvert.DeserializeObject<Response>(await responseHttp.Content.ReadAsStringAsync());
+                            if (responseCuenta.Success)
                             {
                                 selectedIndex = 1;
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Success,
                                     Summary = "OK: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                             else
@@ -773,13 +772,13 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 {
                                     Severity = NotificationSeverity.Error,
                                     Summary = "Error: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                         }
                         else
                         {
-                            if (responseHttp2.StatusCode == HttpStatusCode.Unauthorized)
+                            if (responseHttp.StatusCode == HttpStatusCode.Unauthorized)
                             {
                                 _NotificationService.Notify(new NotificationMessage
                                 {
@@ -794,8 +793,8 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Error,
-                                    Summary = responseHttp2.StatusCode.ToString(),
-                                    Detail = responseHttp2.ReasonPhrase
+                                    Summary = responseHttp.StatusCode.ToString(),
+                                    Detail = responseHttp.ReasonPhrase
                                 });
                             }
                         }
@@ -818,18 +817,18 @@ namespace ControlRH.Client.Pages.AdminArbol
                     isLoading = true;
                     try
                     {
-                        HttpResponseMessage responseHttp3 = await _ServiceCuentaProducto.updateOrCreateCuentaProductoService(Usr.Token, cuentaProducto);
-                        if (responseHttp3.IsSuccessStatusCode)
+                        HttpResponseMessage responseHttp = await _ServiceCuentaProducto.updateOrCreateCuentaProductoService(Usr.Token, cuentaProducto);
+                        if (responseHttp.IsSuccessStatusCode)
                         {
-                            Response2 = JsonConvert.DeserializeObject<Response>(await responseHttp3.Content.ReadAsStringAsync());
-                            if (Response2.Success)
+                            responseCuenta = JsonConvert.DeserializeObject<Response>(await responseHttp.Content.ReadAsStringAsync());
+                            if (responseCuenta.Success)
                             {
                                 selectedIndex = 2;
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Success,
                                     Summary = "OK: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                             else
@@ -838,13 +837,13 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 {
                                     Severity = NotificationSeverity.Error,
                                     Summary = "Error: ",
-                                    Detail = Response2.Message
+                                    Detail = responseCuenta.Message
                                 });
                             }
                         }
                         else
                         {
-                            if (responseHttp3.StatusCode == HttpStatusCode.Unauthorized)
+                            if (responseHttp.StatusCode == HttpStatusCode.Unauthorized)
                             {
                                 _NotificationService.Notify(new NotificationMessage
                                 {
@@ -859,8 +858,8 @@ namespace ControlRH.Client.Pages.AdminArbol
                                 _NotificationService.Notify(new NotificationMessage
                                 {
                                     Severity = NotificationSeverity.Error,
-                                    Summary = responseHttp3.StatusCode.ToString(),
-                                    Detail = responseHttp3.ReasonPhrase
+                                    Summary = responseHttp.StatusCode.ToString(),
+                                    Detail = responseHttp.ReasonPhrase
                                 });
                             }
                         }
@@ -974,27 +973,27 @@ namespace ControlRH.Client.Pages.AdminArbol
                 // Only role ids 1 and 2 get access. Roles 3, 4 and 7 get an explicit false. Any
                 // other id leaves the initial array of 13 false entries, so index 0 is false and
                 // the page renders Unauthorized.
-                permisosSolicitudCategoria = new bool[1] { true };
+                permisosArbolEstructura = new bool[1] { true };
             });
 
             PermisosRoles.Add(Id => Id == 2, () =>
             {
-                permisosSolicitudCategoria = new bool[1] { true };
+                permisosArbolEstructura = new bool[1] { true };
             });
 
             PermisosRoles.Add(Id => Id == 7, () =>
             {
-                permisosSolicitudCategoria = new bool[1] { false };
+                permisosArbolEstructura = new bool[1] { false };
             });
 
             PermisosRoles.Add(Id => Id == 3, () =>
             {
-                permisosSolicitudCategoria = new bool[1] { false };                
+                permisosArbolEstructura = new bool[1] { false };                
             });
 
             PermisosRoles.Add(Id => Id == 4, () =>
             {
-                permisosSolicitudCategoria = new bool[1] { false };
+                permisosArbolEstructura = new bool[1] { false };
             });
 
             // Every predicate is checked, not just the first match. The keys test distinct ids, so
