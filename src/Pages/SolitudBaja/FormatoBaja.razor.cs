@@ -73,7 +73,7 @@ namespace ControlRH.Client.Pages.SolitudBaja
         /// Holds 13 false entries until a matching role replaces it with a two-element array; the
         /// render check reads only indexes 0 and 1.
         /// </summary>
-        bool[] permisosSolicitudCategoria = new bool[13];
+        bool[] permisosFormatoBaja = new bool[13];
 
         int idEmpleado;
 
@@ -195,11 +195,11 @@ namespace ControlRH.Client.Pages.SolitudBaja
             // All listed roles currently grant the same two flags.
             Dictionary<Predicate<int>, Action> _rolePermissions = new()
             {
-                { Id => Id == (int)EnTipoRol.Comprador, () => permisosSolicitudCategoria = new[] { true, true } },
-                { Id => Id == (int)EnTipoRol.Gerente, () => permisosSolicitudCategoria = new[] { true, true } },
-                { Id => Id == (int)EnTipoRol.SuperUsuario, () => permisosSolicitudCategoria = new[] { true, true } },
-                { Id => Id == (int)EnTipoRol.Analista, () => permisosSolicitudCategoria = new[] { true, true } },
-                { Id => Id == (int)EnTipoRol.Reclutador, () => permisosSolicitudCategoria = new[] { true, true } },
+                { Id => Id == (int)EnTipoRol.Comprador, () => permisosFormatoBaja = new[] { true, true } },
+                { Id => Id == (int)EnTipoRol.Gerente, () => permisosFormatoBaja = new[] { true, true } },
+                { Id => Id == (int)EnTipoRol.SuperUsuario, () => permisosFormatoBaja = new[] { true, true } },
+                { Id => Id == (int)EnTipoRol.Analista, () => permisosFormatoBaja = new[] { true, true } },
+                { Id => Id == (int)EnTipoRol.Reclutador, () => permisosFormatoBaja = new[] { true, true } },
             };
 
             foreach (KeyValuePair<Predicate<int>, Action> _rolePermission in _rolePermissions)
@@ -232,7 +232,7 @@ namespace ControlRH.Client.Pages.SolitudBaja
             }
 
             // Both flags are required; a role that sets only one still gets Unauthorized.
-            if (!(permisosSolicitudCategoria[0] && permisosSolicitudCategoria[1]))
+            if (!(permisosFormatoBaja[0] && permisosFormatoBaja[1]))
             {
                 builder.OpenComponent<Unauthorized>(6);
                 builder.CloseComponent();
