@@ -132,7 +132,7 @@ namespace ControlRH.Client.Pages.SolitudBaja
 
         private async Task ShowBusyDialog()
         {
-            var result = await DialogService.OpenAsync<Loader>(
+            await DialogService.OpenAsync<Loader>(
                 "",
                 null,
                 new DialogOptions()
