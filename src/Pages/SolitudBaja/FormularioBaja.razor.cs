@@ -112,12 +112,12 @@ namespace ControlRH.Client.Pages.SolitudBaja {
             // position of the request.
             int num = Usr.usuario.NoEmpleado;
             try {
-                var x = await serviceSolicitudBaja.BuscaEmpleadoAsync(num, Usr.Token);
-                if (x != null) {
-                    FormatoBajaDto.Unidad = x.Costos_D;
-                    FormatoBajaDto.NombreSolicitante = x.Nombre + " " + x.Paterno + " " + x.Materno;
+                var solicitante = await serviceSolicitudBaja.BuscaEmpleadoAsync(num, Usr.Token);
+                if (solicitante != null) {
+                    FormatoBajaDto.Unidad = solicitante.Costos_D;
+                    FormatoBajaDto.NombreSolicitante = solicitante.Nombre + " " + solicitante.Paterno + " " + solicitante.Materno;
                     FormatoBajaDto.FechaSolicitudBaja = DateTime.Today;
-                    FormatoBajaDto.PuestoSolicitante = x.Puesto;
+                    FormatoBajaDto.PuestoSolicitante = solicitante.Puesto;
                     NotificacionFormularioBaja(NotificationSeverity.Success, "¡Éxito!", "Empleado encontrado");
                 } else {
                     NotificacionFormularioBaja(NotificationSeverity.Warning, "¡Atención!", "No se encontró al empleado");
@@ -252,16 +252,14 @@ namespace ControlRH.Client.Pages.SolitudBaja {
             // Choosing a new termination type clears the selected reason so a reason from the
             // previous type cannot stay selected with a mismatched list.
             catTerminacionMotivoDto = new();
-            int idTipoTermiancion = catTipoTerminacionDto.IdCatTipoTerminacion;
-            catTerminacionMotivoDtoLista = await serviceCatTerminaciones.ObtieneListaTerminacionMotivoPorId(idTipoTermiancion, Usr.Token);
+            catTerminacionMotivoDtoLista = await serviceCatTerminaciones.ObtieneListaTerminacionMotivoPorId(catTipoTerminacionDto.IdCatTipoTerminacion, Usr.Token);
         }
 
         private async Task ObtieneValorTerminacionMotivo(object valor) {
             // Choosing a new reason likewise clears the selected sub-reason, which also makes step
             // two fail again until a new one is picked.
             catTerminacionSubMotivoDto = new();
-            int idTerminaciomMotivo = catTerminacionMotivoDto.IdCatTerminacionMotivo;
-            catTerminacionSubMotivoDtoLista = await serviceCatTerminaciones.ObtieneListadoTerminacionSubMotivoPorId(idTerminaciomMotivo, Usr.Token);
+            catTerminacionSubMotivoDtoLista = await serviceCatTerminaciones.ObtieneListadoTerminacionSubMotivoPorId(catTerminacionMotivoDto.IdCatTerminacionMotivo, Usr.Token);
         }
         #endregion Tipo Terminacion, Motivo y SubMotivo
         #region Metodos
@@ -286,13 +284,13 @@ namespace ControlRH.Client.Pages.SolitudBaja {
         }
 
         private void NotificacionFormularioBaja(NotificationSeverity severity, string summary, string detail) {
-            var msgWarning = new NotificationMessage {
+            var mensaje = new NotificationMessage {
                 Severity = severity,
                 Summary = summary,
                 Detail = detail,
                 Duration = 5000
             };
-            NotificationService.Notify(msgWarning);
+            NotificationService.Notify(mensaje);
         }
 
         private async Task ShowBusyDialog() {
