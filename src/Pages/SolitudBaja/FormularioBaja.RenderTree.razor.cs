@@ -51,7 +51,7 @@ namespace ControlRH.Client.Pages.SolitudBaja
                     // buttons. Each step except the last also renders its own "Siguiente" button,
                     // which runs that step's check first.
                     tarjeta.AddAttribute(12, "ShowStepsButtons", IsStepComplete);
-                    tarjeta.AddAttribute(13, "Change", EventCallback.Factory.Create<int>(this, new Action<int>(OnChangeStep)));
+                    tarjeta.AddAttribute(13, "Change", EventCallback.Factory.Create<int>(this, OnChangeStep));
                     tarjeta.AddAttribute(14, "Steps", (RenderFragment)(pasos =>
                     {
                         // Step 0 passes null for deshabilitado, so no Disabled attribute is
@@ -251,7 +251,7 @@ namespace ControlRH.Client.Pages.SolitudBaja
 
                 AgregarCampoPersonal(columna, 5, null, "Tipo de Terminación",
                     ListaDesplegable<CatTipoTerminacionDto>(catTipoTerminacionDtoLista, "color: blueviolet",
-                        EventCallback.Factory.Create<object>(this, new Func<object, Task>(args => ObtieneValorTipoTerminacion(args))),
+                        EventCallback.Factory.Create<object>(this, ObtieneValorTipoTerminacion),
                         catTipoTerminacionDto, valor => catTipoTerminacionDto = valor, () => catTipoTerminacionDto,
                         lista => TerminacionDrpDwn = lista),
                     () => catTipoTerminacionDto.IdCatTipoTerminacion != 0,
@@ -261,7 +261,7 @@ namespace ControlRH.Client.Pages.SolitudBaja
                 // The motive field renders only after a type with a non-zero id is chosen.
                 AgregarCampoPersonal(columna, 6, () => catTipoTerminacionDto.IdCatTipoTerminacion != 0, "Motivo de la Baja",
                     ListaDesplegable<CatTerminacionMotivoDto>(catTerminacionMotivoDtoLista, "color: blueviolet; width: 350px",
-                        EventCallback.Factory.Create<object>(this, new Func<object, Task>(args => ObtieneValorTerminacionMotivo(args))),
+                        EventCallback.Factory.Create<object>(this, ObtieneValorTerminacionMotivo),
                         catTerminacionMotivoDto, valor => catTerminacionMotivoDto = valor, () => catTerminacionMotivoDto,
                         lista => TerminacionMotivoDrpDwn = lista),
                     () => catTerminacionMotivoDto.IdCatTerminacionMotivo != 0,
@@ -272,7 +272,7 @@ namespace ControlRH.Client.Pages.SolitudBaja
                 // Together these make a three-level cascade.
                 AgregarCampoPersonal(columna, 7, () => catTerminacionMotivoDto.IdCatTerminacionMotivo != 0, "Submotivo de la Baja",
                     ListaDesplegable<CatTerminacionSubMotivoDto>(catTerminacionSubMotivoDtoLista, "color: blueviolet; width: 350px",
-                        EventCallback.Factory.Create<object>(this, new Action<object>(args => GuardarValorTerminacionSubMotivo(args))),
+                        EventCallback.Factory.Create<object>(this, GuardarValorTerminacionSubMotivo),
                         catTerminacionSubMotivoDto, valor => catTerminacionSubMotivoDto = valor, () => catTerminacionSubMotivoDto,
                         lista => TerminacionSubMotivoDrpDwn = lista),
                     () => catTerminacionSubMotivoDto.IdCatTerminacionSubMotivo != 0,
@@ -614,7 +614,7 @@ namespace ControlRH.Client.Pages.SolitudBaja
             builder.OpenComponent<RadzenIcon>(0);
             builder.AddAttribute(1, "Visible", visible());
             builder.AddAttribute(2, "Icon", "check_circle");
-            builder.AddAttribute(3, "IconStyle", (IconStyle?)IconStyle.Success);
+            builder.AddAttribute(3, "IconStyle", IconStyle.Success);
             builder.CloseComponent();
         };
 
