@@ -91,7 +91,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                     // int.Parse throws on empty, non-numeric or out-of-range input; that exception
                     // lands in the catch below and is shown as an error, after which both DTOs are
                     // reset.
-                    DatosBajaDto = await serviceEncuestaSalida.BuscarEmpleado(int.Parse(numEmpleado), ((UsuarioCosmicDto)Usr).Token);
+                    DatosBajaDto = await serviceEncuestaSalida.BuscarEmpleado(int.Parse(numEmpleado), Usr.Token);
                 }
                 catch (Exception e)
                 {
@@ -110,7 +110,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                         // throws, the catch sets it back to "generate", so an error from BuscaLink
                         // is treated as "no link exists yet".
                         mensajeBoton = "Actualizar Link";
-                        LinkDto = await serviceEncuestaSalida.BuscaLink(DatosBajaDto.IdFormatoBaja, ((UsuarioCosmicDto)Usr).Token);
+                        LinkDto = await serviceEncuestaSalida.BuscaLink(DatosBajaDto.IdFormatoBaja, Usr.Token);
                         // A link that has already been answered cannot be reused: the section is
                         // hidden and LinkDto is cleared so GeneraLink cannot renew it for this
                         // termination.
@@ -160,7 +160,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                 datos = false;
                 // Same flow as on first load, but uses the number currently in the text box, which
                 // ValueChanged keeps in numEmpleado.
-                DatosBajaDto = await serviceEncuestaSalida.BuscarEmpleado(int.Parse(numEmpleado), ((UsuarioCosmicDto)Usr).Token);
+                DatosBajaDto = await serviceEncuestaSalida.BuscarEmpleado(int.Parse(numEmpleado), Usr.Token);
             }
             catch (Exception ex)
             {
@@ -174,7 +174,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                 try
                 {
                     mensajeBoton = "Actualizar Link";
-                    LinkDto = await serviceEncuestaSalida.BuscaLink(DatosBajaDto.IdFormatoBaja, ((UsuarioCosmicDto)Usr).Token);
+                    LinkDto = await serviceEncuestaSalida.BuscaLink(DatosBajaDto.IdFormatoBaja, Usr.Token);
                     // Same rule as on load: an already used link blocks a new one for this
                     // termination.
                     if (LinkDto.Usado == true)
@@ -238,7 +238,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                 // The service result replaces LinkDto wholesale, so whatever the server returns,
                 // including its id and dates, is what is shown next; on failure LinkDto keeps the
                 // locally generated values even though they were not stored.
-                LinkDto = await serviceEncuestaSalida.InsertaLink(LinkDto, ((UsuarioCosmicDto)Usr).Token);
+                LinkDto = await serviceEncuestaSalida.InsertaLink(LinkDto, Usr.Token);
                 NotificationService.Notify(new NotificationMessage { Severity = NotificationSeverity.Success, Summary = $"Ok:", Detail = "El link se generó con éxito, copie el link para enviar al ex-colaborador", Duration = 10000 });
             }
             catch (Exception e)
