@@ -315,11 +315,11 @@ namespace ControlRH.Client.Pages.LinkEncuesta
         private async Task setPermisosPage(int IdRol)
         {
             Dictionary<Predicate<int>, Action> operations = new Dictionary<Predicate<int>, Action>();
-            operations.Add(Id => Id == 1, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
-            operations.Add(Id => Id == 2, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
-            operations.Add(Id => Id == 7, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
-            operations.Add(Id => Id == 3, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
-            operations.Add(Id => Id == 4, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
+            operations.Add(Id => Id == (int)EnTipoRol.SuperUsuario, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
+            operations.Add(Id => Id == (int)EnTipoRol.Gerente, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
+            operations.Add(Id => Id == (int)EnTipoRol.Comprador, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
+            operations.Add(Id => Id == (int)EnTipoRol.Analista, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
+            operations.Add(Id => Id == (int)EnTipoRol.Reclutador, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
 
             // Every predicate is tested rather than stopping at the first match. If more than one
             // matches, the last action to run decides the array.
