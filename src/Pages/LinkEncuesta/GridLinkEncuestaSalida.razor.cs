@@ -256,11 +256,11 @@ namespace ControlRH.Client.Pages.LinkEncuesta
         {
             // 32 random bytes from a cryptographic generator, formatted as two lowercase hex
             // digits each, give a 64-character token.
-            byte[] hashBytes = RandomNumberGenerator.GetBytes(32);
+            byte[] tokenBytes = RandomNumberGenerator.GetBytes(32);
             StringBuilder builder = new StringBuilder();
-            for (int i = 0; i < hashBytes.Length; i++)
+            for (int i = 0; i < tokenBytes.Length; i++)
             {
-                builder.Append(hashBytes[i].ToString("x2"));
+                builder.Append(tokenBytes[i].ToString("x2"));
             }
             // The token is both the last segment of the URL and the Token field, so the two always
             // match.
@@ -537,7 +537,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
             builder.OpenComponent<RadzenDataGridColumn<GridLinkEncuestaSalidaDto>>(0);
             builder.AddAttribute(1, "TextAlign", TextAlign.Right);
             builder.AddAttribute(2, "Title", "Acciones");
-            builder.AddAttribute(3, "Template", (RenderFragment<GridLinkEncuestaSalidaDto>)(LinkEncuesta => template =>
+            builder.AddAttribute(3, "Template", (RenderFragment<GridLinkEncuestaSalidaDto>)(link => template =>
             {
                 template.OpenComponent<RadzenButton>(4);
                 template.AddAttribute(5, "Icon", "visibility");
@@ -546,7 +546,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                 template.AddAttribute(8, "Size", ButtonSize.Medium);
                 // The row is captured by the lambda, so each button opens the link for its own
                 // row.
-                template.AddAttribute(9, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => muestraLink(LinkEncuesta)));
+                template.AddAttribute(9, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => muestraLink(link)));
                 template.AddAttribute(10, "MouseEnter", EventCallback.Factory.Create<ElementReference>(this, (Action<ElementReference>)(args => TooltipVisualiza(args, new TooltipOptions() { Position = TooltipPosition.Left }))));
                 template.CloseComponent();
             }));
@@ -557,7 +557,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
         {
             builder.OpenComponent<RadzenDataGridColumn<GridLinkEncuestaSalidaDto>>(0);
             builder.AddAttribute(1, "TextAlign", TextAlign.Right);
-            builder.AddAttribute(2, "Template", (RenderFragment<GridLinkEncuestaSalidaDto>)(servicio => template =>
+            builder.AddAttribute(2, "Template", (RenderFragment<GridLinkEncuestaSalidaDto>)(link => template =>
             {
                 // The edit and extend buttons appear only on expired links, and each one depends
                 // on its own permission flag. With neither flag the column renders empty.
@@ -568,7 +568,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                     template.AddAttribute(5, "ButtonStyle", ButtonStyle.Light);
                     template.AddAttribute(6, "Variant", Variant.Flat);
                     template.AddAttribute(7, "Size", ButtonSize.Medium);
-                    template.AddAttribute(8, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => EditaLink(servicio)));
+                    template.AddAttribute(8, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => EditaLink(link)));
                     template.CloseComponent();
                 }
                 if (permisosLinkEncuestaSalida[3])
@@ -578,7 +578,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                     template.AddAttribute(11, "ButtonStyle", ButtonStyle.Light);
                     template.AddAttribute(12, "Variant", Variant.Flat);
                     template.AddAttribute(13, "Size", ButtonSize.Medium);
-                    template.AddAttribute(14, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => UpdateLink(servicio)));
+                    template.AddAttribute(14, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => UpdateLink(link)));
                     template.CloseComponent();
                 }
             }));
