@@ -245,8 +245,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
         }
         async Task EditaLink(GridLinkEncuestaSalidaDto Datos)
         {
-            int numeroEmpleado = Datos.NumeroEmpleado;
-            NavManager.NavigateTo("/LinkEncuestaSalida/" + numeroEmpleado);
+            NavManager.NavigateTo("/LinkEncuestaSalida/" + Datos.NumeroEmpleado);
         }
         /// <summary>
         /// Builds a new survey link with a random token and a 20-day validity, then stores it
@@ -296,10 +295,9 @@ namespace ControlRH.Client.Pages.LinkEncuesta
         }
         async Task muestraLink(GridLinkEncuestaSalidaDto Datos)
         {
-            int idLink = Datos.IdLink;
             // The link is fetched by id each time it is shown, and the URL comes from that result
             // rather than from the grid row.
-            LinkDto = await serviceEncuestaSalida.BuscaIdLink(idLink, Usr.Token);
+            LinkDto = await serviceEncuestaSalida.BuscaIdLink(Datos.IdLink, Usr.Token);
             string nombre = Datos.NombrePersonalBaja, link = LinkDto.Link;
             await DialogService.OpenAsync<LinkDialog>("Link Usuario", new Dictionary<string, object>() { { "nombre", nombre }, { "link", link } },
                 new DialogOptions() { ShowTitle = false, Style = "min-height:auto;min-width:auto;width:auto", CloseDialogOnEsc = false });
