@@ -455,31 +455,31 @@ namespace ControlRH.Client.Pages.LinkEncuesta
             builder.AddAttribute(3, "RenderMode", TabRenderMode.Client);
             builder.AddAttribute(4, "Tabs", (RenderFragment)(tabs =>
             {
-                AddTab(tabs, "Links Vigentes", grid => AddGrid(grid, gridLinksActivosDto, "No hay links vigentes", (RenderFragment)(columns =>
+                AddTab(tabs, "Links Vigentes", grid => AddGrid(grid, gridLinksActivosDto, "No hay links vigentes", columns =>
                 {
                     AddColumn(columns, "NumeroEmpleado", "Num Empleado");
                     AddColumn(columns, "NombrePersonalBaja", "Nombre");
                     AddColumn(columns, "PuestoBaja", "Puesto");
                     AddColumn(columns, "FechaVigencia", "Vigencia");
                     AddColumnVisualiza(columns);
-                }), value => dataGridActivos = value));
+                }, value => dataGridActivos = value));
 
-                AddTab(tabs, "Links Usados", grid => AddGrid(grid, gridLinksUsadosDto, "No hay links usados", (RenderFragment)(columns =>
+                AddTab(tabs, "Links Usados", grid => AddGrid(grid, gridLinksUsadosDto, "No hay links usados", columns =>
                 {
                     AddColumn(columns, "NumeroEmpleado", "Num Empleado");
                     AddColumn(columns, "NombrePersonalBaja", "Nombre");
                     AddColumn(columns, "PuestoBaja", "Puesto");
                     AddColumn(columns, "FechaVigencia", "Vigencia");
-                }), value => dataGridUsados = value));
+                }, value => dataGridUsados = value));
 
-                AddTab(tabs, "Links Caducados", grid => AddGrid(grid, gridLinksCaducadosDto, "No hay links caducos", (RenderFragment)(columns =>
+                AddTab(tabs, "Links Caducados", grid => AddGrid(grid, gridLinksCaducadosDto, "No hay links caducos", columns =>
                 {
                     AddColumn(columns, "NumeroEmpleado", "Num Empleado");
                     AddColumn(columns, "NombrePersonalBaja", "Nombre");
                     AddColumn(columns, "PuestoBaja", "Puesto");
                     AddColumn(columns, "FechaVigencia", "Vigencia");
                     AddColumnCaducados(columns);
-                }), value => dataGridCaducados = value));
+                }, value => dataGridCaducados = value));
 
                 // The search tab is built by RenderBuscar and shows its grid only after a search
                 // returns rows.
@@ -503,8 +503,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
         private void AddGrid(RenderTreeBuilder builder, List<GridLinkEncuestaSalidaDto> data, string emptyText, RenderFragment columns, Action<RadzenDataGrid<GridLinkEncuestaSalidaDto>> capture)
         {
             builder.OpenComponent<RadzenDataGrid<GridLinkEncuestaSalidaDto>>(0);
-            // The cast selects the IEnumerable<T> parameter type that the Data attribute expects.
-            builder.AddAttribute(1, "Data", (IEnumerable<GridLinkEncuestaSalidaDto>)data);
+            builder.AddAttribute(1, "Data", data);
             builder.AddAttribute(2, "AllowPaging", true);
             builder.AddAttribute(3, "PagerHorizontalAlign", HorizontalAlign.Center);
             builder.AddAttribute(4, "AllowSorting", true);
@@ -545,7 +544,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                 // The row is captured by the lambda, so each button opens the link for its own
                 // row.
                 template.AddAttribute(9, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => muestraLink(link)));
-                template.AddAttribute(10, "MouseEnter", EventCallback.Factory.Create<ElementReference>(this, (Action<ElementReference>)(args => TooltipVisualiza(args, new TooltipOptions() { Position = TooltipPosition.Left }))));
+                template.AddAttribute(10, "MouseEnter", EventCallback.Factory.Create<ElementReference>(this, args => TooltipVisualiza(args, new TooltipOptions() { Position = TooltipPosition.Left })));
                 template.CloseComponent();
             }));
             builder.CloseComponent();
@@ -647,7 +646,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
             // search therefore shows no grid at all.
             if (gridLinksBuscadoDto.Any())
             {
-                AddGrid(builder, gridLinksBuscadoDto, "No hay links caducos", (RenderFragment)(columns =>
+                AddGrid(builder, gridLinksBuscadoDto, "No hay links caducos", columns =>
                 {
                     AddColumn(columns, "NumeroEmpleado", "Num Empleado");
                     AddColumn(columns, "NombrePersonalBaja", "Nombre");
@@ -655,7 +654,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                     AddColumn(columns, "FechaVigencia", "Vigencia");
                     AddColumn(columns, "FechaUso", "Fecha Uso");
                     AddColumnVisualiza(columns);
-                }), value => dataGridBuscado = value);
+                }, value => dataGridBuscado = value);
             }
         }
     }
