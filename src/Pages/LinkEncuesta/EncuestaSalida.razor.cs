@@ -86,11 +86,11 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                 string userLogged = await localStorage.GetItemAsync<string>("Usr");
                 if (userLogged != null)
                 {
-                    string x = await localStorage.GetItemAsync<string>("SessionExpDateTime");
+                    string expiracion = await localStorage.GetItemAsync<string>("SessionExpDateTime");
                     // DateTime.Parse uses the current culture, so the stored expiry has to be
                     // written in a format that culture can read back. Otherwise the parse throws
                     // and the catch sends the user to /Login.
-                    SessionExpDateTime = DateTime.Parse(x);
+                    SessionExpDateTime = DateTime.Parse(expiracion);
                     sessionTimer = new Timer();
                     // Checks the expiry every 37 seconds. A session can therefore stay usable for
                     // up to about 37 s after SessionExpDateTime has passed.
