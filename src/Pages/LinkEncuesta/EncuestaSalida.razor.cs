@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using Radzen;
 using Radzen.Blazor;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
@@ -423,7 +422,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                 // BtnEnviar is async void. The click callback therefore does not await the save,
                 // and exceptions from the save are not routed through the event callback; BtnEnviar
                 // catches them itself.
-                builder.AddAttribute(21, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(BtnEnviar)));
+                builder.AddAttribute(21, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, BtnEnviar));
                 builder.AddAttribute(22, "Style", "color:black");
                 builder.CloseComponent();
                 builder.CloseElement();
@@ -467,7 +466,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
             b.AddAttribute(6, "class", "col-sm-6 text-end");
             AddEtiqueta(b, 7, "1.1.- ¿Motivo de la separación?");
             b.OpenComponent<RadzenDropDown<string>>(8);
-            b.AddAttribute(9, "Data", (IEnumerable)MotivoSeparacion);
+            b.AddAttribute(9, "Data", MotivoSeparacion);
             b.AddAttribute(10, "Style", "width: 80%; max-width: 400px;");
             b.AddAttribute(11, "Name", "DropDownBindMotivo");
             b.AddAttribute(12, "Value", encuestaSalidaDto.P1_1);
@@ -488,7 +487,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
             b.AddAttribute(22, "Visible", encuestaSalidaDto.P1_1 == "Renuncia Voluntaria");
             b.CloseComponent();
             b.OpenComponent<RadzenDropDown<string>>(23);
-            b.AddAttribute(24, "Data", (IEnumerable)MotivoRenuncia);
+            b.AddAttribute(24, "Data", MotivoRenuncia);
             b.AddAttribute(25, "Style", "width: 80%; max-width: 400px;");
             b.AddAttribute(26, "Name", "DropDownBindMotivo");
             b.AddAttribute(27, "Visible", encuestaSalidaDto.P1_1 == "Renuncia Voluntaria");
