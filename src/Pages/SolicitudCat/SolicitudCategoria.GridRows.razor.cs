@@ -95,7 +95,7 @@ namespace ControlRH.Client.Pages.SolicitudCat
         }
         private async Task DeleteRow(CatPuestoSolicitadoDto _puesto)
         {
-            bool? text = await _DialogService.Confirm("¿Desea eliminar el puesto  " + _puesto.Puesto + "?", "Se necesita confirmacion",
+            bool? confirmacion = await _DialogService.Confirm("¿Desea eliminar el puesto  " + _puesto.Puesto + "?", "Se necesita confirmacion",
                     new ConfirmOptions
                     {
                         OkButtonText = "Sí",
@@ -108,7 +108,7 @@ namespace ControlRH.Client.Pages.SolicitudCat
 
             // Confirm can return null when the dialog closes without a choice; the cast assumes a
             // value is present.
-            if ((bool)text)
+            if ((bool)confirmacion)
             {
                 isLoading = true;
                 Response rslt = null;

@@ -385,9 +385,9 @@ namespace ControlRH.Client.Pages.SolicitudCat
             {
                 try
                 {
-                    Evdania_NivelesPuestoDto puesto = (Evdania_NivelesPuestoDto)args;
-                    formNuevoPuesto.Evdania_NivelesPuestoId = puesto.Id;
-                    formNuevoPuesto.NombreNivelesPuesto = puesto.Name;
+                    Evdania_NivelesPuestoDto nivel = (Evdania_NivelesPuestoDto)args;
+                    formNuevoPuesto.Evdania_NivelesPuestoId = nivel.Id;
+                    formNuevoPuesto.NombreNivelesPuesto = nivel.Name;
                 }
                 catch (Exception ex)
                 {
