@@ -597,8 +597,7 @@ namespace ControlRH.Client.Pages.SolicitudCat
                 // Same round trip as MyDecimalFormatConvert, producing text with '.' and exactly
                 // two decimals whatever the current culture: 7.5 gives "7.50". The result is a string
                 // for display and is not rounded back into the model.
-                string valValue = decimal.Parse(valOperador.Replace(".", decimalSeparator)).ToString("F2").Replace(",", ".");
-                return valValue;
+                return decimal.Parse(valOperador.Replace(".", decimalSeparator)).ToString("F2").Replace(",", ".");
             }
             else 
                 return "0.00";
