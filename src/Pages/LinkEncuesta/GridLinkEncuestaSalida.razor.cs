@@ -245,8 +245,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
         }
         async Task EditaLink(GridLinkEncuestaSalidaDto Datos)
         {
-            int numeroEmpleado = Datos.NumeroEmpleado;
-            NavManager.NavigateTo("/LinkEncuestaSalida/" + numeroEmpleado);
+            NavManager.NavigateTo("/LinkEncuestaSalida/" + Datos.NumeroEmpleado);
         }
         /// <summary>
         /// Builds a new survey link with a random token and a 20-day validity, then stores it
@@ -256,11 +255,11 @@ namespace ControlRH.Client.Pages.LinkEncuesta
         {
             // 32 random bytes from a cryptographic generator, formatted as two lowercase hex
             // digits each, give a 64-character token.
-            byte[] hashBytes = RandomNumberGenerator.GetBytes(32);
+            byte[] tokenBytes = RandomNumberGenerator.GetBytes(32);
             StringBuilder builder = new StringBuilder();
-            for (int i = 0; i < hashBytes.Length; i++)
+            for (int i = 0; i < tokenBytes.Length; i++)
             {
-                builder.Append(hashBytes[i].ToString("x2"));
+                builder.Append(tokenBytes[i].ToString("x2"));
             }
             // The token is both the last segment of the URL and the Token field, so the two always
             // match.
@@ -296,10 +295,9 @@ namespace ControlRH.Client.Pages.LinkEncuesta
         }
         async Task muestraLink(GridLinkEncuestaSalidaDto Datos)
         {
-            int idLink = Datos.IdLink;
             // The link is fetched by id each time it is shown, and the URL comes from that result
             // rather than from the grid row.
-            LinkDto = await serviceEncuestaSalida.BuscaIdLink(idLink, Usr.Token);
+            LinkDto = await serviceEncuestaSalida.BuscaIdLink(Datos.IdLink, Usr.Token);
             string nombre = Datos.NombrePersonalBaja, link = LinkDto.Link;
             await DialogService.OpenAsync<LinkDialog>("Link Usuario", new Dictionary<string, object>() { { "nombre", nombre }, { "link", link } },
                 new DialogOptions() { ShowTitle = false, Style = "min-height:auto;min-width:auto;width:auto", CloseDialogOnEsc = false });
@@ -315,11 +313,11 @@ namespace ControlRH.Client.Pages.LinkEncuesta
         private async Task setPermisosPage(int IdRol)
         {
             Dictionary<Predicate<int>, Action> operations = new Dictionary<Predicate<int>, Action>();
-            operations.Add(Id => Id == 1, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
-            operations.Add(Id => Id == 2, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
-            operations.Add(Id => Id == 7, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
-            operations.Add(Id => Id == 3, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
-            operations.Add(Id => Id == 4, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
+            operations.Add(Id => Id == (int)EnTipoRol.SuperUsuario, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
+            operations.Add(Id => Id == (int)EnTipoRol.Gerente, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
+            operations.Add(Id => Id == (int)EnTipoRol.Comprador, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
+            operations.Add(Id => Id == (int)EnTipoRol.Analista, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
+            operations.Add(Id => Id == (int)EnTipoRol.Reclutador, () => { permisosLinkEncuestaSalida = new bool[] { true, true, true, true }; });
 
             // Every predicate is tested rather than stopping at the first match. If more than one
             // matches, the last action to run decides the array.
@@ -457,31 +455,31 @@ namespace ControlRH.Client.Pages.LinkEncuesta
             builder.AddAttribute(3, "RenderMode", TabRenderMode.Client);
             builder.AddAttribute(4, "Tabs", (RenderFragment)(tabs =>
             {
-                AddTab(tabs, "Links Vigentes", grid => AddGrid(grid, gridLinksActivosDto, "No hay links vigentes", (RenderFragment)(columns =>
+                AddTab(tabs, "Links Vigentes", grid => AddGrid(grid, gridLinksActivosDto, "No hay links vigentes", columns =>
                 {
                     AddColumn(columns, "NumeroEmpleado", "Num Empleado");
                     AddColumn(columns, "NombrePersonalBaja", "Nombre");
                     AddColumn(columns, "PuestoBaja", "Puesto");
                     AddColumn(columns, "FechaVigencia", "Vigencia");
                     AddColumnVisualiza(columns);
-                }), value => dataGridActivos = value));
+                }, value => dataGridActivos = value));
 
-                AddTab(tabs, "Links Usados", grid => AddGrid(grid, gridLinksUsadosDto, "No hay links usados", (RenderFragment)(columns =>
+                AddTab(tabs, "Links Usados", grid => AddGrid(grid, gridLinksUsadosDto, "No hay links usados", columns =>
                 {
                     AddColumn(columns, "NumeroEmpleado", "Num Empleado");
                     AddColumn(columns, "NombrePersonalBaja", "Nombre");
                     AddColumn(columns, "PuestoBaja", "Puesto");
                     AddColumn(columns, "FechaVigencia", "Vigencia");
-                }), value => dataGridUsados = value));
+                }, value => dataGridUsados = value));
 
-                AddTab(tabs, "Links Caducados", grid => AddGrid(grid, gridLinksCaducadosDto, "No hay links caducos", (RenderFragment)(columns =>
+                AddTab(tabs, "Links Caducados", grid => AddGrid(grid, gridLinksCaducadosDto, "No hay links caducos", columns =>
                 {
                     AddColumn(columns, "NumeroEmpleado", "Num Empleado");
                     AddColumn(columns, "NombrePersonalBaja", "Nombre");
                     AddColumn(columns, "PuestoBaja", "Puesto");
                     AddColumn(columns, "FechaVigencia", "Vigencia");
                     AddColumnCaducados(columns);
-                }), value => dataGridCaducados = value));
+                }, value => dataGridCaducados = value));
 
                 // The search tab is built by RenderBuscar and shows its grid only after a search
                 // returns rows.
@@ -505,8 +503,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
         private void AddGrid(RenderTreeBuilder builder, List<GridLinkEncuestaSalidaDto> data, string emptyText, RenderFragment columns, Action<RadzenDataGrid<GridLinkEncuestaSalidaDto>> capture)
         {
             builder.OpenComponent<RadzenDataGrid<GridLinkEncuestaSalidaDto>>(0);
-            // The cast selects the IEnumerable<T> parameter type that the Data attribute expects.
-            builder.AddAttribute(1, "Data", (IEnumerable<GridLinkEncuestaSalidaDto>)data);
+            builder.AddAttribute(1, "Data", data);
             builder.AddAttribute(2, "AllowPaging", true);
             builder.AddAttribute(3, "PagerHorizontalAlign", HorizontalAlign.Center);
             builder.AddAttribute(4, "AllowSorting", true);
@@ -537,7 +534,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
             builder.OpenComponent<RadzenDataGridColumn<GridLinkEncuestaSalidaDto>>(0);
             builder.AddAttribute(1, "TextAlign", TextAlign.Right);
             builder.AddAttribute(2, "Title", "Acciones");
-            builder.AddAttribute(3, "Template", (RenderFragment<GridLinkEncuestaSalidaDto>)(LinkEncuesta => template =>
+            builder.AddAttribute(3, "Template", (RenderFragment<GridLinkEncuestaSalidaDto>)(link => template =>
             {
                 template.OpenComponent<RadzenButton>(4);
                 template.AddAttribute(5, "Icon", "visibility");
@@ -546,8 +543,8 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                 template.AddAttribute(8, "Size", ButtonSize.Medium);
                 // The row is captured by the lambda, so each button opens the link for its own
                 // row.
-                template.AddAttribute(9, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => muestraLink(LinkEncuesta)));
-                template.AddAttribute(10, "MouseEnter", EventCallback.Factory.Create<ElementReference>(this, (Action<ElementReference>)(args => TooltipVisualiza(args, new TooltipOptions() { Position = TooltipPosition.Left }))));
+                template.AddAttribute(9, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => muestraLink(link)));
+                template.AddAttribute(10, "MouseEnter", EventCallback.Factory.Create<ElementReference>(this, args => TooltipVisualiza(args, new TooltipOptions() { Position = TooltipPosition.Left })));
                 template.CloseComponent();
             }));
             builder.CloseComponent();
@@ -557,7 +554,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
         {
             builder.OpenComponent<RadzenDataGridColumn<GridLinkEncuestaSalidaDto>>(0);
             builder.AddAttribute(1, "TextAlign", TextAlign.Right);
-            builder.AddAttribute(2, "Template", (RenderFragment<GridLinkEncuestaSalidaDto>)(servicio => template =>
+            builder.AddAttribute(2, "Template", (RenderFragment<GridLinkEncuestaSalidaDto>)(link => template =>
             {
                 // The edit and extend buttons appear only on expired links, and each one depends
                 // on its own permission flag. With neither flag the column renders empty.
@@ -568,7 +565,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                     template.AddAttribute(5, "ButtonStyle", ButtonStyle.Light);
                     template.AddAttribute(6, "Variant", Variant.Flat);
                     template.AddAttribute(7, "Size", ButtonSize.Medium);
-                    template.AddAttribute(8, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => EditaLink(servicio)));
+                    template.AddAttribute(8, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => EditaLink(link)));
                     template.CloseComponent();
                 }
                 if (permisosLinkEncuestaSalida[3])
@@ -578,7 +575,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                     template.AddAttribute(11, "ButtonStyle", ButtonStyle.Light);
                     template.AddAttribute(12, "Variant", Variant.Flat);
                     template.AddAttribute(13, "Size", ButtonSize.Medium);
-                    template.AddAttribute(14, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => UpdateLink(servicio)));
+                    template.AddAttribute(14, "Click", EventCallback.Factory.Create<MouseEventArgs>(this, args => UpdateLink(link)));
                     template.CloseComponent();
                 }
             }));
@@ -649,7 +646,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
             // search therefore shows no grid at all.
             if (gridLinksBuscadoDto.Any())
             {
-                AddGrid(builder, gridLinksBuscadoDto, "No hay links caducos", (RenderFragment)(columns =>
+                AddGrid(builder, gridLinksBuscadoDto, "No hay links caducos", columns =>
                 {
                     AddColumn(columns, "NumeroEmpleado", "Num Empleado");
                     AddColumn(columns, "NombrePersonalBaja", "Nombre");
@@ -657,7 +654,7 @@ namespace ControlRH.Client.Pages.LinkEncuesta
                     AddColumn(columns, "FechaVigencia", "Vigencia");
                     AddColumn(columns, "FechaUso", "Fecha Uso");
                     AddColumnVisualiza(columns);
-                }), value => dataGridBuscado = value);
+                }, value => dataGridBuscado = value);
             }
         }
     }
