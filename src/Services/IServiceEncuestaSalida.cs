@@ -10,7 +10,7 @@ public interface IServiceEncuestaSalida
     Task<FormatoBajaSmallDto> BuscarEmpleado(int NumEmpleado, string Token);
     Task<DatosEmpleadoDto> BuscarEmpleadoId(int IdSolicitudBaja, string Token);
     Task<LinkEncuestaSalidumDto> InsertaLink(LinkEncuestaSalidumDto linkEncuestaSalidumDto, string Token);
-    Task<LinkEncuestaSalidumDto> BuscaLink(int idEncuestaSalida, string Token);
+    Task<LinkEncuestaSalidumDto> BuscaLink(int idFormatoBaja, string Token);
     Task<LinkEncuestaSalidumDto> BuscaIdLink(int idLink, string Token);
     /// <summary>
     /// The first argument is the link's own token, and the second is the session token.

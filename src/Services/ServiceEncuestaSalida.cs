@@ -76,12 +76,12 @@ namespace ControlRH.Client.Services
                 throw new Exception(rslt?.Message);
         }
 
-        public async Task<LinkEncuestaSalidumDto> BuscaLink(int idEncuestaSalida, string Token)
+        public async Task<LinkEncuestaSalidumDto> BuscaLink(int idFormatoBaja, string Token)
         {
             var LinkEncuestaSalidumDto = new LinkEncuestaSalidumDto();
 
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token);
-            var rslt = await _httpClient.GetFromJsonAsync<Response>($"api/EncuestaSalida/BuscarLink/{idEncuestaSalida}");
+            var rslt = await _httpClient.GetFromJsonAsync<Response>($"api/EncuestaSalida/BuscarLink/{idFormatoBaja}");
             if (rslt.Success)
             {
                 LinkEncuestaSalidumDto = JsonConvert.DeserializeObject<LinkEncuestaSalidumDto>(rslt!.Data!.ToString()!)!;
